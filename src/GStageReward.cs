@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Reward slot whose children are all direct; a missing one throws in Awake.
+/// </summary>
+public class GStageReward : MonoBehaviour
+{
+    public GameObject m_frag_mask;
+    public GameObject m_reward_frame;
+    public GameObject m_reward_icon;
+    public GameObject txt_reward_num;
+
+    private void Awake()
+    {
+        m_frag_mask = transform.Find("m_frag_mask").gameObject;
+        m_reward_frame = transform.Find("m_reward_frame").gameObject;
+        m_reward_icon = transform.Find("m_reward_icon").gameObject;
+        txt_reward_num = transform.Find("txt_reward_num").gameObject;
+
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Same layout and child paths as GXiulianDashiRewardCell's sibling GXingyunJialinRewardCell; a
+/// prefab change must be mirrored in both.
+/// </summary>
+public class GXiulianDashiRewardCell : MonoBehaviour
+{
+    public GameObject btn_get_reward;
+    public GameObject m_can_not_get;
+    public GRewardGrid m_reward;
+    public GameObject m_reward_received;
+    public GameObject txt_reward_desc;
+
+    private void Awake()
+    {
+        btn_get_reward = transform.Find("qita/btn_get_reward").gameObject;
+        m_can_not_get = transform.Find("qita/m_can_not_get").gameObject;
+        // Adds GRewardGrid on demand, so the prefab may leave it off.
+        m_reward = View.AddComponentIfNotExist<GRewardGrid>( transform.Find("m_reward").gameObject);
+        m_reward_received = transform.Find("qita/m_reward_received").gameObject;
+        txt_reward_desc = transform.Find("qita/txt_reward_desc").gameObject;
+
+    }
+}

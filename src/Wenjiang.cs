@@ -1,0 +1,10 @@
+/// <summary>
+/// Sets the type used by Role checks.
+/// </summary>
+public class Wenjiang : General
+{
+	public Wenjiang()
+	{
+		mType = Type.Wenjiang;
+	}
+}

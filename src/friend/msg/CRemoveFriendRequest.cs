@@ -1,0 +1,40 @@
+using Net;
+
+namespace friend.msg
+{
+	public class CRemoveFriendRequest : Net.Message
+	{
+		public delegate void Handler(CRemoveFriendRequest msg);
+		public static CRemoveFriendRequest.Handler handler;
+		public System.Int64 roleId;
+	
+		public CRemoveFriendRequest()
+		{
+		}
+	
+		public override void handle()
+		{
+			if (handler != null) {
+				handler(this);
+			}
+		}
+	
+		public override int getType()
+		{
+			return 9437191;
+		}
+	
+		public override Share.Octets marshal(Share.Octets oc)
+		{
+			oc.push(roleId);
+			return oc;
+		}
+	
+		public override Share.Octets unmarshal(Share.Octets oc)
+		{
+			// roleId is a long.
+			roleId = oc.pop_long();
+			return oc;
+		}
+	}
+}

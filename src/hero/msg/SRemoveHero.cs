@@ -1,0 +1,47 @@
+using hero.msg;
+using Share;
+
+namespace hero.msg
+{
+/// <summary>
+/// Message that names the hero to remove; its only field is the long heroId.
+/// </summary>
+public class SRemoveHero : Net.Message
+{
+    public static Handler handler;
+    public SRemoveHero()
+    { }
+
+	public long heroId;
+
+    public override void handle()
+    {
+    	if (handler != null)
+    	{
+			handler(this);
+    	}
+    }
+
+    /// <summary>
+    /// Type code used to route this message; it must match the peer's code.
+    /// </summary>
+    public override int getType()
+    {
+        return 0x300002;
+    }
+
+    public override Share.Octets marshal(Share.Octets oc)
+    {
+        oc.push(heroId);
+        return oc;
+    }
+
+    public override Share.Octets unmarshal(Share.Octets oc)
+    {
+        heroId = oc.pop_long();
+        return oc;
+    }
+
+	public delegate void Handler(SRemoveHero msg);
+}
+}

@@ -1,0 +1,47 @@
+using introduction.msg;
+using Share;
+
+namespace introduction.msg
+{
+/// <summary>
+/// Message confirming the reward for the feature with the given id.
+/// </summary>
+public class SRewardFunction : Net.Message
+{
+    public static Handler handler;
+    public SRewardFunction()
+    { }
+
+	public int id;
+
+    public override void handle()
+    {
+    	if (handler != null)
+    	{
+			handler(this);
+    	}
+    }
+
+    /// <summary>
+    /// Type code used to route this message; it must match the peer's code.
+    /// </summary>
+    public override int getType()
+    {
+        return 0x1200006;
+    }
+
+    public override Share.Octets marshal(Share.Octets oc)
+    {
+        oc.push(id);
+        return oc;
+    }
+
+    public override Share.Octets unmarshal(Share.Octets oc)
+    {
+        id = oc.pop_int();
+        return oc;
+    }
+
+	public delegate void Handler(SRewardFunction msg);
+}
+}

@@ -1,0 +1,47 @@
+using juntuan.msg;
+using Share;
+
+namespace juntuan.msg
+{
+/// <summary>
+/// Message that withdraws an application to the guild with the given name.
+/// </summary>
+public class CCancelApply : Net.Message
+{
+    public static Handler handler;
+    public CCancelApply()
+    { }
+
+	public string name = string.Empty;
+
+    public override void handle()
+    {
+    	if (handler != null)
+    	{
+			handler(this);
+    	}
+    }
+
+    /// <summary>
+    /// Type code used to route this message; it must match the peer's code.
+    /// </summary>
+    public override int getType()
+    {
+        return 0x190001f;
+    }
+
+    public override Share.Octets marshal(Share.Octets oc)
+    {
+        oc.push(name);
+        return oc;
+    }
+
+    public override Share.Octets unmarshal(Share.Octets oc)
+    {
+        name = oc.pop_string();
+        return oc;
+    }
+
+	public delegate void Handler(CCancelApply msg);
+}
+}

@@ -1,0 +1,451 @@
+using System.Collections.Generic;
+
+using hero.msg;
+using online.msg;
+using emperor.msg;
+using practice.msg;
+using formation.msg;
+using packages.msg;
+using battle.msg;
+using gm.msg;
+using searchhero.msg;
+using friend.msg;
+using shop.msg;
+using task.msg;
+using notification.msg;
+using chapter.msg;
+using scenario.msg;
+using mail.msg;
+using introduction.msg;
+using equipment.msg;
+using arena.msg;
+using activity.msg;
+using chat.msg;
+using gift.msg;
+using rank.msg;
+using juntuan.msg;
+
+namespace online{
+/// <summary>
+/// Holds one instance of every message type the client can send or receive, sign-in through guild
+/// battles. Each type appears once, built with its parameterless constructor, so the list can serve
+/// as a set of prototypes keyed by getType().
+/// </summary>
+public sealed class AllMsgs{
+		/// <summary>
+		/// Public and mutable: anything added or removed at runtime changes which types are known
+		/// from then on. Adding the same type twice leaves two entries with one type number.
+		/// </summary>
+		public static List<Net.Message> All = new List<Net.Message>();
+		/// <summary>
+		/// The static constructor runs once, before All is first touched, so the list is filled
+		/// before any code can read it. A type left out here is absent from All, even though its
+		/// class exists.
+		/// </summary>
+		static AllMsgs(){
+		// Entries are grouped by feature in the same order as the using directives: sign-in,
+		// heroes, emperor, practice, formation, items, search, friends, battle, GM, shop, tasks,
+		// notices, chapters, mail, introduction, equipment, arena, events, chat, gifts, rankings,
+		// guild.
+		All.Add(new CLogin());
+		All.Add(new SLogin());
+		All.Add(new CRelogin());
+		All.Add(new CCreateRole());
+		All.Add(new SCreateRole());
+		All.Add(new CLoginRole());
+		All.Add(new SLoginRole());
+		All.Add(new SLoginFinished());
+		All.Add(new SDayChanged());
+		All.Add(new KeepAlive());
+		All.Add(new SOnlineReward());
+		All.Add(new CGetOnlineAward());
+		All.Add(new SReLoginFailed());
+		All.Add(new SReLoginFinished());
+		All.Add(new SReviewMode());
+		All.Add(new SBackToLogin());
+		// Hero messages start here. A C and S pair with the same stem usually sits side by side,
+		// as request and reply.
+		All.Add(new SAllHeroes());
+		All.Add(new SAddHero());
+		All.Add(new SRemoveHero());
+		All.Add(new SHeroExpChanged());
+		All.Add(new CSellHeroes());
+		All.Add(new SSellHeroes());
+		All.Add(new CReviewHero());
+		All.Add(new SReviewHero());
+		All.Add(new CSynthesisHero());
+		All.Add(new SSynthesisHero());
+		All.Add(new CBreakHeroes());
+		All.Add(new SBreakHeroes());
+		All.Add(new CLockHero());
+		All.Add(new SLockHero());
+		All.Add(new CUnlockHero());
+		All.Add(new SUnLockHero());
+		All.Add(new CAddHeroPost());
+		All.Add(new SAddHeroPost());
+		All.Add(new CDelHeroPost());
+		All.Add(new SDelHeroPost());
+		All.Add(new CHeroPost());
+		All.Add(new SHeroPost());
+		All.Add(new CHeroPostPage());
+		All.Add(new SHeroPostPage());
+		All.Add(new CScoreHeroPost());
+		All.Add(new SScoreHeroPost());
+		// The emperor group lists only S types, so these updates flow one way, from server to
+		// client.
+		All.Add(new SEmperorInfo());
+		All.Add(new SEmperorUpdateExp());
+		All.Add(new SEmperorUpdateFood());
+		All.Add(new SEmperorUpdateNaili());
+		All.Add(new SEmperorUpdateMoney());
+		All.Add(new SEmperorUpdateYuanbao());
+		All.Add(new SEmperorUpdateTotalPay());
+		All.Add(new SEmperorUpdateVipLevel());
+		All.Add(new SHunLiChanged());
+		All.Add(new CPractice());
+		All.Add(new SPractice());
+		All.Add(new CEvolve());
+		All.Add(new SEvolve());
+		All.Add(new CUpgradeSkill());
+		All.Add(new SUpgradeSkill());
+		All.Add(new SHeroSyncSkill());
+		All.Add(new CHeroLianXie());
+		All.Add(new SHeroLianXie());
+		All.Add(new CXiuLian());
+		All.Add(new SXiuLian());
+		All.Add(new SFormation());
+		All.Add(new SHeroNumChanged());
+		All.Add(new CSetHero());
+		All.Add(new SSetHero());
+		All.Add(new CSwapPositionInForm());
+		All.Add(new SSwapPositionInForm());
+		All.Add(new CSetMainHero());
+		All.Add(new SSetMainHero());
+		All.Add(new SMainHeroChanged());
+		All.Add(new CSetFormId());
+		All.Add(new SSetFormId());
+		All.Add(new SActivateForm());
+		All.Add(new CUpgradeForm());
+		All.Add(new SUpgradeForm());
+		All.Add(new CSwapPosition());
+		All.Add(new SSwapPosition());
+		All.Add(new SItemChanged());
+		All.Add(new SItems());
+		All.Add(new CUseItem());
+		All.Add(new SUseItem());
+		All.Add(new CSearchHero());
+		All.Add(new SSearchHero());
+		All.Add(new SSearchInfo());
+		All.Add(new SFreeSearchTimesChanged());
+		All.Add(new SBaoShiSearchTimeChanged());
+		All.Add(new SAllFriend());
+		All.Add(new SAllFriendRequest());
+		All.Add(new CSearchFriend());
+		All.Add(new SSearchFriendSucc());
+		All.Add(new SSearchFriendFail());
+		All.Add(new CFriendRequest());
+		All.Add(new SFriendRequest());
+		All.Add(new CRemoveFriendRequest());
+		All.Add(new SRemoveFriendRequest());
+		All.Add(new SRemoveFriend());
+		All.Add(new CConfirmFriendRequest());
+		All.Add(new SAddFriendFail());
+		All.Add(new SExceedFriendLimit());
+		All.Add(new SFriend());
+		All.Add(new CReviewFriendRequest());
+		All.Add(new SReviewFriendRequest());
+		All.Add(new CReviewFriend());
+		All.Add(new SReviewFriend());
+		All.Add(new CRemoveFriend());
+		All.Add(new CReviewFriendFormation());
+		All.Add(new SReviewFriendFormation());
+		All.Add(new CFriendMessage());
+		All.Add(new SFriendMessage());
+		All.Add(new CReviewFriendConversation());
+		All.Add(new SReviewFriendConversation());
+		All.Add(new CStartFriendBattle());
+		All.Add(new SFriendOnline());
+		All.Add(new SFriendOffline());
+		// Battle start and result live in their own group, separate from the chapter and arena
+		// groups that start battles.
+		All.Add(new SBattleStart());
+		All.Add(new CBattleResult());
+		All.Add(new SBattleResult());
+		All.Add(new CQuitBattle());
+		// GM command and GM check types are registered like any other message, so the table gives
+		// them no special treatment.
+		All.Add(new CGMCommand());
+		All.Add(new CCheckIsGm());
+		All.Add(new SUserIsGm());
+		All.Add(new CBuyItem());
+		All.Add(new SBuyItem());
+		All.Add(new CBuyMultiItems());
+		All.Add(new SBuyMultiItems());
+		All.Add(new SBuyItemInfo());
+		All.Add(new SYuekaInfo());
+		All.Add(new SYuekaDayLeftChanged());
+		All.Add(new SClearBuyItemInfo());
+		All.Add(new SSetChargeEnable());
+		All.Add(new SCharge());
+		All.Add(new SAllTasks());
+		All.Add(new SAddTask());
+		All.Add(new SRemoveTask());
+		All.Add(new CGetTaskReward());
+		All.Add(new SGetTaskReward());
+		All.Add(new STaskLevelUp());
+		All.Add(new SSyncTaskProgress());
+		All.Add(new SNotification());
+		All.Add(new SBroadCastMessage());
+		All.Add(new SScenarioProgress());
+		All.Add(new CFinishScenario());
+		All.Add(new SChapterInfo());
+		All.Add(new CStartStageBattle());
+		All.Add(new CGetChapterBonus());
+		All.Add(new SGetChapterBonus());
+		All.Add(new CSweep());
+		All.Add(new SSweep());
+		All.Add(new SOpenChapter());
+		All.Add(new SCloseChapter());
+		All.Add(new SClearStageKill());
+		All.Add(new SRate());
+		All.Add(new CGetFriendArmy());
+		All.Add(new SGetFriendArmy());
+		All.Add(new SDisplayFail());
+		All.Add(new CGetFailReward());
+		All.Add(new SGetFailReward());
+		All.Add(new SFailInfo());
+		All.Add(new CResetStage());
+		All.Add(new SResetStage());
+		All.Add(new SChapterFightChanceBoughtInfo());
+		All.Add(new CBuyChapterFightChance());
+		All.Add(new SBuyChapterFightChance());
+		All.Add(new SMailInfo());
+		All.Add(new CGetMailReward());
+		All.Add(new SGetMailReward());
+		All.Add(new CDeleteMail());
+		All.Add(new SDeleteMail());
+		All.Add(new CReadMail());
+		All.Add(new SAddmail());
+		All.Add(new CGetAllMailReward());
+		All.Add(new SGetAllMailReward());
+		All.Add(new CDeletaAllMail());
+		All.Add(new SDeletaAllMail());
+		All.Add(new SIntroductionProgress());
+		All.Add(new CFinishIntroduction());
+		All.Add(new SFinishIntroduction());
+		All.Add(new COpenFunction());
+		All.Add(new SOpenFunction());
+		All.Add(new CRewardFunction());
+		All.Add(new SRewardFunction());
+		All.Add(new SFunctionStatus());
+		All.Add(new SEquipment());
+		All.Add(new SAddEquipment());
+		All.Add(new CUpgradeEquipment());
+		All.Add(new SUpgradeEquipment());
+		All.Add(new CSynthesisEquipment());
+		All.Add(new SSynthesisEquipment());
+		All.Add(new CBreakEquipment());
+		All.Add(new SBreakEquipment());
+		All.Add(new CPutOnEquipment());
+		All.Add(new SPutOnEquipment());
+		All.Add(new CReviewEquip());
+		All.Add(new SReviewEquip());
+		// The arena group also holds supply, exchange, lucky-drop and mine-robbing types, which
+		// come from the namespaces imported after arena.msg.
+		All.Add(new SJJCInfo());
+		All.Add(new CGetJJOpponent());
+		All.Add(new SGetJJOpponent());
+		All.Add(new CWorldJJCRank());
+		All.Add(new SWorldJJCRank());
+		All.Add(new CChallenge());
+		All.Add(new SChallenge());
+		All.Add(new SRankChanged());
+		All.Add(new SReputationChanged());
+		All.Add(new CJJCExchange());
+		All.Add(new SJJCExchange());
+		All.Add(new SExchangeNumChanged());
+		All.Add(new CGetBiWuOpponent());
+		All.Add(new SGetBiWuOpponent());
+		All.Add(new SBiwuInfo());
+		All.Add(new SOpenBiwu());
+		All.Add(new SCloseBiwu());
+		All.Add(new SBiwuScoreChanged());
+		All.Add(new SAddEnemy());
+		All.Add(new SRemoveEnemy());
+		All.Add(new CStartBiwuBattle());
+		All.Add(new CBiwuTopRank());
+		All.Add(new SBiwuTopRank());
+		All.Add(new SGainReputation());
+		All.Add(new SGainBiWuScore());
+		All.Add(new SChallengeInfo());
+		All.Add(new CUpdateFriendTianTiRank());
+		All.Add(new SUpdateFriendTianTiRank());
+		All.Add(new CReviewBattleRecord());
+		All.Add(new CReviewOpponentHero());
+		All.Add(new SReviewOpponentHero());
+		All.Add(new SSupplyInfo());
+		All.Add(new SOpenSupply());
+		All.Add(new SCloseSupply());
+		All.Add(new CFinishSupply());
+		All.Add(new SFinishSupply());
+		All.Add(new CRefreshItemInfo());
+		All.Add(new SItemInfo());
+		All.Add(new CReviewItemInfo());
+		All.Add(new SRefreshNumChanged());
+		All.Add(new CExchange());
+		All.Add(new SExchange());
+		All.Add(new CLuckyDrop());
+		All.Add(new SLuckyDrop());
+		All.Add(new SFreeLuckyDrop());
+		All.Add(new SLuckyInfo());
+		All.Add(new SZhengZhan());
+		All.Add(new CGetZhengZhanAward());
+		All.Add(new SGetZhengZhanAward());
+		All.Add(new SActivityInfo());
+		All.Add(new SConsumeInfo());
+		All.Add(new CGetConsumeReward());
+		All.Add(new SGetConsumeReward());
+		All.Add(new SConsumeTotalChanged());
+		All.Add(new SChargeInfo());
+		All.Add(new CGetChargeReward());
+		All.Add(new SGetChargeReward());
+		All.Add(new SChargeTotalChanged());
+		All.Add(new CGetChargeBonus());
+		All.Add(new SGetChargeBonus());
+		All.Add(new SXiuLianInfo());
+		All.Add(new CGetXiuLianReward());
+		All.Add(new SGetXiuLianReward());
+		All.Add(new SXiuLianTotalChanged());
+		All.Add(new CBuyMoney());
+		All.Add(new SBuyMoney());
+		All.Add(new SBuyMoneyInfo());
+		All.Add(new SMyMinesInfo());
+		All.Add(new CExploit());
+		All.Add(new SExploit());
+		All.Add(new CSetMineMainHero());
+		All.Add(new SSetMineMainHero());
+		All.Add(new CSetMineForm());
+		All.Add(new SSetMineForm());
+		All.Add(new CSetMineFormation());
+		All.Add(new SSetMineFormation());
+		All.Add(new SMineExploitFinished());
+		All.Add(new SRobInfo());
+		All.Add(new SUpdateRobToken());
+		All.Add(new SExploreNumChanged());
+		All.Add(new CExplore());
+		All.Add(new SExplore());
+		All.Add(new SRobMineDisappear());
+		All.Add(new CRob());
+		All.Add(new SRob());
+		All.Add(new SRobbed());
+		All.Add(new SRobbedLog());
+		All.Add(new CGetRobToken());
+		All.Add(new SGetRobToken());
+		All.Add(new CGiveupExploredMine());
+		All.Add(new SGiveupExploredMine());
+		All.Add(new CBuyToken());
+		All.Add(new SBuyToken());
+		All.Add(new SClearBuyTokenNum());
+		// Chat covers joining and leaving a room, sending, and receiving; CLeaveChatRoom has no S
+		// reply listed.
+		All.Add(new CJoinChatRoom());
+		All.Add(new SJoinChatRoom());
+		All.Add(new CLeaveChatRoom());
+		All.Add(new CSendChat());
+		All.Add(new SChat());
+		All.Add(new SChatNewMessage());
+		All.Add(new SNextChat());
+		All.Add(new CGetGift());
+		All.Add(new SGetGift());
+		All.Add(new CTopLevel());
+		All.Add(new STopLevel());
+		All.Add(new CTopZhanli());
+		All.Add(new STopZhanli());
+		All.Add(new CTopJunTuan());
+		All.Add(new STopJunTuan());
+		// Guild types run from here to the end of the list, including the guild-battle messages
+		// prefixed Juntuanzhan and Jtz.
+		All.Add(new SJunTuanInfo());
+		All.Add(new CCreateJunTuan());
+		All.Add(new SCreateJunTuan());
+		All.Add(new CQuitJunTuan());
+		All.Add(new SQuitJunTuan());
+		All.Add(new CGetJunTuanList());
+		All.Add(new SGetJunTuanList());
+		All.Add(new CApplyJunTuan());
+		All.Add(new SApplyJunTuan());
+		All.Add(new CSearchJunTuan());
+		All.Add(new SSearchJunTuan());
+		All.Add(new CReviewJunTuanMember());
+		All.Add(new SReviewJunTuanMember());
+		All.Add(new CKickOffMember());
+		All.Add(new SKickOffMember());
+		All.Add(new SLeaveMember());
+		All.Add(new CShiftTuanZhang());
+		All.Add(new SShiftTuanZhang());
+		All.Add(new CChangeMemberJob());
+		All.Add(new SChangeMemberJob());
+		All.Add(new SMemberJobChanged());
+		All.Add(new CConfirmApply());
+		All.Add(new SConfirmApply());
+		All.Add(new SJoinJunTuanMember());
+		All.Add(new SJoinJunTuan());
+		All.Add(new CReviewApplyInfo());
+		All.Add(new SReviewApplyInfo());
+		All.Add(new CSetAutoApply());
+		All.Add(new SSetAutoApply());
+		All.Add(new CDenyApply());
+		All.Add(new SDenyApply());
+		All.Add(new CCancelApply());
+		All.Add(new SCancelApply());
+		All.Add(new CGetFuli());
+		All.Add(new SGetFuli());
+		All.Add(new CGetFuliRecord());
+		All.Add(new SGetFuliRecord());
+		All.Add(new CUpgradeKeji());
+		All.Add(new SUpgradeKeji());
+		All.Add(new SWuZiChanged());
+		All.Add(new CSetGongGao());
+		All.Add(new SSetGongGao());
+		All.Add(new SClearFuli());
+		All.Add(new SNewApplier());
+		All.Add(new CGetJianSheRecord());
+		All.Add(new SGetJianSheRecord());
+		// Guild-battle phase, sign-up, grouping, attack and defence, rounds, purchases and
+		// formation. CJtzSetFormation and CCloseJuntuanzhanUI have no S reply listed.
+		All.Add(new SJuntuanzhanPhase());
+		All.Add(new CJuntuanzhanBaoming());
+		All.Add(new SJuntuanzhanBaoming());
+		All.Add(new CGetJuntuanzhanFenzu());
+		All.Add(new SGetJuntuanzhanFenzu());
+		All.Add(new SJuntuanzhanFenzuResult());
+		All.Add(new CGetJuntuanzhanGongfang());
+		All.Add(new SGetJuntuanzhanGongfang());
+		All.Add(new CSetJuntuanzhanGongfang());
+		All.Add(new SSetJuntuanzhanGongfang());
+		All.Add(new CGetJuntuanzhanInfo());
+		All.Add(new SGetJuntuanzhanInfo());
+		All.Add(new CGetJuntuanzhanRoleInfo());
+		All.Add(new SGetJuntuanzhanRoleInfo());
+		All.Add(new CJuntuanzhanAttackRole());
+		All.Add(new SJuntuanzhanRoleDie());
+		All.Add(new SJuntuanzhanRecord());
+		All.Add(new SJuntuanzhanRound());
+		All.Add(new SJuntuanzhanRolePairs());
+		All.Add(new CCloseJuntuanzhanUI());
+		All.Add(new CJtzBuyLiansheng());
+		All.Add(new SJtzBuyLiansheng());
+		All.Add(new CJtzBuyHuifu());
+		All.Add(new SJtzBuyHuifu());
+		All.Add(new SJuntuanzhanBuyNums());
+		All.Add(new CJtzStartSetFormation());
+		All.Add(new SJtzStartSetFormation());
+		All.Add(new CJtzSetFormation());
+		All.Add(new CGetSelfJuntuanzhanInfo());
+		All.Add(new SJtzHeroHpChanged());
+		All.Add(new SJtzRoleFormationChanged());
+		}
+
+	
+	}
+}
