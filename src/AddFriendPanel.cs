@@ -1,10 +1,8 @@
 using cfg;
-using consts;
 using Net;
 using Object;
 using UnityEngine;
 using System;
-using headUtils;
 using friend.msg;
 
 /// <summary>

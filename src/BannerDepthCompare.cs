@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using YBPool;
 
 /// <summary>
 /// Orders army ids by their army's z position: descending when the player attacks, ascending when

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using cfg;
-using msg;
 using formation.msg;
 using arena.msg;
 using friend.msg;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using msg;
 using cfg;
 using friend.msg;
 

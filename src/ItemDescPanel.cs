@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using LuaInterface;
 using cfg;
 using System.Collections.Generic;
 

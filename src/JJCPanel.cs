@@ -8,10 +8,7 @@ using battle.msg;
 using formation.msg;
 using System.Collections;
 using packages.msg;
-using debug;
-using item.msg;
 using equipment.msg;
-using role.msg;
 using hero.msg;
 
 public class JJCPanel : View

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using juntuan.msg;
-using ui;
 
 public class JuntuanFenzuPanel : View
 {

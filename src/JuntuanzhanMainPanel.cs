@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ui;
 using juntuan.msg;
 
 public class JuntuanzhanMainPanel : View

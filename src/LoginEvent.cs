@@ -1,6 +1,4 @@
 using UnityEngine;
-using ui;
-using user.msg;
 using cfg;
 
 /// <summary>

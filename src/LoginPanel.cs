@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ClientDataModel;
 
 /// <summary>
 /// Login front screen: version check and patch download with speed and progress, server list with

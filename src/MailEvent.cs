@@ -1,4 +1,3 @@
-using ClientDataModel;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -7,7 +7,6 @@ using packages.msg;
 using mail.msg;
 using hero.msg;
 using equipment.msg;
-using item.msg;
 using cfg;
 
 public class MailPanel : View

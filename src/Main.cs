@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using cfg;
-using lang;
 using Net;
 using System.IO;
 

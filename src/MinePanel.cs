@@ -1,10 +1,8 @@
 using cfg;
 using UnityEngine;
 using System.Collections.Generic;
-using Module.Log;
 using activity.msg;
 using formation.msg;
-using gaming.msg;
 
 /// <summary>
 /// Mine screen view. It owns the main menu, the own-mines pager, the explored (enemy) mine page and

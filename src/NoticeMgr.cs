@@ -1,6 +1,4 @@
 using UnityEngine;
-using s2c_login;
-using NOTIFICATION;
 
 public class NoticeMgr : Singleton<NoticeMgr>
 {

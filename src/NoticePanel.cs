@@ -4,8 +4,6 @@ using UnityEngine;
 using System.Collections;
 
 using Net;
-using s2c_login;
-using item.msg;
 
 public class NoticePanel : View
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Net;
 using Share;
-using Share.Data;
 using formation.msg;
 using arena.msg;
 

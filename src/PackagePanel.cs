@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using LuaInterface;
 using cfg;
 using packages.msg;
 using System.Collections.Generic;

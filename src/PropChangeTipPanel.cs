@@ -1,4 +1,3 @@
-using Common.DataStruct;
 using UnityEngine;
 using System.Collections;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientDataModel;
 
 /// <summary>
 /// Lost-connection prompt: go back to log out, or connect again.

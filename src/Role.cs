@@ -1,4 +1,3 @@
-using consts;
 using UnityEngine;
 using System.Collections;
 

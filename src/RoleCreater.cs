@@ -1,5 +1,4 @@
 using System;
-using consts;
 using UnityEngine;
 
 /// <summary>

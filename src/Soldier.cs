@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using consts;
 
 /// <summary>
 /// Common soldier behaviour: random idles, three arrow volleys per attack, and death by flying off

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common.DataStruct;
 /// <summary>
 /// Blocked-word tree; only nodes shallower than hasIndexDepth keep a char-to-child index, deeper
 /// ones search their children in a list.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Each field is overwritten in Awake, so anything assigned to these public fields in the Inspector

@@ -6,7 +6,6 @@ using UnityEngine;
 using cfg;
 using battlelogic.effect;
 using battlelogic.handler;
-using battlelogic.status;
 
 namespace battlelogic
 {

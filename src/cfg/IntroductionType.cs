@@ -4,7 +4,6 @@
 ///</summary>
 using System;
 using Share;
-using DataCenter_RW;
 using cfg;
 
 

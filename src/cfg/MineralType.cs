@@ -3,7 +3,6 @@
 ///V8.3.0
 ///</summary>
 using Share;
-using DataCenter_RW;
 using cfg;
 
 

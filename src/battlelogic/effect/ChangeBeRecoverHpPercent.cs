@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using configs;
 
 namespace battlelogic.effect {
 	/// <summary>

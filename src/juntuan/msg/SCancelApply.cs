@@ -1,5 +1,4 @@
 using Share;
-using Context;
 using Net;
 namespace juntuan.msg
 {

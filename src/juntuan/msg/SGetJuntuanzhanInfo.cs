@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Share;
-using Context;
 using Net;
 namespace juntuan.msg
 {
