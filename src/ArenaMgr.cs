@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using arena.msg;
 using cfg;
 using Net;
-using Utils;
+using static Utils;
 
 
 /// <summary>

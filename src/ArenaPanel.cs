@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Utils;
+using static Utils;
 using arena.msg;
 using cfg;
 using Net;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Utils;
+using static Utils;
 using arena.msg;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using Utils;
+using static Utils;
 using arena.msg;
 using Net;
 using battle.msg;

@@ -3,7 +3,7 @@ using equipment.msg;
 using formation.msg;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
+using static Utils;
 
 public class EquipmentMgr : Singleton<EquipmentMgr>
 {

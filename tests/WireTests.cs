@@ -63,6 +63,18 @@ public class WireTests
 		Assert.Null(cfg.HeroExpCfg.Get(5));
 	}
 
+	[Fact]
+	public void EveryMessageHasItsOwnTypeNumber()
+	{
+		var numbers = new System.Collections.Generic.Dictionary<int, string>();
+		foreach (Message msg in online.AllMsgs.All)
+		{
+			string other;
+			Assert.False(numbers.TryGetValue(msg.getType(), out other), msg.GetType().Name + " shares its type number with " + other);
+			numbers[msg.getType()] = msg.GetType().Name;
+		}
+	}
+
 	class Collecting : Manager
 	{
 		public Message received;

@@ -4,7 +4,6 @@ using battlelogic.skillcond;
 using cfg;
 using Net;
 using Share;
-using Utils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -1403,8 +1402,8 @@ namespace battlelogic
         {
             Pos pos = new Pos();
             BackupBattlePosCfg cfg = BackupBattlePosCfg.Get(index);
-            pos.x = cfg.x;
-            pos.y = cfg.y;
+            pos.x = (float)cfg.x;
+            pos.y = (float)cfg.y;
 
             // Defender slots mirror the configured attacker slots through the origin.
             if (!attacker)

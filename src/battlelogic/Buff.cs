@@ -11,6 +11,11 @@ namespace battlelogic
     /// </summary>
     public class Buff
     {
+        public const int BUFF = BuffType.positiveBuff;
+        public const int DEBUFF = BuffType.negativeBuff;
+        public const int PC_STATUS = BuffType.positiveStatus;
+        public const int STATUS = BuffType.negativeStatus;
+
         private SkillBuff buffCfg;
         /// <summary>
         /// A negative endTime means not attached, so Tick never reports expiry for it.
