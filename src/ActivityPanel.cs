@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using battlelogic;
 
 /// <summary>
 /// Event panel with four tabs (supply, first top-up, code exchange, month card); onShow opens the

@@ -1,6 +1,5 @@
 using cfg;
 using Net;
-using Object;
 using UnityEngine;
 using System;
 using friend.msg;

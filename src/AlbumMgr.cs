@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using battlelogic;
 
 /// <summary>
 /// Keeps track of which hero and equipment types the player has collected for the album, for the

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using cfg;
 using System.Collections.Generic;
+using battlelogic;
 
 public class BiwuPanel : View
 {

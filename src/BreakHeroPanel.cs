@@ -3,6 +3,7 @@ using hero;
 using hero.msg;
 using System.Collections.Generic;
 using UnityEngine;
+using battlelogic;
 
 /// <summary>
 /// 武将分解界面

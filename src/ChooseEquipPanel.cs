@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using UnityEngine;
+using battlelogic;
 
 /// <summary>
 /// Picks gear of one type for a hero. The list runs: the hero's current item, then owned items of

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using battlelogic;
 
 /// <summary>
 /// Popup that shows the hero or equipment just made by combining fragments.

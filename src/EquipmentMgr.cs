@@ -4,6 +4,7 @@ using formation.msg;
 using System.Collections.Generic;
 using UnityEngine;
 using static Utils;
+using battlelogic;
 
 public class EquipmentMgr : Singleton<EquipmentMgr>
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using formation.msg;
 using cfg;
+using battlelogic;
 
 
 /// <summary>

@@ -4,6 +4,7 @@ using FormationCfg = cfg.FormationCfg;
 using Net;
 
 using formation.msg;
+using battlelogic;
 
 /// <summary>
 /// Sorts troops by ascending position. The subtraction cannot overflow for slot numbers in the 1..4

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using formation.msg;
 using UnityEngine;
+using battlelogic;
 
 public class FormationPanel : View
 {

@@ -6,6 +6,7 @@ using cfg;
 using formation.msg;
 using arena.msg;
 using friend.msg;
+using battlelogic;
 /// <summary>
 /// 好友信息视图
 /// </summary>

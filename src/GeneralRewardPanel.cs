@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using battlelogic;
 
 /// <summary>
 /// Popup that lists the rewards of one drop in a fixed set of grid slots and, on accept, tells the

@@ -45,7 +45,7 @@ public sealed class HeadGeometry
 		mId = id;
 		mArmy = ArmyMgr.Instance.Get(mId);
         updateArmyTransform();
-        if(mArmy.side == CombatSide.Blue)
+        if(mArmy.side == Army.Side.Blue)
         {
     		// Blue units place the head straight behind their facing as seen on screen, so a point
     		// one unit ahead is projected to get that direction.

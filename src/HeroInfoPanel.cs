@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using battlelogic;
 
 /// <summary>
 /// Detail panel for one hero; onShow needs a HeroInfo as its parameter and hides the panel when

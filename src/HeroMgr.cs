@@ -4,6 +4,7 @@ using formation.msg;
 using practice.msg;
 using UnityEngine;
 using System.Collections.Generic;
+using battlelogic;
 
 /// <summary>
 /// Client-side hero roster kept in sync from server messages, with evolve tables, bond (lianXie)

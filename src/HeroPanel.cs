@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using cfg;
 using Net;
 using hero.msg;
+using battlelogic;
 
 public class HeroPanel : View {
     private const int PROPERTY_INDEX = 0;

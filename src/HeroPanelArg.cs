@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using battlelogic;
 
 /// <summary>
 /// Settings for opening the hero list. type is one of the TYPE_ constants, below TYPE_MAX.

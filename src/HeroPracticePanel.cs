@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using practice.msg;
 using UnityEngine;
 using cfg;
+using battlelogic;
 
 /// <summary>
 /// Screen for feeding spare hero cards into one chosen hero. It keeps the chosen hero id and a

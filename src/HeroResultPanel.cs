@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using cfg;
+using battlelogic;
 
 /// <summary>
 /// Result screen for strengthening a hero card: material cards fly into the main card, then an

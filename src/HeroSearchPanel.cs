@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using battlelogic;
 /// <summary>
 /// Hero recruit screen. It shows three draw types (copper, silver, gem), free-draw counts, the gem
 /// free-draw countdown, the drawn cards and a looping advert strip. Event subscriptions live only

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using hero.msg;
+using battlelogic;
 
 
 /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using cfg;
+using battlelogic;
 
 /// <summary>
 /// Hero picker shared by several flows; the caller passes a HeroSelectArg to onShow and reads the

@@ -10,6 +10,7 @@ using System.Collections;
 using packages.msg;
 using equipment.msg;
 using hero.msg;
+using battlelogic;
 
 public class JJCPanel : View
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using juntuan.msg;
 using Net;
 using UnityEngine;
+using battlelogic;
 
 public class JuntuanDuizhanPanel : View
 {

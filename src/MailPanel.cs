@@ -8,6 +8,7 @@ using mail.msg;
 using hero.msg;
 using equipment.msg;
 using cfg;
+using battlelogic;
 
 public class MailPanel : View
 {

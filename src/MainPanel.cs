@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using cfg;
+using battlelogic;
 /// <summary>
 /// Main screen view. It keeps the top bar (level, experience, food, stamina, gold, gems) in step
 /// with role events while shown, opens feature panels, and drives the red-dot hints and the

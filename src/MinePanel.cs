@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using activity.msg;
 using formation.msg;
+using battlelogic;
 
 /// <summary>
 /// Mine screen view. It owns the main menu, the own-mines pager, the explored (enemy) mine page and

@@ -4,6 +4,7 @@ using Net;
 using Share;
 using formation.msg;
 using arena.msg;
+using battlelogic;
 
 /// <summary>
 /// Shows a rival's lineup, name and power. onShow must receive a ShowArg, which also decides which

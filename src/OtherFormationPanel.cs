@@ -6,6 +6,7 @@ using Net;
 using cfg;
 using formation.msg;
 using juntuan.msg;
+using battlelogic;
 
 public class OtherFormationPanel : View {
 	public class Param {

@@ -1,6 +1,7 @@
 using System;
 using rank.msg;
 using cfg;
+using battlelogic;
 
 /// <summary>
 /// Leaderboard view with three tabs (level, zhanli, juntuan). Each tab clears its list and requests

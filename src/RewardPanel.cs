@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using cfg;
 using task.msg;
+using battlelogic;
 
 public class RewardPanel : View
 {

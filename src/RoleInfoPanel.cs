@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Net;
 using cfg;
+using battlelogic;
 
 /// <summary>
 /// Profile panel: role stats, food and naili refill countdowns, battle records and the formation's

@@ -1,6 +1,7 @@
 using UnityEngine;
 using cfg;
 using emperor.msg;
+using battlelogic;
 
 /// <summary>
 /// Client-side copy of the player's level, currencies and VIP data; food and naili are also

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using cfg;
 using chapter.msg;
+using battlelogic;
 
 /// <summary>
 /// 扫荡面板

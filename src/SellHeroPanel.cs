@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using hero.msg;
+using battlelogic;
 
 /// <summary>
 /// Lets the player mark sellable heroes, shows the count and total price, and sends one sell

@@ -184,7 +184,7 @@ public class Soldier : Role
         // Only archers that are standing, alive and facing an attacked army fire.
         if (mType == Type.Gong && !this.mMoving && mArmy.AttackingArmy != null && !mDead && !mDying)
         {
-            ArrowRenderer.ArrowColor arrowColor = mArmy.side == Side.ME ? ArrowRenderer.ArrowColor.Blue : ArrowRenderer.ArrowColor.Red;
+            ArrowRenderer.ArrowColor arrowColor = mArmy.side == Army.Side.Blue ? ArrowRenderer.ArrowColor.Blue : ArrowRenderer.ArrowColor.Red;
             ArrowRenderer.Instance.AddArrow(position + Vector3.up * 2.0f,
                 mArmy.AttackingArmy.position + new Vector3(UnityEngine.Random.Range(-2.0f, 2.0f), 0, UnityEngine.Random.Range(-2.0f, 2.0f)), arrowColor);
         }

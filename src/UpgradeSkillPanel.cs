@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using cfg;
+using battlelogic;
 
 /// <summary>
 /// This panel keeps a selected hero and skill, along with alert ids for the cases that block a

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using cfg;
 using packages.msg;
 using UnityEngine;
-using Utils = Utils;
-using View = View;
+using battlelogic;
 
 /// <summary>
 /// Screen listing the chapters of one type, the current chapter's stage map, star-tier rewards and

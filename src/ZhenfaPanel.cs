@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using cfg;
 using formation.msg;
+using battlelogic;
 
 
 /// <summary>
