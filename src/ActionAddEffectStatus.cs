@@ -73,7 +73,7 @@ public class ActionAddEffectStatus : Action
 				// A new looping effect goes on the general, run by the main or vice manager. Loop
 				// effects call onFinish right after they start.
 				ActionManager actionManager = mIsMain ? Singleton<BattleMgr>.Instance.MainActionManager : Singleton<BattleMgr>.Instance.ViceActionManager;
-				ActionEffect actionEffect = actionManager.CreateAction(Action.Type.Effect) as ActionEffect;
+				ActionEffect actionEffect = actionManager.CreateAction(Action.Type.Effect, -1) as ActionEffect;
 				actionEffect.Init(army.general.gameObject, cfg.resource, true, 0, 0);
 				actionEffect.onFinish += OnEffectFinish;
 				Singleton<StatusEffectMgr>.Instance.Add(actionEffect, mId, mStatusId);

@@ -111,7 +111,7 @@ public class ActivityMgr : Singleton<ActivityMgr> {
 	{
 		GeneralRewardPanel.RewardContext reward = new GeneralRewardPanel.RewardContext();
 		reward.dropDetail = msg.dropDetail;
-		ViewManager.GetInstance().ShowView<GeneralRewardPanel>(context:reward);
+		ViewManager.GetInstance().ShowView<GeneralRewardPanel>(param:reward);
 	}
 
 	public void CDKeyExchange(string cdkey)

@@ -77,7 +77,7 @@ public class ArenaPanel : View
 
         // The click still passes the FunctionActivateMgr check, so the inactive button may show a
         // limit message instead of opening.
-        if (!Singleton<FunctionActivateMgr>.Instance.CheckTiantiLimit())
+        if (!Singleton<FunctionActivateMgr>.Instance.CheckTiantiLimit(true))
         {
             return;
         }
@@ -89,7 +89,7 @@ public class ArenaPanel : View
     {
         Singleton<AudioMgr>.Instance.PlayClickButton();
 
-        if (!Singleton<FunctionActivateMgr>.Instance.CheckBiwuLimit())
+        if (!Singleton<FunctionActivateMgr>.Instance.CheckBiwuLimit(true))
         {
             return;
         }

@@ -406,11 +406,11 @@ public class Army
 			{
 				if (mArmyData.btBattleArray[i, j] != 0)
 				{
-					Vector3 pos = new Vector3(j * mArmyData.fSpaceHor, 0, -i * mArmyData.fSpaceVer);
+					Vector3 soldierPosition = new Vector3(j * mArmyData.fSpaceHor, 0, -i * mArmyData.fSpaceVer);
 					
 					GameObject soldier = new GameObject("Soldier_" + i + "_" + j);
 					soldier.transform.parent = target.transform;
-					soldier.transform.localPosition = pos - offset;
+					soldier.transform.localPosition = soldierPosition - offset;
 					soldier.transform.localRotation = Quaternion.identity;
 					
 					Role role = RoleCreater.Create(mSoldierType);

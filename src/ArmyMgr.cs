@@ -515,7 +515,7 @@ public class ArmyMgr : Singleton<ArmyMgr>
 
             Singleton<SpearPathRenderer>.Instance.AddPointLine(each.id);
 
-            army.Instantiate(each, Army.Side.Blue, new Vector3(pos.x * factor, 0, pos.y * factor),
+            army.Instantiate(each, Army.Side.Blue, new Vector3((float)pos.x * factor, 0, (float)pos.y * factor),
                 Quaternion.LookRotation(Vector3.forward));
             mListArmyAll.Add(army);
             mDicArmy[each.id] = army;
@@ -533,7 +533,7 @@ public class ArmyMgr : Singleton<ArmyMgr>
 
             Singleton<SpearPathRenderer>.Instance.AddPointLine(each.id);
 
-            army.Instantiate(each, Army.Side.Red, new Vector3(pos.x * reverseFactor, 0, pos.y * reverseFactor),
+            army.Instantiate(each, Army.Side.Red, new Vector3((float)pos.x * reverseFactor, 0, (float)pos.y * reverseFactor),
                 Quaternion.LookRotation(Vector3.back));
             mListArmyAll.Add(army);
             mDicArmy[each.id] = army;
@@ -558,14 +558,14 @@ public class ArmyMgr : Singleton<ArmyMgr>
         if (side == Army.Side.Blue)
         {
             int easyFactor = factor;
-            army.Instantiate(hero, side, new Vector3(pos.x * easyFactor, 0, pos.y * easyFactor),
+            army.Instantiate(hero, side, new Vector3((float)pos.x * easyFactor, 0, (float)pos.y * easyFactor),
                 Quaternion.identity);
             mListArmyBlue.Add(army);
         }
         else
         {
             int easyReverseFactor = reverseFactor;
-            army.Instantiate(hero, side, new Vector3(pos.x * easyReverseFactor, 0, pos.y * easyReverseFactor),
+            army.Instantiate(hero, side, new Vector3((float)pos.x * easyReverseFactor, 0, (float)pos.y * easyReverseFactor),
                 Quaternion.LookRotation(Vector3.back));
             mListArmyRed.Add(army);
         }

@@ -169,7 +169,7 @@ public class AudioMgr : Singleton<AudioMgr> {
                 {
                     // The volume is reapplied every tick, so SetSoundVolume reaches sounds already
                     // playing within a second.
-                    audioSource.volume = audioContext.audioCfg.volume*this.mSoundVolume;
+                    audioSource.volume = (float)audioContext.audioCfg.volume*this.mSoundVolume;
                 }
             }
 
@@ -413,7 +413,7 @@ public class AudioMgr : Singleton<AudioMgr> {
             mMusicAudioSource.loop = audioContext.audioCfg.loopInterval == 0;
         }
         // Example: cfg volume 0.8 and music volume 0.5 give 0.4.
-        mMusicAudioSource.volume = mMusicAudioContext.audioCfg.volume*this.mMusicVolume;
+        mMusicAudioSource.volume = (float)mMusicAudioContext.audioCfg.volume*this.mMusicVolume;
         mMusicAudioSource.Play();
 
         mPlayingMusic = true;
@@ -442,11 +442,11 @@ public class AudioMgr : Singleton<AudioMgr> {
         if (audioSource)
         {
             audioSource.loop = audioContext.audioCfg.loop;
-            audioSource.minDistance = audioContext.audioCfg.minDistance;
-            audioSource.maxDistance = audioContext.audioCfg.maxDistance;
+            audioSource.minDistance = (float)audioContext.audioCfg.minDistance;
+            audioSource.maxDistance = (float)audioContext.audioCfg.maxDistance;
             // Linear rolloff makes the sound silent beyond maxDistance.
             audioSource.rolloffMode = AudioRolloffMode.Linear;
-            audioSource.volume = audioContext.audioCfg.volume* this.mSoundVolume;
+            audioSource.volume = (float)audioContext.audioCfg.volume* this.mSoundVolume;
             audioSource.Play();
         }
 
@@ -799,7 +799,7 @@ public class AudioMgr : Singleton<AudioMgr> {
         {
             // When music has a context, this overwrites the plain assignment above with the
             // product of both volumes.
-            mMusicAudioSource.volume = mMusicVolume * mMusicAudioContext.audioCfg.volume;
+            mMusicAudioSource.volume = mMusicVolume * (float)mMusicAudioContext.audioCfg.volume;
         }
     }
 

@@ -88,7 +88,7 @@ public class BattleFieldCamera : Singleton<BattleFieldCamera>
 
         // Every camera coroutine runs on this component, so Reset stopping it ends them all
         // together.
-        mEmptyComponent = mCamera.gameObject.AddComponentIfNotExist<EmptyComponent>();
+        mEmptyComponent = Utils.AddComponentIfNotExist<EmptyComponent>(mCamera.gameObject);
 
         FreeCameraCtrl freeCameraCtrl = mCamera.gameObject.GetComponent<FreeCameraCtrl>();
 

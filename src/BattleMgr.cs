@@ -453,7 +453,7 @@ public class BattleMgr : Singleton<BattleMgr>
         cfg.BackupBattlePosCfg posCfg = cfg.BackupBattlePosCfg.Get(posId);
         // Position config is stored from the attacker's view; the defender's slot is mirrored
         // through the origin.
-        Vector3 pos = new Vector3(posCfg.x * (attacker ? 1 : -1), 0f, posCfg.y * (attacker ? 1 : -1));
+        Vector3 pos = new Vector3((float)posCfg.x * (attacker ? 1 : -1), 0f, (float)posCfg.y * (attacker ? 1 : -1));
         // Clearance starts at 6 and grows to 1.5 times the largest collision radius seen so far.
         // Example: after a unit of radius 5 the clearance is 7.5, which applies to that unit and
         // every unit checked after it.

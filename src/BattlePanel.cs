@@ -661,7 +661,7 @@ public class BattlePanel : View {
                         ScenarioEvent.OnScenarioEnd = OnGuanyuSkillScenarioEnd;
                         bigPause(true);
                         SetShowMainUI(false);
-                        Singleton<ScenarioMgr>.Instance.PlayScenario(101);
+                        Singleton<ScenarioMgr>.Instance.PlayScenario(101, null);
                     }
                     else
                         if (Singleton<BattleMgr>.Instance.GetHero(armyId).name == Utils.GetString(TXT_ZHANGFEI_NAME) && (!mZhangfeiSkill))
@@ -671,7 +671,7 @@ public class BattlePanel : View {
                             ScenarioEvent.OnScenarioEnd = OnZhangfeiSkillScenarioEnd;
                             bigPause(true);
                             SetShowMainUI(false);
-                            Singleton<ScenarioMgr>.Instance.PlayScenario(108);
+                            Singleton<ScenarioMgr>.Instance.PlayScenario(108, null);
                         }
                         else
                             if (Singleton<BattleMgr>.Instance.GetHero(armyId).name == Utils.GetString(TXT_LIUBEI_NAME) && (!mLiubeiSkill))
@@ -681,7 +681,7 @@ public class BattlePanel : View {
                                 ScenarioEvent.OnScenarioEnd = OnLiubeiSkillScenarioEnd;
                                 bigPause(true);
                                 SetShowMainUI(false);
-                                Singleton<ScenarioMgr>.Instance.PlayScenario(107);
+                                Singleton<ScenarioMgr>.Instance.PlayScenario(107, null);
                             }
                 }
             }
@@ -1152,7 +1152,7 @@ public class BattlePanel : View {
         ScenarioEvent.OnScenarioEnd = OnNanhuaScenarioEnd;
         bigPause(true);
         SetShowMainUI(false);
-        Singleton<ScenarioMgr>.Instance.PlayScenario(103);
+        Singleton<ScenarioMgr>.Instance.PlayScenario(103, null);
         yield return 0;
     }
 
@@ -1686,7 +1686,7 @@ public class BattlePanel : View {
             ScenarioEvent.OnScenarioEnd = OnCaocaoBackupScenarioEnd;
             bigPause(true);
             SetShowMainUI(false);
-            Singleton<ScenarioMgr>.Instance.PlayScenario(104);
+            Singleton<ScenarioMgr>.Instance.PlayScenario(104, null);
             while (mPlayingScenario)
             {
                 yield return true;
@@ -1836,7 +1836,7 @@ public class BattlePanel : View {
         ScenarioEvent.OnScenarioEnd = OnLiubeiRetreatScenarioEnd;
         bigPause(true);
         SetShowMainUI(false);
-        Singleton<ScenarioMgr>.Instance.PlayScenario(106);
+        Singleton<ScenarioMgr>.Instance.PlayScenario(106, null);
         while (mPlayingScenario)
         {
             yield return true;
@@ -1889,13 +1889,13 @@ public class BattlePanel : View {
                 SetShowMainUI(false);
                 if (!mZhangjiaoFirstSkill)
                 {
-                    Singleton<ScenarioMgr>.Instance.PlayScenario(102);
+                    Singleton<ScenarioMgr>.Instance.PlayScenario(102, null);
                     mZhangjiaoFirstSkill = true;
                 }
                 else
                     if (!mZhangjiaoSecondSkill)
                     {
-                        Singleton<ScenarioMgr>.Instance.PlayScenario(105);
+                        Singleton<ScenarioMgr>.Instance.PlayScenario(105, null);
                         mZhangjiaoSecondSkill = true;
                     }
                 while (mPlayingScenario)
@@ -2218,13 +2218,13 @@ public class BattlePanel : View {
         {
             mPlayingScenario = true;
             ScenarioEvent.OnScenarioEnd = OnScenarioEnd;
-            Singleton<ScenarioMgr>.Instance.PlayScenario(scenarioId);
+            Singleton<ScenarioMgr>.Instance.PlayScenario(scenarioId, null);
         }
         if (Singleton<BattleMgr>.Instance.IsDemoBattle())
         {
             mPlayingScenario = true;
             ScenarioEvent.OnScenarioEnd = OnScenarioEnd;
-            Singleton<ScenarioMgr>.Instance.PlayScenario(100);
+            Singleton<ScenarioMgr>.Instance.PlayScenario(100, null);
         }
     }
 
@@ -2238,7 +2238,7 @@ public class BattlePanel : View {
         {
             mPlayingScenario = true;
             ScenarioEvent.OnScenarioEnd = OnScenarioEnd;
-            Singleton<ScenarioMgr>.Instance.PlayScenario(scenarioId);
+            Singleton<ScenarioMgr>.Instance.PlayScenario(scenarioId, null);
         }
     }
 

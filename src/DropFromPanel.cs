@@ -225,28 +225,28 @@ public class DropFromPanel : View
 						string js = string.Empty;
 						switch (chapterCfg.type)
 						{
-							case (int)ChapterType.ChapterType_Normal:
+							case ChapterType.PuTong:
 								type = Utils.GetString(TXT_PUTONG);
 								break;
-							case (int)ChapterType.ChapterType_Elite:
+							case ChapterType.YingXiong:
 								type = Utils.GetString(TXT_JINGYING);
 								break;
-							case (int)ChapterType.ChapterType_Money:
-							case (int)ChapterType.ChapterType_Exp:
-							case (int)ChapterType.ChapterType_AWK_Soldier:
-							case (int)ChapterType.ChapterType_Soldier:
+							case ChapterType.ZhuanJiXianren:
+							case ChapterType.ZhuanJiShu:
+							case ChapterType.ZhuanJiWei:
+							case ChapterType.ZhuanJiWu:
 								type = Utils.GetString(TXT_ZHUANJI);
 								break;
-							case (int)ChapterType.ChapterType_Coin:
+							case ChapterType.JinQian:
 								type = Utils.GetString(TXT_JINQIAN);
 								break;
-							case (int)ChapterType.ChapterType_TreasureExp:
+							case ChapterType.JingYan:
 								type = Utils.GetString(TXT_JINGYAN);
 								break;
 						}
 						// Only non-normal chapters show a remaining-count suffix, e.g. fightCount
 						// 5 and kill 2 give remaining 3 of 5.
-						if (chapterCfg.type != (int)ChapterType.ChapterType_Normal)
+						if (chapterCfg.type != ChapterType.PuTong)
 						{
 							if (stage != null)
 							{

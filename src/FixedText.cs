@@ -12,7 +12,7 @@ public class FixedText : MonoBehaviour
         UILabel label = this.gameObject.GetComponent<UILabel>();
         try
         {
-            string str = txtId.GetString();
+            string str = Utils.GetString(txtId);
             label.text = str;
         }
         catch(System.Exception e)

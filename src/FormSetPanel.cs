@@ -161,7 +161,7 @@ public class FormSetPanel : View
         for (int i = 0; i < formCfg.positions.Count; i++)
         {
             var pos = formCfg.positions[i];
-            m_positions[i].transform.localPosition = new Vector3(pos.uix, pos.uiy, 0);
+            m_positions[i].transform.localPosition = new Vector3((float)pos.uix, (float)pos.uiy, 0);
         }
         
         // 头像

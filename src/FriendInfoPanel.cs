@@ -78,7 +78,7 @@ public class FriendInfoPanel : View
 
     protected override void onInit()
     {
-        layer = View.Layer.Tip;
+        layer = View.LAYER_UP_DIALOG;
 
         UIEventListener.Get(btn_back).onClick = this.OnClickBack;
         UIEventListener.Get(btn_battle).onClick = this.OnClickBattle;

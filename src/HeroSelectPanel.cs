@@ -69,7 +69,7 @@ public class HeroSelectPanel : View
         }
         
         mSelectArg = param as HeroSelectArg;
-        if (mSelectArg.mode == HeroSelectArg.Mode.Common)
+        if (mSelectArg.mode == HeroSelectArg.Mode.Normal)
         {
             txt_hint.SetActive(false);
         }
@@ -198,7 +198,7 @@ public class HeroSelectPanel : View
 
                 // 采矿判断
                 bool gray = false;
-                if (mSelectArg.mode == HeroSelectArg.Mode.Common)
+                if (mSelectArg.mode == HeroSelectArg.Mode.Normal)
                 {
                     gHead.m_dead.SetActive(false);
                     gHead.m_exploiting.SetActive(false);

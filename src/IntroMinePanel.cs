@@ -82,7 +82,7 @@ public class IntroMinePanel : View
 	{
 		showHole(-1);
 		// mDialogIdx moves forward on each call, so each call shows the next configured line.
-		SetLabelText(txt_dialog, mFunctionActivateCfg.dialogs[mDialogIdx++].GetString());
+		SetLabelText(txt_dialog, Utils.GetString(mFunctionActivateCfg.dialogs[mDialogIdx++]));
 		m_dialog.SetActive(true);
 
 		// Starts the typing effect again on the text that was just set.

@@ -80,7 +80,7 @@ public class IntroTrialPanel : View
 	{
 		m_hole.gameObject.SetActive(false);
 		// mDialogIdx moves forward on each call, so each call shows the next configured line.
-		SetLabelText(txt_dialog, mFunctionActivateCfg.dialogs[mDialogIdx++].GetString());
+		SetLabelText(txt_dialog, Utils.GetString(mFunctionActivateCfg.dialogs[mDialogIdx++]));
 		m_dialog.SetActive(true);
 
 		mDisplayText.Reset();

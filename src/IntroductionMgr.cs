@@ -465,40 +465,40 @@ public class IntroductionMgr : Singleton<IntroductionMgr> {
         // leaves its id at 0.
         foreach (IntroductionCfg cfg in IntroductionCfg.GetAll().Values) {
             switch (cfg.type) {
-                case (int)IntroductionCfg.Type.SEARCH:
+                case IntroductionType.Search:
                     searchIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.MODIFY_FORMATION:
+                case IntroductionType.Formation:
                     formIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.STAGE:
+                case IntroductionType.Stage:
                     stageIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.UPGRADE:
+                case IntroductionType.Upgrade:
                     upgradeIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.REWARD:
+                case IntroductionType.Award:
                     awardIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.EQUIP:
+                case IntroductionType.GetEquip:
                     equipIntroducitonId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.EVOLVE:
+                case IntroductionType.EvolveHero:
                     evolveIntroducitonId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.JIBAN:
+                case IntroductionType.OpenJiBan:
                     jiBanIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.OPEN_HERO_CHAPTER:
+                case IntroductionType.OpenHeroChapter:
                     openHeroChapterId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.XIULIAN:
+                case IntroductionType.XiuLian:
                     xiuLianIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.JIASU:
+                case IntroductionType.JiaSu:
                     jiaSuIntroductionId = cfg.id;
                     break;
-                case (int)IntroductionCfg.Type.TUOGUAN:
+                case IntroductionType.TuoGuan:
                     tuoGuanIntroductionId = cfg.id;
                     break;
                 default:

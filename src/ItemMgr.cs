@@ -268,6 +268,28 @@ public class ItemMgr : Singleton<ItemMgr>
     }
 
     /// <summary>
+    /// Kinds of reward row (ItemDescInfo.type and the keys of DropDetail.dropProps): the drop types
+    /// set above. COLLECTION_FRAG is the random card row, whose extra is a quality.
+    /// </summary>
+    public enum ItemType
+    {
+        CURRENCY = ItemsCfg.USE_TYPE_PROP_GEM,
+        ITEM = ItemsCfg.TYPE_DROP_ITEM,
+        HERO = ItemsCfg.TYPE_DROP_HERO,
+        EQUIPMENT = ItemsCfg.TYPE_DROP_EQUIP,
+        COLLECTION_FRAG = CommonDefine.REWARD_TYPE_RANDOM_CARD,
+    }
+
+    /// <summary>
+    /// Fragment kinds of item, as held in ItemsCfg.type.
+    /// </summary>
+    public enum ItemSubType
+    {
+        FRAGNMENT = ItemsCfg.TYPE_EQUIP,
+        HERO_STEP = ItemsCfg.TYPE_HERO,
+    }
+
+    /// <summary>
     /// Resolves the table itself and includes the random card row when the table has one.
     /// </summary>
     public List<ItemDescInfo> GetDropDetailInfo(int dropTableId)

@@ -390,7 +390,7 @@ public class JJCPanel : View
                     cfg.ItemsCfg item = cfg.ItemsCfg.Get(itemTypeId);
                     SetUISpriteName(cell.m_frame, ItemMgr.GetItemFrameSpriteName(itemTypeId));
                     // The fragment overlay is shown only for hero and equipment fragment items.
-                    cell.m_frag_mask.SetActive(item.type == (int)ItemType.Hero_Fragment || item.type == (int)ItemType.Equip_Fragment);
+                    cell.m_frag_mask.SetActive(item.type == (int)ItemType.HeroFrag || item.type == (int)ItemType.EuipFrag);
                     SetUISpriteName(cell.m_frag_mask, ItemMgr.GetFragAtlasSprite(item.type));
                 }
                 else

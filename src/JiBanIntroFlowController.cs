@@ -18,7 +18,7 @@ public class JiBanIntroFlowController : IntroFlowController
     {
         foreach (var introCfg in cfg.IntroductionCfg.GetAllList())
         {
-            if (introCfg.type == (int)cfg.IntroductionCfg.Type.JIBAN)
+            if (introCfg.type == cfg.IntroductionType.OpenJiBan)
             {
                 var list = new System.Collections.Generic.List<string>();
                 foreach (var id in introCfg.dialogs)

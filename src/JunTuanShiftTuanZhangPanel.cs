@@ -57,7 +57,7 @@ public class JunTuanShiftTuanZhangPanel : View {
 		uiScrollPanel2.Clear();
 		// Only the leader gets a list; for anyone else the scroll panel stays empty and list keeps
 		// its previous value.
-		if (JunTuanMgr.Instance.Job == JunTuanMgr.RoleJob.Zhang) {
+		if (JunTuanMgr.Instance.Job == (int)JunTuanJob.TUANZHANG) {
 			list = JunTuanMgr.Instance.GetFuTuanZhang();
 			uiScrollPanel2.Reset(list.Count, FillCell);
 		}
@@ -75,7 +75,7 @@ public class JunTuanShiftTuanZhangPanel : View {
 	void OnClickShift(GameObject go) {
 		// Role is checked again at click time because it may have changed since the panel was
 		// shown.
-		if (JunTuanMgr.Instance.Job != JunTuanMgr.RoleJob.Zhang) {
+		if (JunTuanMgr.Instance.Job != (int)JunTuanJob.TUANZHANG) {
 			AlertBox.Show(NOT_TUANZHANG_TIP);
 			return;
 		}

@@ -462,7 +462,7 @@ public class MinePanel : View
 
         arg.onSelectFinished = OnSelectExploitHeroFinished;
 
-        ViewManager.GetInstance().ShowView<HeroSelectPanel>(arg: arg);
+        ViewManager.GetInstance().ShowView<HeroSelectPanel>(param: arg);
     }
 
     /// <summary>
@@ -875,7 +875,7 @@ public class MinePanel : View
 
         arg.onSelectFinished = OnSelectRobHeroFinished;
 
-        ViewManager.GetInstance().ShowView<HeroSelectPanel>(arg: arg);
+        ViewManager.GetInstance().ShowView<HeroSelectPanel>(param: arg);
     }
 
     /// <summary>
@@ -908,7 +908,7 @@ public class MinePanel : View
         OtherFormationPanel.Param param = new OtherFormationPanel.Param();
         param.formation = Singleton<FormationMgr>.Instance.MakeFormation(heroList);
         param.mode = OtherFormationPanel.Param.Mode.Rob;
-        ShowChildView<OtherFormationPanel>(arg: param);
+        ShowChildView<OtherFormationPanel>(param: param);
     }
 
     /// <summary>
@@ -1028,7 +1028,7 @@ public class MinePanel : View
                 arg.onSelectFinished = OnSelectHeroFinished;
 
                 // Shown modal, unlike the non-modal selectors used for new mines and raids.
-                ViewManager.GetInstance().ShowModalView<HeroSelectPanel>(arg: arg);
+                ViewManager.GetInstance().ShowModalView<HeroSelectPanel>(param: arg);
 
                 break;
             case Operation.SetMain:
@@ -1323,7 +1323,7 @@ public class MinePanel : View
         // OnHideFormSet reactivates it and sends the edited formation.
         gameObject.SetActive(false);
         ViewManager.GetInstance().AddOnHideEvent<FormSetPanel>(OnHideFormSet);
-        ViewManager.GetInstance().ShowView<FormSetPanel>(arg: mineInfo1.formation);
+        ViewManager.GetInstance().ShowView<FormSetPanel>(param: mineInfo1.formation);
     }
 
     /// <summary>

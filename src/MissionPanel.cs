@@ -99,7 +99,7 @@ public class MissionPanel : View {
 	}
 
 	private void fillMission(GMissionCell gMissionCell, task.msg.TaskInfo taskInfo) {
-		cfg.TaskCfg cfg = cfg.TaskCfg.Get(taskInfo.taskTypeId);
+		cfg.TaskCfg cfg = global::cfg.TaskCfg.Get(taskInfo.taskTypeId);
 
 		View.SetLabelText(gMissionCell.txt_name, cfg.name);
 		View.SetLabelText(gMissionCell.txt_desc, cfg.desc);
@@ -126,7 +126,7 @@ public class MissionPanel : View {
 			}
 		}
 
-		uint progressMax = taskInfo.progressMax;
+		int progressMax = taskInfo.progressMax;
 		// Exactly one of get, go and received is active: get when progress reached the maximum but
 		// unclaimed, received when rewarded, go otherwise.
 		if (!taskInfo.rewarded && taskInfo.progress >= progressMax) {
@@ -174,23 +174,23 @@ public class MissionPanel : View {
 				int chapterType = -1;
 				switch (taskCfg.dest) {
 				case 1:
-					chapterType = (int)chapter.msg.ChapterType.Daily; break;
+					chapterType = (int)cfg.ChapterType.PuTong; break;
 				case 2:
-					chapterType = (int)chapter.msg.ChapterType.Express; break;
+					chapterType = (int)cfg.ChapterType.YingXiong; break;
 				case 3:
 					// Picks the first open chapter of Money1 to Money4 in that order, checking
 					// only the first chapter of each type.
-					List<Chapter> entity = ChapterMgr.Instance.GetChaptersByType((int)(chapter.msg.ChapterType.Money1));
-					if (entity.Count > 0 && entity[0].open) chapterType = (int)chapter.msg.ChapterType.Money1;
+					List<Chapter> entity = ChapterMgr.Instance.GetChaptersByType((int)(cfg.ChapterType.ZhuanJiXianren));
+					if (entity.Count > 0 && entity[0].open) chapterType = (int)cfg.ChapterType.ZhuanJiXianren;
 					else {
-						entity = ChapterMgr.Instance.GetChaptersByType((int)(chapter.msg.ChapterType.Money2));
-						if (entity.Count > 0 && entity[0].open) chapterType = (int)(chapter.msg.ChapterType.Money2);
+						entity = ChapterMgr.Instance.GetChaptersByType((int)(cfg.ChapterType.ZhuanJiShu));
+						if (entity.Count > 0 && entity[0].open) chapterType = (int)(cfg.ChapterType.ZhuanJiShu);
 						else {
-							entity = ChapterMgr.Instance.GetChaptersByType((int)(chapter.msg.ChapterType.Money3));
-							if (entity.Count > 0 && entity[0].open) chapterType = (int)(chapter.msg.ChapterType.Money3);
+							entity = ChapterMgr.Instance.GetChaptersByType((int)(cfg.ChapterType.ZhuanJiWei));
+							if (entity.Count > 0 && entity[0].open) chapterType = (int)(cfg.ChapterType.ZhuanJiWei);
 							else {
-								entity = ChapterMgr.Instance.GetChaptersByType((int)(chapter.msg.ChapterType.Money4));
-								if (entity.Count > 0 && entity[0].open) chapterType = (int)(chapter.msg.ChapterType.Money4);
+								entity = ChapterMgr.Instance.GetChaptersByType((int)(cfg.ChapterType.ZhuanJiWu));
+								if (entity.Count > 0 && entity[0].open) chapterType = (int)(cfg.ChapterType.ZhuanJiWu);
 								else {
 									// Leaves only the inner switch; execution continues to the
 									// destParam check with chapterType still -1.

@@ -7,7 +7,7 @@ public class OpenHeroChapterIntroFlowController : IntroFlowController
 
     protected override void onInit() {
         foreach (var introCfg in cfg.IntroductionCfg.GetAllList()) {
-            if (introCfg.type == (int)cfg.IntroductionCfg.Type.OPEN_HERO_CHAPTER) {
+            if (introCfg.type == cfg.IntroductionType.OpenHeroChapter) {
                 var list = new System.Collections.Generic.List<string>();
                 foreach (var id in introCfg.dialogs) {
                     list.Add(Utils.GetString(id));

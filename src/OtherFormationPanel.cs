@@ -224,8 +224,8 @@ public class OtherFormationPanel : View {
 
 		// Slots 3 and 4 stay closed until the matching hero-count feature is unlocked; a click
 		// there does nothing, not even setting mOperationPos.
-		if (pos == 3 && !Singleton<FunctionActivateMgr>.Instance.CheckThreeHeroLimit()) return;
-		if (pos == 4 && !Singleton<FunctionActivateMgr>.Instance.CheckFourHeroLimit()) return;
+		if (pos == 3 && !Singleton<FunctionActivateMgr>.Instance.CheckThreeHeroLimit(true)) return;
+		if (pos == 4 && !Singleton<FunctionActivateMgr>.Instance.CheckFourHeroLimit(true)) return;
 
 		mOperationPos = pos;
 
@@ -403,10 +403,10 @@ public class OtherFormationPanel : View {
 
 			if (heroId > 0) {
 				if (isValid(heroId, mOperationPos)) {
-					Singleton<FormationMgr>.Instance.SetHeroByPosition(mFormation, mOperationPos);
+					Singleton<FormationMgr>.Instance.SetHeroByPosition(mFormation, mOperationPos, 0);
 				}
 			} else
-				Singleton<FormationMgr>.Instance.SetHeroByPosition(mFormation, mOperationPos);
+				Singleton<FormationMgr>.Instance.SetHeroByPosition(mFormation, mOperationPos, 0);
 
 		} else {
 			// 设置武将

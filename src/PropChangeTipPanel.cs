@@ -72,7 +72,7 @@ public class PropChangeTipPanel : View
     protected override void onInit()
     {
         mHideSceneOnShow = false;
-        layer = (int)ViewManager.ViewLayer.TOOL_TIP_LAYER;
+        layer = LAYER_TOPPEST;
         mAtlas = Utils.GetString(TXT_ATLAS);
     }
 

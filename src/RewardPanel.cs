@@ -389,7 +389,7 @@ GNewbieRewardCell m_cell_2;
         // at level 5, grids 0 to 3 show as received and grid 4 shows as received only once it has
         // been claimed.
         int completedLevel = taskCfg.level - 1;
-        List<int> listTaskTypeId = Singleton<TaskMgr>.Instance.GetTaskTypeIdsByType(TaskType.SIGN);
+        List<int> listTaskTypeId = Singleton<TaskMgr>.Instance.GetTaskTypeIdsByType(TaskType.Qiandao);
 
         for (int i = 0; i < m_sign_reward_grids.Length; i++)
         {
@@ -500,14 +500,14 @@ GNewbieRewardCell m_cell_2;
         View.SetLabelText(gRewardGrid.txt_reward_amount, itemDescInfo.num.ToString());
         // Equipment and heroes take their icon and frame from their own configs. Everything else
         // uses the item icon. Soul frames use the extra value as a quality.
-        if (itemDescInfo.type == ItemType.EQUIP)
+        if (itemDescInfo.type == ItemsCfg.TYPE_DROP_EQUIP)
         {
             EquipmentCfg equipmentCfg = EquipmentCfg.Get((int)itemDescInfo.extra);
 
             View.SetUISpriteName(gRewardGrid.m_reward_icon, equipmentCfg.atlas, equipmentCfg.picPath, false);
             View.SetUISpriteName(gRewardGrid.m_reward_frame, EquipmentMgr.GetEquipFrameAtlasSprite(equipmentCfg.quality), false);
         }
-        else if (itemDescInfo.type == ItemType.ROLE)
+        else if (itemDescInfo.type == ItemsCfg.TYPE_DROP_HERO)
         {
             HeroCfg heroCfg = HeroCfg.Get((int)itemDescInfo.extra);
             HeroModelCfg heroModelCfg = HeroModelCfg.Get(heroCfg.modelId);
@@ -518,7 +518,7 @@ GNewbieRewardCell m_cell_2;
         else
         {
             View.SetUISpriteName(gRewardGrid.m_reward_icon, itemDescInfo.icon, false);
-            if (itemDescInfo.type == ItemType.SOUL)
+            if (itemDescInfo.type == CommonDefine.REWARD_TYPE_RANDOM_CARD)
             {
                 View.SetUISpriteName(gRewardGrid.m_reward_frame, HeroMgr.GetHeadFrameName((int)itemDescInfo.extra), false);
             }
@@ -530,12 +530,12 @@ GNewbieRewardCell m_cell_2;
 
         // Plain items override the frame chosen above with the frame for that item id. Only
         // fragment types show the fragment mask.
-        if (itemDescInfo.type == ItemType.ITEM)
+        if (itemDescInfo.type == ItemsCfg.TYPE_DROP_ITEM)
         {
             int itemId = (int) itemDescInfo.extra;
             cfg.ItemsCfg itemCfg = cfg.ItemsCfg.Get(itemId);
             View.SetUISpriteName(gRewardGrid.m_reward_frame, ItemMgr.GetItemFrameSpriteName(itemId), false);
-            gRewardGrid.m_frag_mask.SetActive(itemCfg.type == ItemType.Material_Frag || itemCfg.type == ItemType.Paper_Frag);
+            gRewardGrid.m_frag_mask.SetActive(itemCfg.type == ItemType.EuipFrag || itemCfg.type == ItemType.HeroFrag);
 			View.SetUISpriteName(gRewardGrid.m_frag_mask, ItemMgr.GetFragAtlasSprite(itemCfg.type), false);
         }
         else
@@ -556,13 +556,13 @@ GNewbieRewardCell m_cell_2;
         ItemMgr.ItemDescInfo refItemDescInfo = UIContext.Get<ItemMgr.ItemDescInfo>(go);
         switch (refItemDescInfo.type)
         {
-            case ItemType.ITEM:
+            case ItemsCfg.TYPE_DROP_ITEM:
                 ViewManager.GetInstance().ShowModalView<ItemDescPanel>(-1, (int)refItemDescInfo.extra);
                 break;
-            case ItemType.ROLE :
+            case ItemsCfg.TYPE_DROP_HERO :
                 ViewManager.GetInstance().ShowModalView<HeroInfoPanel>(-1, new HeroInfo((int)refItemDescInfo.extra));
                 break;
-            case ItemType.EQUIP:
+            case ItemsCfg.TYPE_DROP_EQUIP:
                 EquipContext context = new EquipContext();
                 context.equipTypeId = (int)refItemDescInfo.extra;
                 ViewManager.GetInstance().ShowModalView<EquipmentInfoPanel>(-1, context);
@@ -1035,7 +1035,7 @@ GNewbieRewardCell m_cell_2;
 
         switch (taskCfg.type)
         {
-            case TaskType.ACHIEVEMENT :
+            case TaskType.Chengjiu :
                 UIScrollPanel2 scrollPanel = scp_achievement_rewards.GetComponent<UIScrollPanel2>();
                 List<TaskInfo> listAchievementInfo = Singleton<TaskMgr>.Instance.ListAchievement;
                 int achieveIndex = 0;
@@ -1051,7 +1051,7 @@ GNewbieRewardCell m_cell_2;
                 }
                 scrollPanel.UpdateCell(achieveIndex, fillAchievementRewardCell);
                 break;
-            case TaskType.SIGN :
+            case TaskType.Qiandao :
                 // If the detail area shows the task that just made progress, the button is shown
                 // first. The full refill below then sets the final state, because the filled flag
                 // is cleared.
@@ -1063,7 +1063,7 @@ GNewbieRewardCell m_cell_2;
                 mFilledSignInfo = false;
                 fillSignInfo();
                 break;
-            case TaskType.UPGRADE :
+            case TaskType.Shengji :
                 UIScrollPanel2 scrollPanelUpgrade = scp_upgrade_rewards.GetComponent<UIScrollPanel2>();
                 List<TaskInfo> listUpgradeRewardInfo = Singleton<TaskMgr>.Instance.ListUpgradeReward;
                 int upgradeIndex = 0;
@@ -1078,7 +1078,7 @@ GNewbieRewardCell m_cell_2;
                 scrollPanelUpgrade.UpdateCell(upgradeIndex, fillUpgradeRewardCell);
                 View.SetLabelText(txt_newbie_progress, Singleton<TaskMgr>.Instance.NewbieProgress.ToString());
                 break;
-            case TaskType.NEWBIE:
+            case TaskType.Kaifu:
                 UIScrollPanel2 scrollPanelNew = scp_newbie_rewards.GetComponent<UIScrollPanel2>();
                 int newIndex = 0;
                 List<TaskInfo> listNewRewardInfo = Singleton<TaskMgr>.Instance.ListNewbieReward;
@@ -1093,7 +1093,7 @@ GNewbieRewardCell m_cell_2;
                 scrollPanelNew.UpdateCell(newIndex, fillNewbieRewardCell);
                 View.SetLabelText(txt_newbie_progress, Singleton<TaskMgr>.Instance.NewbieProgress.ToString());
                 break;
-            case TaskType.RECHARGE:
+            case TaskType.Chongzhi:
                 UIScrollPanel2 scrollPanelRecharge = scp_recharge_rewards.GetComponent<UIScrollPanel2>();
                 int rechargeIndex = 0;
                 List<TaskInfo> listRechargeRewardInfo = Singleton<TaskMgr>.Instance.ListRechargeReward;
@@ -1118,7 +1118,7 @@ GNewbieRewardCell m_cell_2;
 
         switch (taskCfg.type)
         {
-            case TaskType.SIGN :
+            case TaskType.Qiandao :
 
                 // 先变灰
                 int updateLevelId = Singleton<TaskMgr>.Instance.GetPrevLevelId(taskInfo.taskTypeId);
@@ -1126,7 +1126,7 @@ GNewbieRewardCell m_cell_2;
                 // 检测调用该类型任务是否已经是最后一个
                 if (taskInfo.rewarded)
                 {
-                    List<int> listTaskTypeId = Singleton<TaskMgr>.Instance.GetTaskTypeIdsByType(TaskType.SIGN);
+                    List<int> listTaskTypeId = Singleton<TaskMgr>.Instance.GetTaskTypeIdsByType(TaskType.Qiandao);
                     updateLevelId = listTaskTypeId[listTaskTypeId.Count - 1];
                 }
 
@@ -1161,7 +1161,7 @@ GNewbieRewardCell m_cell_2;
                     }
                 }
                 break;
-            case TaskType.UPGRADE :
+            case TaskType.Shengji :
                 UIScrollPanel2 scrollPanel = scp_upgrade_rewards.GetComponent<UIScrollPanel2>();
                 List<TaskInfo> listUpgradeRewardInfo = Singleton<TaskMgr>.Instance.ListUpgradeReward;
                 int index = 0;
@@ -1177,7 +1177,7 @@ GNewbieRewardCell m_cell_2;
                 // doing a full refill.
                 scrollPanel.UpdateCell(index, fillUpgradeRewardCellLevelUp);
                 break;
-            case TaskType.ACHIEVEMENT :
+            case TaskType.Chengjiu :
                 UIScrollPanel2 scrollPanelAchievent = scp_achievement_rewards.GetComponent<UIScrollPanel2>();
                 List<TaskInfo> listAchievementInfo = Singleton<TaskMgr>.Instance.ListAchievement;
                 int achieveIndex = 0;
@@ -1191,7 +1191,7 @@ GNewbieRewardCell m_cell_2;
                 }
                 scrollPanelAchievent.UpdateCell(achieveIndex, fillAchievementRewardCellLevelUp);
                 break;
-            case TaskType.NEWBIE:
+            case TaskType.Kaifu:
                 UIScrollPanel2 scrollPanelNew = scp_newbie_rewards.GetComponent<UIScrollPanel2>();
                 List<TaskInfo> listNewbieRewardInfo = Singleton<TaskMgr>.Instance.ListNewbieReward;
                 int newIndex = 0;
@@ -1206,7 +1206,7 @@ GNewbieRewardCell m_cell_2;
                 scrollPanelNew.UpdateCell(newIndex, fillNewbieRewardCellLevelUp);
                 View.SetLabelText(txt_newbie_progress, Singleton<TaskMgr>.Instance.NewbieProgress.ToString());
                 break;
-            case TaskType.RECHARGE:
+            case TaskType.Chongzhi:
                 UIScrollPanel2 scrollPanelRecharge = scp_recharge_rewards.GetComponent<UIScrollPanel2>();
                 List<TaskInfo> listRechargeRewardInfo = Singleton<TaskMgr>.Instance.ListRechargeReward;
                 int rechargeIndex = 0;

@@ -23,7 +23,7 @@ public class RewardTip : View
     protected override void onInit()
     {
         mHideSceneOnShow = false;
-        layer = (int)ViewManager.ViewLayer.TOOL_TIP_LAYER;
+        layer = LAYER_TOPPEST;
     }
 
     protected override void onDestroy()

@@ -53,7 +53,7 @@ public class Role : IMovable
 	protected Army mArmy;
 
 	protected GameObject mTarget;
-	protected GameObject gameObject = null;
+	public GameObject gameObject = null;
 	protected SkinnedMesh mSkinnedMesh = null;
 
 	protected bool mPlaying = false;

@@ -50,7 +50,7 @@ public class ScenarioMgr : Singleton<ScenarioMgr>
     }
 
     /// <summary>
-    /// Only Chase, ChapterEnter and ChapterEnd set a scenario id; any other condition returns
+    /// Only firstInChapter, beforeBattle and afterBattle set a scenario id; any other condition returns
     /// false. The first config whose param[0] matches wins.
     /// </summary>
     public bool IsTriggerScenario(int scenarioCondition, List<int> listParams, out int scenarioId)
@@ -61,7 +61,7 @@ public class ScenarioMgr : Singleton<ScenarioMgr>
             return false;
         }
 
-        if (scenarioCondition == (int)ScenarioCondition.Chase)
+        if (scenarioCondition == ScenarioCondition.firstInChapter)
         {
             int chapter = listParams[0];
             foreach (ScenarioCfg cfg in mDicScenarioCfg[scenarioCondition])
@@ -74,7 +74,7 @@ public class ScenarioMgr : Singleton<ScenarioMgr>
             }
         }
 
-        if (scenarioCondition == (int)ScenarioCondition.ChapterEnter || scenarioCondition == (int)ScenarioCondition.ChapterEnd)
+        if (scenarioCondition == ScenarioCondition.beforeBattle || scenarioCondition == ScenarioCondition.afterBattle)
         {
             int chapterId = listParams[0];
             foreach (ScenarioCfg cfg in mDicScenarioCfg[scenarioCondition])

@@ -28,7 +28,7 @@ public class SearchIntroFlowController : IntroFlowController {
     protected override void onInit() {
         foreach (var introCfg in cfg.IntroductionCfg.GetAllList())
         {
-            if(introCfg.type == (int)cfg.IntroductionCfg.Type.SEARCH)
+            if(introCfg.type == cfg.IntroductionType.Search)
             {
                 var list = new System.Collections.Generic.List<string>();
                 foreach(var id in introCfg.dialogs)

@@ -183,7 +183,7 @@ public class SellHeroPanel : View
                 
                 //刷新头像
                 View.SetLabelText(sellCell.txt_name, heroInfo.Name);
-                var heroCfg = HeroCfg.Get(heroInfo.TypeId);
+                var heroCfg = cfg.HeroCfg.Get(heroInfo.TypeId);
                 View.SetUISpriteName(sellCell.m_frame, HeroMgr.GetHeadFrameName(heroCfg.quality), false);
                 View.SetLabelText(sellCell.txt_level, heroInfo.Level.ToString());
                 var modelCfg = cfg.HeroModelCfg.Get(heroInfo.Cfg.modelId);

@@ -30,7 +30,7 @@ public class StageIntroFlowController : IntroFlowController {
 
     protected override void onInit() {
         foreach (var introCfg in cfg.IntroductionCfg.GetAllList()) {
-            if (introCfg.type == (int)cfg.IntroductionCfg.Type.STAGE) {
+            if (introCfg.type == cfg.IntroductionType.Stage) {
                 var list = new System.Collections.Generic.List<string>();
                 foreach (var id in introCfg.dialogs) {
                     list.Add(Utils.GetString(id));

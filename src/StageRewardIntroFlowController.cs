@@ -10,7 +10,7 @@ public class StageRewardIntroFlowController : IntroFlowController {
 
     protected override void onInit() {
         foreach (var introCfg in cfg.IntroductionCfg.GetAllList()) {
-            if (introCfg.type == (int)cfg.IntroductionCfg.Type.REWARD) {
+            if (introCfg.type == cfg.IntroductionType.Award) {
                 var list = new System.Collections.Generic.List<string>();
                 foreach (var id in introCfg.dialogs) {
                     list.Add(Utils.GetString(id));

@@ -123,7 +123,7 @@ public class TrialPanel : View
             }
 
             Hide();
-            ZhanyiPanel.OpenStageContext context = new ZhanyiPanel.OpenStageContext();
+            OpenStageContext context = new OpenStageContext();
             context.chapterId = chapterId;
             
             ShowChildView<ZhanyiPanel>(-1, context);

@@ -34,7 +34,7 @@ public class UpgradeIntroFlowController : IntroFlowController {
 
     protected override void onInit() {
         foreach(var introCfg in cfg.IntroductionCfg.GetAllList()) {
-            if (introCfg.type == (int)cfg.IntroductionCfg.Type.UPGRADE) {
+            if (introCfg.type == cfg.IntroductionType.Upgrade) {
                 var list = new System.Collections.Generic.List<string>();
                 foreach (var id in introCfg.dialogs) {
                     list.Add(Utils.GetString(id));

@@ -613,7 +613,7 @@ public abstract class View : MonoBehaviour
         {
             CameraRotate cr = mainCameraRotater.GetComponent<CameraRotate>();
             if (!cr) return;
-            cr.SetTarget(new Vector3(data.rotateX, 0, data.rotateZ));
+            cr.SetTarget(new Vector3((float)data.rotateX, 0, (float)data.rotateZ));
         }            
     }
     

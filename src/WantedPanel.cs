@@ -222,7 +222,7 @@ public class WantedPanel : View
             // The bar takes the progress value set in the config of the last claimed bounty; with
             // nothing claimed it is 0.
             var wantedFinished = cfg.WantedCfg.Get(Singleton<WantedMgr>.Instance.ReceivedLastId);
-            SetProgressBar(pgsb_progress, wantedFinished.progress);
+            SetProgressBar(pgsb_progress, (float)wantedFinished.progress);
         }
         else
         {

@@ -18,7 +18,7 @@ public class XiuLianIntroFlowController : IntroFlowController
     {
         foreach (var introCfg in cfg.IntroductionCfg.GetAllList())
         {
-            if (introCfg.type == (int)cfg.IntroductionCfg.Type.XIULIAN)
+            if (introCfg.type == cfg.IntroductionType.XiuLian)
             {
                 var list = new System.Collections.Generic.List<string>();
                 foreach (var id in introCfg.dialogs)

@@ -1015,14 +1015,14 @@ public class ZhanyiPanel : View
                 obj = Instantiate(gChapterMap.m_stage_grid_boss.gameObject) as GameObject;
                 obj.transform.parent = gChapterMap.m_stage_grid_boss.gameObject.transform.parent;
                 obj.transform.localScale = Vector3.one;
-                obj.transform.localPosition = new Vector3(stageCfg.posX, stageCfg.posY, 0);
+                obj.transform.localPosition = new Vector3((float)stageCfg.posX, (float)stageCfg.posY, 0);
             }
             else
             {
                 obj = Instantiate(gChapterMap.m_stage_grid_normal.gameObject) as GameObject;
                 obj.transform.parent = gChapterMap.m_stage_grid_normal.gameObject.transform.parent;
                 obj.transform.localScale = Vector3.one;
-                obj.transform.localPosition = new Vector3(stageCfg.posX, stageCfg.posY, 0);
+                obj.transform.localPosition = new Vector3((float)stageCfg.posX, (float)stageCfg.posY, 0);
             }
             if (obj)
             {

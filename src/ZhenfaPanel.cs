@@ -409,7 +409,7 @@ public class ZhenfaPanel : View
 		for (int i = 0; i < formCfg.positions.Count; i++)
 		{
 			HeroPosition pos = formCfg.positions[i];
-			m_positions[i].transform.localPosition = new Vector3(pos.uix, pos.uiy);
+			m_positions[i].transform.localPosition = new Vector3((float)pos.uix, (float)pos.uiy);
 		}
 
 		fillFormPosHeads(mSelectFormId, active);

@@ -11,6 +11,26 @@ namespace cfg
 	{
 		public const string Path = "cfg.ItemsCfg.oc";
 		
+		// Drop types of props (DropType), as in FixDrop.dropType and the keys of DropDetail.dropProps.
+		public const int USE_TYPE_PROP_GOLD = DropType.Money;
+		public const int USE_TYPE_PROP_FOOD = DropType.Food;
+		public const int USE_TYPE_PROP_GEM = DropType.Yuanbao;
+		public const int USE_TYPE_PROP_EXP = DropType.Exp;
+		public const int USE_TYPE_PROP_HUNLI = DropType.Reputation; // shown with Consts.ICON_REPU
+		public const int USE_TYPE_PROP_NAILI = DropType.NaiLi;
+		public const int USE_TYPE_PROP_TIANLINGSHI = DropType.HunLi; // shown with Consts.ICON_HUNLI
+		public const int USE_TYPE_PROP_WUZI = DropType.WuZi;
+		// Drop types of heroes, items and equipment (DropType), as in FixDrop.dropType and
+		// ItemMgr.ItemDescInfo.type.
+		public const int TYPE_DROP_HERO = DropType.Hero;
+		public const int TYPE_DROP_ITEM = DropType.Item;
+		public const int TYPE_DROP_EQUIP = DropType.Equip;
+		// Values of the type column (ItemType): hero and equipment fragments.
+		public const int TYPE_HERO = ItemType.HeroFrag;
+		public const int TYPE_EQUIP = ItemType.EuipFrag;
+		// Value of the usage column (ItemUsage): gift box.
+		public const int USE_TYPE_GIFT = ItemUsage.Gift;
+		
 		private static List<ItemsCfg> allList;
 		
 		public int itemId;

@@ -122,6 +122,19 @@ namespace GameServer
 
 		public override void dispatchMessage(Net.Session session, Net.Message message)
 		{
+			try
+			{
+				Answer(session, message);
+			}
+			catch (Exception exception)
+			{
+				// An error here would otherwise end the session's reading thread unseen.
+				Output.Line("error: answering " + message.GetType().Name + ": " + exception);
+			}
+		}
+
+		private void Answer(Net.Session session, Net.Message message)
+		{
 			Output.Line("recv " + catalog.NameOf(message.GetType()) + " " + Output.Fields(message));
 			lock (lastReceived)
 			{

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Application: the repository's folders as the player's paths, level loads
-// of placeholder scenes, and Quit (which asks the driver to stop).
+// of placeholder scenes, Quit (which asks the driver to stop), and the log callback that Debug calls with
+// each line it logs.
 using System;
 using System.IO;
 
@@ -59,6 +60,23 @@ namespace UnityEngine
 			return Engine.LoadLevelAsync(levelName);
 		}
 
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static LogCallback logCallback;
+
+		// One callback at a time: a new one replaces the old, null removes it.
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			logCallback = handler;
+		}
+
+		internal static void CallLogCallback(string condition, string stackTrace, LogType type)
+		{
+			LogCallback handler = logCallback;
+			if (handler != null)
+				handler(condition, stackTrace, type);
+		}
+
 		internal static bool quitRequested;
 
 		public static void Quit()
@@ -71,6 +89,15 @@ namespace UnityEngine
 			quitRequested = false;
 			targetFrameRate = -1;
 		}
+	}
+
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4,
 	}
 
 	public enum RuntimePlatform

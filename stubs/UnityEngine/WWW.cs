@@ -26,6 +26,11 @@ namespace UnityEngine
 		{
 		}
 
+		// A POST of postData; the answer is read like any other.
+		public WWW(string url, byte[] postData) : this(url, postData, null)
+		{
+		}
+
 		public WWW(string url, byte[] postData, Hashtable headers)
 		{
 			this.url = url;
