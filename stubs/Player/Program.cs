@@ -7,6 +7,8 @@
 //   wait SECONDS       lets the game run
 //   quit               ends (so does the end of the input)
 // A PATH is any unique tail of an object's path among the active objects, e.g. "LoginPanel/btn_login".
+// Options: --streaming-assets DIR (the game's data, default the repository's StreamingAssets) and
+// --data DIR (the device's data folder, where PlayerPrefs and updates are kept).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -21,6 +23,17 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		for (int i = 0; i + 1 < args.Length; i += 2)
+		{
+			if (args[i] == "--streaming-assets")
+			{
+				Host.StreamingAssetsPath = args[i + 1];
+			}
+			else if (args[i] == "--data")
+			{
+				Host.PersistentDataPath = args[i + 1];
+			}
+		}
 		BlockingCollection<string> commands = new BlockingCollection<string>();
 		Thread reader = new Thread(delegate()
 		{
@@ -68,6 +81,7 @@ public class Player
 	// The scene the game's start scene holds: the UI root with its camera and panel, and Main.
 	public GameObject Start()
 	{
+		Prefabs.Install();
 		GameObject root = new GameObject("UI Root");
 		root.AddComponent<UIRoot>();
 		root.AddComponent<UIPanel>();
