@@ -2,11 +2,14 @@
 // 127.0.0.1. It holds no game rules and never reports a payment: it answers what its reply file
 // says and pushes what is typed.
 //     dotnet run --project stubs/GameServer -- [--port 7000] [--http-port 7001]
-//         [--replies FILE] [--www FOLDER] [--keepalive SECONDS]
+//         [--replies FILE] [--also FILE] [--www FOLDER] [--keepalive SECONDS]
+// --also names a further reply file (it may be given more than once): the requests it has rules for
+// are answered by those rules instead of the reply file's.
 // Typed on standard input: `send Name {field=value, ...}` sends that message to every client,
 // `reload` reads the reply file again, `quit` stops. When standard input ends the server keeps
 // running until it is stopped.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 
@@ -24,7 +27,7 @@ namespace GameServer
 			int httpPort = DefaultHttpPort;
 			int keepAliveSeconds = DefaultKeepAliveSeconds;
 			string folder = OwnFolder();
-			string repliesPath = Path.Combine(folder, "replies.txt");
+			List<string> repliesPaths = new List<string> { Path.Combine(folder, "replies.txt") };
 			string wwwPath = Path.Combine(folder, "www");
 			for (int index = 0; index < arguments.Length; index++)
 			{
@@ -38,7 +41,10 @@ namespace GameServer
 						httpPort = int.Parse(value);
 						break;
 					case "--replies":
-						repliesPath = value;
+						repliesPaths[0] = value;
+						break;
+					case "--also":
+						repliesPaths.Add(value);
 						break;
 					case "--www":
 						wwwPath = value;
@@ -47,14 +53,14 @@ namespace GameServer
 						keepAliveSeconds = int.Parse(value);
 						break;
 					default:
-						Console.Error.WriteLine("usage: GameServer [--port 7000] [--http-port 7001] [--replies FILE] [--www FOLDER] [--keepalive SECONDS]");
+						Console.Error.WriteLine("usage: GameServer [--port 7000] [--http-port 7001] [--replies FILE] [--also FILE] [--www FOLDER] [--keepalive SECONDS]");
 						return 2;
 				}
 				index++;
 			}
 
 			MessageCatalog catalog = new MessageCatalog();
-			ReplyFile replies = ReplyFile.Read(repliesPath, catalog);
+			ReplyFile replies = ReplyFile.Read(repliesPaths, catalog);
 			Server server = new Server(catalog, replies);
 			HttpServer http = new HttpServer(wwwPath);
 			try
@@ -67,7 +73,7 @@ namespace GameServer
 				Console.Error.WriteLine("GameServer cannot listen on 127.0.0.1 port " + port + " (tcp) or " + httpPort + " (http): " + exception.Message);
 				return 1;
 			}
-			Output.Line("GameServer listening: tcp 127.0.0.1:" + port + ", http http://127.0.0.1:" + httpPort + "/ (" + catalog.Prototypes.Count + " message types, " + replies.Count + " reply rules from " + repliesPath + ", files from " + wwwPath + ")");
+			Output.Line("GameServer listening: tcp 127.0.0.1:" + port + ", http http://127.0.0.1:" + httpPort + "/ (" + catalog.Prototypes.Count + " message types, " + replies.Count + " reply rules from " + string.Join(", ", repliesPaths) + ", files from " + wwwPath + ")");
 
 			ManualResetEvent stopped = new ManualResetEvent(false);
 			Console.CancelKeyPress += delegate(object sender, ConsoleCancelEventArgs cancel)
@@ -77,7 +83,7 @@ namespace GameServer
 			};
 			Thread typing = new Thread(delegate()
 			{
-				ReadCommands(server, catalog, repliesPath, stopped);
+				ReadCommands(server, catalog, repliesPaths, stopped);
 			});
 			typing.IsBackground = true;
 			typing.Start();
@@ -106,7 +112,7 @@ namespace GameServer
 			return Directory.GetCurrentDirectory();
 		}
 
-		private static void ReadCommands(Server server, MessageCatalog catalog, string repliesPath, ManualResetEvent stopped)
+		private static void ReadCommands(Server server, MessageCatalog catalog, List<string> repliesPaths, ManualResetEvent stopped)
 		{
 			while (true)
 			{
@@ -148,7 +154,7 @@ namespace GameServer
 					}
 					else if (command == "reload")
 					{
-						server.Replies = ReplyFile.Read(repliesPath, catalog);
+						server.Replies = ReplyFile.Read(repliesPaths, catalog);
 						Output.Line("reloaded " + server.Replies.Count + " reply rules");
 					}
 					else

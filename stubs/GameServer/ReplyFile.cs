@@ -44,6 +44,25 @@ namespace GameServer
 			return rules.TryGetValue(requestType, out found) ? found : new List<ReplyRule>();
 		}
 
+		/// <summary>
+		/// The main reply file, then each further file in order: a request type that a further file
+		/// has rules for takes those rules in place of the earlier ones.
+		/// </summary>
+		public static ReplyFile Read(List<string> paths, MessageCatalog catalog)
+		{
+			ReplyFile file = Read(paths[0], catalog);
+			for (int index = 1; index < paths.Count; index++)
+			{
+				ReplyFile further = Read(paths[index], catalog);
+				foreach (KeyValuePair<Type, List<ReplyRule>> entry in further.rules)
+				{
+					file.Count += entry.Value.Count - file.For(entry.Key).Count;
+					file.rules[entry.Key] = entry.Value;
+				}
+			}
+			return file;
+		}
+
 		public static ReplyFile Read(string path, MessageCatalog catalog)
 		{
 			ReplyFile file = new ReplyFile(catalog);

@@ -3,8 +3,10 @@
 // placeholder; where the game's code expects one of its own components already on a node of the
 // prefab (a scroll panel and its cell template, say), the file Resources/<prefab path>.txt names it,
 // one node a line:
-//   node/path: ComponentType, OtherComponentType
+//   node/path: ComponentType, OtherComponentType; field=value value ...
 // The path is relative to the prefab's root ("." is the root); missing nodes come into being blank.
+// After the ';', fields of the last component named: a value "@path" is that node's GameObject,
+// several values fill an array; other values are converted to the field's type.
 using System;
 using System.IO;
 using System.Reflection;
@@ -45,13 +47,45 @@ public static class Prefabs
 				continue;
 			}
 			string node = line.Substring(0, colon).Trim();
-			GameObject target = node == "." ? prefab : prefab.transform.Find(node).gameObject;
-			foreach (string typeName in line.Substring(colon + 1).Split(','))
+			GameObject target = Node(prefab, node);
+			string[] typesAndFields = line.Substring(colon + 1).Split(';');
+			Component component = null;
+			foreach (string typeName in typesAndFields[0].Split(','))
 			{
-				target.AddComponent(Resolve(typeName.Trim()));
+				component = target.AddComponent(Resolve(typeName.Trim()));
+			}
+			for (int i = 1; i < typesAndFields.Length; i++)
+			{
+				string[] nameAndValues = typesAndFields[i].Split('=');
+				FieldInfo field = component.GetType().GetField(nameAndValues[0].Trim());
+				string[] values = nameAndValues[1].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				field.SetValue(component, Value(prefab, field.FieldType, values));
 			}
 		}
 		return prefab;
+	}
+
+	static GameObject Node(GameObject prefab, string path)
+	{
+		return path == "." ? prefab : prefab.transform.Find(path).gameObject;
+	}
+
+	static object Value(GameObject prefab, Type type, string[] values)
+	{
+		if (type.IsArray)
+		{
+			Array array = Array.CreateInstance(type.GetElementType(), values.Length);
+			for (int i = 0; i < values.Length; i++)
+			{
+				array.SetValue(Value(prefab, type.GetElementType(), new[] { values[i] }), i);
+			}
+			return array;
+		}
+		if (values[0].StartsWith("@"))
+		{
+			return Node(prefab, values[0].Substring(1));
+		}
+		return Convert.ChangeType(values[0], type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	static Type Resolve(string name)

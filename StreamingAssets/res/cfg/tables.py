@@ -4,7 +4,8 @@
 tables.txt: a line "[cfg.Name.oc]" starts a table; every other line is one row, its values in the
 order the table's constructor pops them: 12 (int), 12L (long), 1.5f (float), true/false (bool),
 12b (byte), "text" (string), [ a b c ] (a list: its count, then its items), { a b } (one item of
-several values inside a list). '#' starts a comment. A table with no rows is written empty.
+several values inside a list). '#' starts a comment. A line that begins with a space or a tab goes on
+with the row above. A table with no rows is written empty.
 Run: python3 StreamingAssets/res/cfg/tables.py
 """
 import os, re, struct
@@ -55,12 +56,16 @@ tables = {}
 name = None
 with open(os.path.join(here, "tables.txt"), encoding="utf-8") as source:
 	for line in source:
-		header = re.match(r"\s*\[(cfg\.\w+\.oc)\]\s*$", line)
+		header = re.match(r"\[(cfg\.\w+\.oc)\]\s*$", line)
 		if header:
 			name = header.group(1)
-			tables[name] = bytearray()
+			tables[name] = []
 		elif name and split(line):
-			tables[name] += encode(split(line))
-for name, data in tables.items():
+			if line[0] in " \t" and tables[name]:
+				tables[name][-1] += split(line)
+			else:
+				tables[name].append(split(line))
+for name, rows in tables.items():
 	with open(os.path.join(here, name), "wb") as table:
-		table.write(data)
+		for row in rows:
+			table.write(encode(row))
