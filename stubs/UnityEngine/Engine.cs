@@ -274,6 +274,9 @@ namespace UnityEngine
 			if (sceneLoaded && servedNames.Add(name))
 			{
 				GameObject go = new GameObject(first) { isPlaceholder = true };
+				// The driver may fill in what the scene itself held on this object.
+				if (StandIn.Host.PrefabLoading != null)
+					StandIn.Host.PrefabLoading("Scenes/" + Application.loadedLevelName + "/" + first, go);
 				return rest == null ? go : go.transform.Find(rest).gameObject;
 			}
 			return null;
