@@ -18,7 +18,9 @@ public sealed class Game : IDisposable
 	readonly Process server;
 	readonly StringBuilder serverOutput = new StringBuilder();
 
-	public Game()
+	/// <param name="also">Further reply files of stubs/GameServer (such as new-role.txt) whose rules
+	/// answer in place of replies.txt's for the same requests.</param>
+	public Game(params string[] also)
 	{
 		string repository = Repository();
 		int port = FreePort();
@@ -30,7 +32,7 @@ public sealed class Game : IDisposable
 		Replace(Path.Combine(assets, "res", "config.txt"), ":7001/", ":" + httpPort + "/");
 		Replace(Path.Combine(www, "serverlist.xml"), "\"7000\"", "\"" + port + "\"");
 		Replace(Path.Combine(assets, "res", "serverlist.xml"), "\"7000\"", "\"" + port + "\"");
-		server = Start("GameServer.dll", "--port " + port + " --http-port " + httpPort + " --replies " + Path.Combine(repository, "stubs", "GameServer", "replies.txt") + " --www " + www);
+		server = Start("GameServer.dll", "--port " + port + " --http-port " + httpPort + " --replies " + Path.Combine(repository, "stubs", "GameServer", "replies.txt") + " --www " + www + string.Concat(System.Array.ConvertAll(also, file => " --also " + Path.Combine(repository, "stubs", "GameServer", file))));
 		server.OutputDataReceived += delegate(object sender, DataReceivedEventArgs line)
 		{
 			lock (serverOutput)
