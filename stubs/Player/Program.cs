@@ -6,7 +6,8 @@
 //   type PATH TEXT     sets a UIInput's value
 //   wait SECONDS       lets the game run
 //   quit               ends (so does the end of the input)
-// A PATH is any unique tail of an object's path among the active objects, e.g. "LoginPanel/btn_login".
+// A PATH is any unique tail of an object's path among the active objects, e.g. "LoginPanel/btn_login";
+// where several objects share that tail (the cells of a list), "PATH#N" is the N-th of them in tree order.
 // Options: --streaming-assets DIR (the game's data, default the repository's StreamingAssets) and
 // --data DIR (the device's data folder, where PlayerPrefs and updates are kept).
 using System;
@@ -195,8 +196,29 @@ public class Player
 		}
 	}
 
-	// The one active object whose path ends with the given tail.
+	// The one active object whose path ends with the given tail, or with "tail#N" the N-th of them.
 	public static GameObject Find(string tail)
+	{
+		int hash = tail.LastIndexOf('#');
+		int index;
+		if (hash > 0 && int.TryParse(tail.Substring(hash + 1), out index) && index >= 1)
+		{
+			List<Transform> matches = FindAll(tail.Substring(0, hash));
+			if (matches.Count < index)
+			{
+				throw new ArgumentException(matches.Count + " objects at " + tail.Substring(0, hash) + ", no #" + index);
+			}
+			return matches[index - 1].gameObject;
+		}
+		List<Transform> found = FindAll(tail);
+		if (found.Count != 1)
+		{
+			throw new ArgumentException(found.Count == 0 ? "no active object at " + tail : found.Count + " objects at " + tail + ": " + PathOf(found[0]) + ", " + PathOf(found[1]));
+		}
+		return found[0].gameObject;
+	}
+
+	static List<Transform> FindAll(string tail)
 	{
 		List<Transform> all = new List<Transform>();
 		foreach (GameObject root in Host.RootObjects)
@@ -208,11 +230,7 @@ public class Player
 			string path = PathOf(node);
 			return path == tail || path.EndsWith("/" + tail);
 		});
-		if (found.Count != 1)
-		{
-			throw new ArgumentException(found.Count == 0 ? "no active object at " + tail : found.Count + " objects at " + tail + ": " + PathOf(found[0]) + ", " + PathOf(found[1]));
-		}
-		return found[0].gameObject;
+		return found;
 	}
 
 	public static string Tree(GameObject from)

@@ -136,6 +136,9 @@ namespace UnityEngine
 		{
 			this.name = name;
 			prefab = Placeholders.NewPrefab(name);
+			// What the bundle's main asset itself held comes as prefab data, "Bundles/<name>".
+			if (StandIn.Host.PrefabLoading != null)
+				prefab = StandIn.Host.PrefabLoading("Bundles/" + name, prefab) ?? prefab;
 		}
 
 		public Object mainAsset { get { return prefab; } }

@@ -82,7 +82,8 @@ namespace UnityEngine.StandIn
 
 		// Consulted when Resources loads a prefab: given the path and a blank placeholder prefab, returns the
 		// prefab to serve (the placeholder, filled in, or another object); null serves the placeholder as is.
-		// Also called with "Scenes/<level>/<name>" when a placeholder scene's object comes into being.
+		// Also called with "Scenes/<level>/<name>" when a placeholder scene's object comes into being, and
+		// with "Bundles/<name>" for an asset bundle's main asset.
 		public static Func<string, GameObject, GameObject> PrefabLoading;
 
 		// Destroys every object and clears the engine's state (time, input, loaded assets, level, quit).
