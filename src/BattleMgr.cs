@@ -327,7 +327,7 @@ public class BattleMgr : Singleton<BattleMgr>
     public List<int> GetEnemyListInRange(int armyId, float range)
     {
         Army army = Singleton<ArmyMgr>.Instance.Get(armyId); 
-        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyRed : Singleton<ArmyMgr>.Instance.ListArmyBlue;
+        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyBlue : Singleton<ArmyMgr>.Instance.ListArmyRed;
         List<int> list = new List<int>();
         foreach (Army itemArmy in armies)
         {
@@ -344,7 +344,7 @@ public class BattleMgr : Singleton<BattleMgr>
     public List<int> GetFriendListInRange(int armyId, float range)
     {
         Army army = Singleton<ArmyMgr>.Instance.Get(armyId); 
-        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyBlue : Singleton<ArmyMgr>.Instance.ListArmyRed;
+        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyRed : Singleton<ArmyMgr>.Instance.ListArmyBlue;
         List<int> list = new List<int>();
         foreach (Army itemArmy in armies)
         {
@@ -390,7 +390,7 @@ public class BattleMgr : Singleton<BattleMgr>
     public int GetNearEmemy(int armyId, float range, int excludeId = -1)
     {
         Army army = Singleton<ArmyMgr>.Instance.Get(armyId);
-        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyRed : Singleton<ArmyMgr>.Instance.ListArmyBlue;
+        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyBlue : Singleton<ArmyMgr>.Instance.ListArmyRed;
         Army nearestArmy = null;
         // Starting value larger than any expected distance; -1 is returned when no army passes the
         // range test.
@@ -421,7 +421,7 @@ public class BattleMgr : Singleton<BattleMgr>
     public int GetNearFriend(int armyId, float range, int excludeId = -1)
     {
         Army army = Singleton<ArmyMgr>.Instance.Get(armyId);
-        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyBlue : Singleton<ArmyMgr>.Instance.ListArmyRed;
+        List<Army> armies = army.side == Army.Side.Red ? Singleton<ArmyMgr>.Instance.ListArmyRed : Singleton<ArmyMgr>.Instance.ListArmyBlue;
         Army nearestArmy = null;
         float minDistance = 1000000f;
         foreach (Army army2 in armies)
