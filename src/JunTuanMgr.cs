@@ -778,12 +778,13 @@ public class JunTuanMgr : Singleton<JunTuanMgr>
         // guild.
         ResetJunTuanInfo();
 
+        // The guild panels are checked before OnQuit closes them, as for a member who is dismissed.
+        HideJunTuanRelatePanel(QUIT_TIP);
+
         if (JunTuanEvent.OnQuit != null)
         {
             JunTuanEvent.OnQuit();
         }
-
-        HideJunTuanRelatePanel(QUIT_TIP);
 
     }
 

@@ -6,6 +6,10 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
+// The player paces its frames to the clock and the jobs wait for it: one game at a time keeps the
+// timing of each run as the commands expect.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// Runs the game from its start as the jobs run it: the stand-in server (stubs/GameServer) on free
 /// loopback ports, and the player (stubs/Player) fed a command file, each its own process. The game's

@@ -1,12 +1,13 @@
 // Part of the player stand-in: the data that a prefab itself held and a job needs. The art and
 // layout assets are not in the repository and the engine stand-in serves each prefab as a blank
 // placeholder; where the game's code expects one of its own components already on a node of the
-// prefab (a scroll panel and its cell template, say), the file Resources/<prefab path>.txt names it,
-// one node a line:
+// prefab (a scroll panel and its cell template, say), the file Resources/<prefab path>.txt names it
+// (Resources/Bundles/<name>.txt for an asset bundle's main asset, such as a battle model), one node a line:
 //   node/path: ComponentType, OtherComponentType; field=value value ...
 // The path is relative to the prefab's root ("." is the root); missing nodes come into being blank.
-// After the ';', fields of the last component named: a value "@path" is that node's GameObject,
-// several values fill an array; other values are converted to the field's type.
+// After the ';', fields of the last component named: a value "@path" is that node's GameObject (or,
+// for a field of a component type, that component of the node, such as a UIInput's label), several
+// values fill an array; other values are converted to the field's type.
 using System;
 using System.IO;
 using System.Reflection;
@@ -83,7 +84,8 @@ public static class Prefabs
 		}
 		if (values[0].StartsWith("@"))
 		{
-			return Node(prefab, values[0].Substring(1));
+			GameObject node = Node(prefab, values[0].Substring(1));
+			return typeof(Component).IsAssignableFrom(type) ? node.GetComponent(type) : node;
 		}
 		return Convert.ChangeType(values[0], type, System.Globalization.CultureInfo.InvariantCulture);
 	}

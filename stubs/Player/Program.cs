@@ -3,6 +3,8 @@
 // place of touches:
 //   tree [PATH]        the active hierarchy, with each label's text and each sprite's name
 //   click PATH         what a tap on the object fires (UIEventListener, UIButton, UIToggle)
+//   drag PATH TARGET   a touch held on the object, moved and let go over the target: the object's
+//                      press, drag and release, then the target's drop (UIEventListener)
 //   type PATH TEXT     sets a UIInput's value
 //   wait SECONDS       lets the game run
 //   quit               ends (so does the end of the input)
@@ -130,6 +132,11 @@ public class Player
 				Click(Find(rest));
 				RunFrames(1);
 				break;
+			case "drag":
+				string[] draggedAndTarget = rest.Split(new[] { ' ' }, 2);
+				Drag(Find(draggedAndTarget[0]), Find(draggedAndTarget.Length > 1 ? draggedAndTarget[1].Trim() : ""));
+				RunFrames(1);
+				break;
 			case "type":
 				string[] pathAndText = rest.Split(new[] { ' ' }, 2);
 				Find(pathAndText[0]).GetComponent<UIInput>().value = pathAndText.Length > 1 ? pathAndText[1] : "";
@@ -153,6 +160,13 @@ public class Player
 
 	static void Click(GameObject target)
 	{
+		// A disabled button takes no touch (its collider is off).
+		UIButton disabled = Peek<UIButton>(target.transform);
+		if (disabled != null && !disabled.isEnabled)
+		{
+			Console.WriteLine("disabled: " + target.name);
+			return;
+		}
 		// A toggle changes first, as handlers of the tap read it: one in a group turns on, one alone flips.
 		UIToggle toggle = Peek<UIToggle>(target.transform);
 		if (toggle != null)
@@ -168,6 +182,29 @@ public class Player
 		if (button != null)
 		{
 			EventDelegate.Execute(button.onClick);
+		}
+	}
+
+	// As a touch does: pressed on the dragged object, moved, released over the target, which gets the drop.
+	static void Drag(GameObject dragged, GameObject target)
+	{
+		UIEventListener listener = Peek<UIEventListener>(dragged.transform);
+		if (listener != null && listener.onPress != null)
+		{
+			listener.onPress(dragged, true);
+		}
+		if (listener != null && listener.onDrag != null)
+		{
+			listener.onDrag(dragged, Vector2.zero);
+		}
+		if (listener != null && listener.onPress != null)
+		{
+			listener.onPress(dragged, false);
+		}
+		UIEventListener targetListener = Peek<UIEventListener>(target.transform);
+		if (targetListener != null && targetListener.onDrop != null)
+		{
+			targetListener.onDrop(target, dragged);
 		}
 	}
 
