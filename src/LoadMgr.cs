@@ -138,10 +138,9 @@ public class LoadMgr : Singleton<LoadMgr>
 		}
 	}
 	/// <summary>
-	/// Holds one slot of the matching cap. The slot is given back only when the garbage collector
-	/// finalizes the Counter, not when load() returns.
+	/// Holds one slot of the matching cap, given back when load() ends.
 	/// </summary>
-	private sealed class Counter
+	private sealed class Counter : System.IDisposable
 	{
 		private LoadTask mLoadTask;
 		public Counter(LoadTask loadTask)
@@ -156,7 +155,7 @@ public class LoadMgr : Singleton<LoadMgr>
 				LoadMgr.Instance.mLoadingNumLocal++;
 			}
 		}
-		~Counter()
+		public void Dispose()
 		{
 			if (mLoadTask.type == LoadTask.ResType.URLBinary || mLoadTask.type == LoadTask.ResType.URLText)
 			{
@@ -170,7 +169,7 @@ public class LoadMgr : Singleton<LoadMgr>
 	}
 	private IEnumerator load(LoadTask loadTask)
 	{
-		Counter counter = new Counter(loadTask);
+		using Counter counter = new Counter(loadTask);
 		//fullpath
 		if (loadTask.type != LoadTask.ResType.Scene)
 		{

@@ -30,7 +30,7 @@ public sealed class Game : IDisposable
 		int port = FreePort();
 		int httpPort = FreePort();
 		string assets = Path.Combine(folder, "StreamingAssets");
-		string www = Path.Combine(folder, "www");
+		string www = Www;
 		Copy(Path.Combine(repository, "StreamingAssets"), assets);
 		Copy(Path.Combine(repository, "stubs", "GameServer", "www"), www);
 		Replace(Path.Combine(assets, "res", "config.txt"), ":7001/", ":" + httpPort + "/");
@@ -52,6 +52,19 @@ public sealed class Game : IDisposable
 	}
 
 	/// <summary>
+	/// The folder the server's HTTP side serves (version, server list, notice, update packages).
+	/// </summary>
+	public string Www
+	{
+		get { return Path.Combine(folder, "www"); }
+	}
+
+	/// <summary>
+	/// The device data folder of the last Play.
+	/// </summary>
+	public string Data { get; private set; }
+
+	/// <summary>
 	/// What the server printed so far: each message received and sent.
 	/// </summary>
 	public string ServerOutput
@@ -71,8 +84,8 @@ public sealed class Game : IDisposable
 	/// </summary>
 	public string Play(string commands)
 	{
-		string data = Directory.CreateTempSubdirectory("device").FullName;
-		Process player = Start("Player.dll", "--streaming-assets " + Path.Combine(folder, "StreamingAssets") + " --data " + data);
+		Data = Directory.CreateTempSubdirectory("device").FullName;
+		Process player = Start("Player.dll", "--streaming-assets " + Path.Combine(folder, "StreamingAssets") + " --data " + Data);
 		player.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
 		player.StandardInput.Close();
 		string output = player.StandardOutput.ReadToEnd();
