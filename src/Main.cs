@@ -143,6 +143,7 @@ public class Main : MonoBehaviour
 		TimeUtil.Update();
         Singleton<LoadMgr>.Instance.Update();
         Singleton<PlatformMgr>.Instance.ClickBack();
+		CheckShowGmConsole();
 	}
 
 	void OnSensitiveWordConfLoaded(string strPath, object obj, object context)

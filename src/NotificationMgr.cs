@@ -9,11 +9,12 @@ public sealed class NotificationMgr : Singleton<NotificationMgr> {
     }
 
     /// <summary>
-    /// The handler is added with +=, so calling Init twice shows every notification twice.
+    /// Main calls Init twice (at start and with the game's modules), so the handler is set, not
+    /// added, and each notification shows once.
     /// </summary>
     public void Init()
     {
-        SNotification.handler += OnSNotification;
+        SNotification.handler = OnSNotification;
     }
 
     /// <summary>
@@ -41,6 +42,34 @@ public sealed class NotificationMgr : Singleton<NotificationMgr> {
     /// </summary>
     public void ScheduleLocalNotifications()
     {
+        foreach (cfg.NotificationCfg notificationCfg in cfg.NotificationCfg.GetAllList())
+        {
+            // The first one fires at the row's hour and minute, today if that is still to come,
+            // and then repeats at the row's interval.
+            System.DateTime now = System.DateTime.Now;
+            System.DateTime fireDate = new System.DateTime(now.Year, now.Month, now.Day, notificationCfg.hour, notificationCfg.minute, 0);
+            if (fireDate < now)
+            {
+                fireDate = fireDate.AddDays(1);
+            }
+
+            LocalNotification notification = new LocalNotification();
+            notification.fireDate = fireDate;
+            notification.alertBody = notificationCfg.content;
+            switch (notificationCfg.interval)
+            {
+                case cfg.NotificationIntervalType.Week:
+                    notification.repeatInterval = CalendarUnit.Week;
+                    break;
+                case cfg.NotificationIntervalType.Month:
+                    notification.repeatInterval = CalendarUnit.Month;
+                    break;
+                default:
+                    notification.repeatInterval = CalendarUnit.Day;
+                    break;
+            }
+            NotificationServices.ScheduleLocalNotification(notification);
+        }
     }
 
     /// <summary>
@@ -48,6 +77,7 @@ public sealed class NotificationMgr : Singleton<NotificationMgr> {
     /// </summary>
     public void ClearLocalNotifications()
     {
+        NotificationServices.ClearLocalNotifications();
     }
 
     /// <summary>
@@ -55,6 +85,7 @@ public sealed class NotificationMgr : Singleton<NotificationMgr> {
     /// </summary>
     public void CancelLocalNotifications()
     {
+        NotificationServices.CancelAllLocalNotifications();
     }
 
     public void ScheduleFoodLocalNotification()

@@ -6,6 +6,8 @@
 //   drag PATH TARGET   a touch held on the object, moved and let go over the target: the object's
 //                      press, drag and release, then the target's drop (UIEventListener)
 //   type PATH TEXT     sets a UIInput's value
+//   key KEY[+KEY...]   presses the keys together (KeyCode names, e.g. LeftControl+LeftShift+G) and
+//                      lets go of them, the last first, a frame apart
 //   wait SECONDS       lets the game run
 //   quit               ends (so does the end of the input)
 // A PATH is any unique tail of an object's path among the active objects, e.g. "LoginPanel/btn_login";
@@ -140,6 +142,13 @@ public class Player
 			case "type":
 				string[] pathAndText = rest.Split(new[] { ' ' }, 2);
 				Find(pathAndText[0]).GetComponent<UIInput>().value = pathAndText.Length > 1 ? pathAndText[1] : "";
+				break;
+			case "key":
+				KeyCode[] keys = Array.ConvertAll(rest.Split('+'), name => Enum.Parse<KeyCode>(name.Trim(), true));
+				Array.ForEach(keys, Host.KeyDown);
+				RunFrames(1);
+				Array.Reverse(keys);
+				Array.ForEach(keys, key => { Host.KeyUp(key); RunFrames(1); });
 				break;
 			case "wait":
 				RunFrames((int)Math.Ceiling(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) / FrameTime));
