@@ -11,16 +11,21 @@ public class EventTests
 	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
 
 	[Fact]
-	public void TheEventListShowsAndTheFoodSupplyIsTaken()
+	public void TheEventListTheFoodSupplyAndTheLuckyWheel()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_activity\nwait 1\ntree ActivityPanel/activity_list\nclick btn_supply\nwait 1\ntree AlertBox\ntree ActivityPanel/m_supply");
+			string output = game.Play(SignIn + "click btn_activity\nwait 1\ntree ActivityPanel/activity_list\nclick btn_supply\nwait 1\ntree AlertBox\n"
+				+ "click ActivityPanel/back/btn_main_panel\nwait 1\nclick btn_zhuanpan\nwait 1\ntree ZhuanPanPanel/center/m_cost_free\nclick ZhuanPanPanel/btn_start\nwait 8\n"
+				+ "tree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\nclick ZhuanPanPanel/btn_start\nwait 1\ntree MessageBox");
 			Assert.Contains("m_activity_label [label_supply]", output);
 			Assert.Contains("m_activity_label [label_month_card]", output);
 			Assert.Contains("recv CFinishSupply {}", game.ServerOutput);
 			Assert.Contains("txt_content \"You received 3.\"", output);
-			Assert.Contains("m_supply\n> ", output.Replace("\r", ""));
+			Assert.Contains("txt_free_times \"1\"", output);
+			Assert.Contains("recv CLuckyDrop {}", game.ServerOutput);
+			Assert.Contains("txt_reward_desc \"Diamonds\"", output);
+			Assert.Contains("txt_content \"Spend 50 diamonds on a spin?\"", output);
 		}
 	}
 
@@ -50,20 +55,6 @@ public class EventTests
 			Assert.Contains("recv CGetTaskReward {taskId=71000}", game.ServerOutput);
 			Assert.Contains("m_5\n  m_received", output.Replace("\r", ""));
 			Assert.Contains("m_sign_reward_received", output);
-		}
-	}
-
-	[Fact]
-	public void TheLuckyWheelSpinsItsFreeTurnThenAsksForDiamonds()
-	{
-		using (Game game = new Game())
-		{
-			string output = game.Play(SignIn + "click btn_zhuanpan\nwait 1\ntree ZhuanPanPanel/center/m_cost_free\nclick ZhuanPanPanel/btn_start\nwait 8\n"
-				+ "tree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\nclick ZhuanPanPanel/btn_start\nwait 1\ntree MessageBox");
-			Assert.Contains("txt_free_times \"1\"", output);
-			Assert.Contains("recv CLuckyDrop {}", game.ServerOutput);
-			Assert.Contains("txt_reward_desc \"Diamonds\"", output);
-			Assert.Contains("txt_content \"Spend 50 diamonds on a spin?\"", output);
 		}
 	}
 

@@ -82,9 +82,10 @@ public sealed class Game : IDisposable
 	/// Starts the player with a fresh device data folder, types the commands and returns what it
 	/// printed once it has quit.
 	/// </summary>
-	public string Play(string commands)
+	/// <param name="data">A device data folder to start on instead (such as an earlier Play's Data).</param>
+	public string Play(string commands, string data = null)
 	{
-		Data = Directory.CreateTempSubdirectory("device").FullName;
+		Data = data ?? Directory.CreateTempSubdirectory("device").FullName;
 		Process player = Start("Player.dll", "--streaming-assets " + Path.Combine(folder, "StreamingAssets") + " --data " + Data);
 		player.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
 		player.StandardInput.Close();

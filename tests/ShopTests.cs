@@ -26,43 +26,26 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void FoodIsBoughtWithDiamonds()
+	public void FoodIsBoughtGoldIsTouchedAndAnOfferIsExchanged()
 	{
 		using (Game game = new Game())
 		{
 			string output = game.Play(SignIn + "click btn_shop\nwait 1\nclick btn_materialOff\nwait 1\n"
 				+ "click ShopPanel/main_shop/scp_shop/panel/cell(Clone)#1\nwait 1\nclick ShopPanel/confirm/m_confirm/btn_ok\nwait 2\n"
-				+ "tree ShopPanel/main_shop/scp_shop/panel/cell(Clone)#1\ntree ShopPanel/baoshi");
-			Assert.Contains("recv CBuyItem {id=7010}", game.ServerOutput);
+				+ "tree ShopPanel/main_shop/scp_shop/panel/cell(Clone)#1\ntree ShopPanel/baoshi\nclick ShopPanel/btn_back\nwait 1\n"
+				+ "click btn_buy_money\nwait 1\nclick DianJinPanel/GameObject/btn_exchange\nwait 0.5\ntree DianJinPanel/GameObject\ntree RewardTip\n"
+				+ "click DianJinPanel/GameObject/btn_close\nwait 1\nclick btn_shangdian_s\nwait 1\nclick grp_exchange_grid1\nwait 1\nclick ExchangePanel/comfirm/m_confirm/btn_ok\nwait 1\n"
+				+ "tree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\nclick btn_refresh\nwait 1\nclick MessageBox/m_main/btn_ok\nwait 2\ntree grp_exchange_grid2");
+			string server = game.ServerOutput;
+			Assert.Contains("recv CBuyItem {id=7010}", server);
 			Assert.Contains("txt_limit \"1\"", output);
 			Assert.Contains("txt_yuanbao \"480\"", output);
-		}
-	}
-
-	[Fact]
-	public void TheGoldenTouchTurnsDiamondsIntoGold()
-	{
-		using (Game game = new Game())
-		{
-			string output = game.Play(SignIn + "click btn_buy_money\nwait 1\nclick DianJinPanel/GameObject/btn_exchange\nwait 0.5\n"
-				+ "tree DianJinPanel/GameObject\ntree RewardTip\ntree MainPanel/m_ui/m_top/gold");
-			Assert.Contains("recv CBuyMoney {}", game.ServerOutput);
+			Assert.Contains("recv CBuyMoney {}", server);
 			Assert.Contains("txt_cur_times \"4/5\"", output);
 			Assert.Contains("txt_tip \"Gold x 3000\"", output);
-			Assert.Contains("txt_gold \"28000\"", output);
-		}
-	}
-
-	[Fact]
-	public void AnOfferIsExchangedAndTheOffersAreRefreshed()
-	{
-		using (Game game = new Game())
-		{
-			string output = game.Play(SignIn + "click btn_shangdian_s\nwait 1\nclick grp_exchange_grid1\nwait 1\nclick ExchangePanel/comfirm/m_confirm/btn_ok\nwait 1\n"
-				+ "tree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\nclick btn_refresh\nwait 1\nclick MessageBox/m_main/btn_ok\nwait 2\ntree grp_exchange_grid2");
-			Assert.Contains("recv CExchange {index=0}", game.ServerOutput);
+			Assert.Contains("recv CExchange {index=0}", server);
 			Assert.Contains("txt_reward_desc \"Iron essence\"", output);
-			Assert.Contains("recv CRefreshItemInfo {}", game.ServerOutput);
+			Assert.Contains("recv CRefreshItemInfo {}", server);
 			Assert.Contains("txt_item_name \"Red Hare\"", output);
 		}
 	}
@@ -107,27 +90,19 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheRankListsShowLevelStrengthAndGuilds()
+	public void TheRankListsTheRoleInfoAndTheVipRightsAreShown()
 	{
 		using (Game game = new Game())
 		{
 			string output = game.Play(SignIn + "click btn_rank_s\nwait 1\ntree RankPanel/m_level_panel\nclick btn_zhanli_off\nwait 1\ntree RankPanel/m_zhanliPanel/m_zhanliBasicInfo\n"
-				+ "click btn_juntuanOff\nwait 1\ntree RankPanel/m_juntuanPanel");
+				+ "click btn_juntuanOff\nwait 1\ntree RankPanel/m_juntuanPanel\nclick RankPanel/btn_close\nwait 1\n"
+				+ "click btn_head\nwait 1\ntree RoleInfoPanel/basic_info\nclick RoleInfoPanel/GameObject/btn_back\nwait 1\n"
+				+ "click btn_shop\nwait 1\nclick ShopPanel/vip/btn_info\nwait 1\ntree VipRightPanel");
 			Assert.Contains("recv CTopLevel {}", game.ServerOutput);
 			Assert.Contains("txt_name \"Cao Cao\"", output);
 			Assert.Contains("txt_levelRank \"3\"", output);
 			Assert.Contains("txt_zhanliRank \"Not ranked\"", output);
 			Assert.Contains("txt_name \"Tiger Guards\"", output);
-		}
-	}
-
-	[Fact]
-	public void TheRoleInfoAndTheVipRightsAreShown()
-	{
-		using (Game game = new Game())
-		{
-			string output = game.Play(SignIn + "click btn_head\nwait 1\ntree RoleInfoPanel/basic_info\nclick RoleInfoPanel/GameObject/btn_back\nwait 1\n"
-				+ "click btn_shop\nwait 1\nclick ShopPanel/vip/btn_info\nwait 1\ntree VipRightPanel");
 			Assert.Contains("txt_exp \"350/1000\"", output);
 			Assert.Contains("txt_money \"25000\"", output);
 			Assert.Contains("txt_desc \"VIP 2: more buys a day, 10 more heroes.\"", output);

@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		public static void ClearLocalNotifications()
 		{
-			Debug.Log("Notifications cleared"); System.Console.WriteLine(System.Environment.StackTrace);
+			Debug.Log("Notifications cleared");
 		}
 
 		public static void CancelAllLocalNotifications()
