@@ -2,14 +2,12 @@ using Xunit;
 
 public class ArenaTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	[Fact]
 	public void ArenaShowsOpponentsRecordsAndExchangeAndSendsAChallenge()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_jingjichang_s\nwait 1\nclick btn_tianTi_active\nwait 2\ntree JJCPanel/m_battle\ntree JJCPanel/m_playerInfo\n"
+			string output = game.Play(Game.SignIn + "click btn_jingjichang_s\nwait 1\nclick btn_tianTi_active\nwait 2\ntree JJCPanel/m_battle\ntree JJCPanel/m_playerInfo\n"
 				+ "click btn_recordOff\nwait 1\ntree JJCPanel/record\nclick btn_friendRankOff\nwait 1\ntree JJCPanel/m_friendRank\n"
 				+ "click btn_exchangeOff\nwait 1\nclick scp_exchange/panel/cell/m_item/btn_exchange\nwait 1\ntree GeneralRewardPanel\nclick btn_accept_reward\ntree JJCPanel/m_playerInfo\n"
 				+ "click cell(Clone)/m_item/btn_exchange#1\nwait 0.3\ntree AlertBox\n"
@@ -37,7 +35,7 @@ public class ArenaTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_jingjichang_s\nwait 1\nclick btn_biwu_active\nwait 2\ntree BiwuPanel/m_biwu\ntree BiwuPanel/info\n"
+			string output = game.Play(Game.SignIn + "click btn_jingjichang_s\nwait 1\nclick btn_biwu_active\nwait 2\ntree BiwuPanel/m_biwu\ntree BiwuPanel/info\n"
 				+ "click btn_refresh\nwait 0.3\ntree AlertBox\nclick btn_rank\nwait 1\ntree BiwuPanel/rank\nclick btn_close_rank\n"
 				+ "click m_opponents/grp_player_2\nwait 1\ntree OpponentPanel\nclick OpponentPanel/btn_battle\nwait 3\ntree UI Root");
 			string server = game.ServerOutput;
@@ -61,7 +59,7 @@ public class ArenaTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_wanted\nwait 1\ntree WantedPanel\nclick cell(Clone)/status/btn_get_reward\nwait 1\ntree GeneralRewardPanel\n"
+			string output = game.Play(Game.SignIn + "click btn_wanted\nwait 1\ntree WantedPanel\nclick cell(Clone)/status/btn_get_reward\nwait 1\ntree GeneralRewardPanel\n"
 				+ "click btn_accept_reward\nwait 1\ntree WantedPanel/main/jiangli\nclick WantedPanel/main/btn_close\nwait 1\ntree m_top/gem");
 			Assert.Contains("txt_title \"Rebel Archers\"", output);
 			Assert.Contains("txt_tips \"Win Guangzong.\"", output);
@@ -78,7 +76,7 @@ public class ArenaTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_mine_s\nwait 1\nclick btn_exploit\nwait 1\nclick btn_select_mine_money\nwait 1\nclick btn_select_mine_2\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_mine_s\nwait 1\nclick btn_exploit\nwait 1\nclick btn_select_mine_money\nwait 1\nclick btn_select_mine_2\nwait 1\n"
 				+ "click panel/cell/m_heads/m_head2\nclick panel/cell/m_heads/m_head3\nclick HeroSelectPanel/btn_ok\nwait 1\n"
 				+ "click m_formation_self/m_heads/grp_head3\nwait 1\nclick panel/cell/m_heads/m_head1\nclick HeroSelectPanel/btn_ok\nwait 1\n"
 				+ "click btn_set_main\nwait 0.5\nclick m_formation_self/m_heads/grp_head3\nclick m_mask_main_skill\nwait 1\ntree MinePanel/m_my_mines\n"
@@ -107,7 +105,7 @@ public class ArenaTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_mine_s\nwait 1\nclick btn_explore\nwait 1\ntree MinePanel/common\nclick btn_rob\nwait 0.5\ntree MessageBox\ntree HeroSelectPanel\n"
+			string output = game.Play(Game.SignIn + "click btn_mine_s\nwait 1\nclick btn_explore\nwait 1\ntree MinePanel/common\nclick btn_rob\nwait 0.5\ntree MessageBox\ntree HeroSelectPanel\n"
 				+ "click MessageBox/m_main/btn_ok\nwait 1\ntree MinePanel/common");
 			Assert.Contains("txt_rob_token_own \"1/30\"", output);
 			Assert.Contains("txt_content \"Spend 20 diamonds on a rob chance? (2 left today)\"", output);

@@ -9,21 +9,12 @@ public class BattleTests
 	const string NewAccount = "wait 5\ntype inp_username bob\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 3\n"
 		+ "click OpeningPanel\nwait 0.5\nclick OpeningPanel\nwait 5\ntree DialogPanel\nclick DialogPanel\nclick DialogPanel\nwait 0.5\nclick DialogPanel\nclick DialogPanel\nwait 60\n";
 
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	// A battle pushed by the server once Alice is in the game: one NPC army a side (NpcCfg), on the
 	// plain, the monsters' line (FormationCfg 100).
 	static Task Fight(Game game, string attackers, string defenders)
 	{
-		return Task.Run(delegate()
-		{
-			for (int i = 0; i < 600 && !game.ServerOutput.Contains("send SLoginFinished"); i++)
-			{
-				Thread.Sleep(100);
-			}
-			game.Send("send SBattleStart {attackerId=10001, attackerMainId=1, defenderMainId=11, attackerFormId=100, defenderFormId=100, totalTime=90, sceneId=1, rands=[], "
+		return game.SendAfter("send SLoginFinished", "send SBattleStart {attackerId=10001, attackerMainId=1, defenderMainId=11, attackerFormId=100, defenderFormId=100, totalTime=90, sceneId=1, rands=[], "
 				+ "attackers=[" + attackers + "], defenders=[" + defenders + "], attackerBackups=[], defenderBackups=[], attackerJuntuanBuildings=[], defenderJuntuanBuildings=[]}");
-		});
 	}
 
 	static string Army(int id, int position, int npc)
@@ -72,7 +63,7 @@ public class BattleTests
 			// The Volunteer Captain (3000 men, attack 150) against Yellow Turban rebels and archers
 			// (800 and 700 men, attack 40).
 			Task fight = Fight(game, Army(1, 1, 100), Army(11, 1, 111) + ", " + Army(12, 2, 112));
-			string output = game.Play(SignIn + "wait 6\nclick grp_unite_4/m_skill\nwait 25\ntree BattleResultPanel\nclick BattleResultPanel\nwait 4\ntree BattleResultPanel\n"
+			string output = game.Play(Game.SignIn + "wait 6\nclick grp_unite_4/m_skill\nwait 25\ntree BattleResultPanel\nclick BattleResultPanel\nwait 4\ntree BattleResultPanel\n"
 				+ "click BattleResultPanel\nwait 3\ntree MainPanel/m_ui/m_top/head");
 			await fight;
 			string server = game.ServerOutput;
@@ -95,7 +86,7 @@ public class BattleTests
 		{
 			// The Yellow Turban chief (1200 men, attack 60) against the Volunteer Captain.
 			Task fight = Fight(game, Army(1, 1, 110), Army(11, 1, 100));
-			string output = game.Play(SignIn + "wait 40\ntree BattleResultPanel");
+			string output = game.Play(Game.SignIn + "wait 40\ntree BattleResultPanel");
 			await fight;
 			Assert.Contains("recv CBattleResult {attackerWin=false, attackerDie=1, defenderDie=0", game.ServerOutput);
 			Assert.Contains("m_caption_lost", output);
@@ -110,7 +101,7 @@ public class BattleTests
 		{
 			Task fight = Fight(game, Army(1, 1, 100), Army(11, 1, 111) + ", " + Army(12, 2, 112));
 			// Alice (level 10) fights at speed 2; speed 3 opens at level 15, so a tap goes back to 1.
-			string output = game.Play(SignIn + "wait 6\ntree BattlePanel/m_main_ui/m_speed_up\nclick m_speed_up\nwait 0.3\ntree AlertBox\ntree BattlePanel/m_main_ui/m_speed_up");
+			string output = game.Play(Game.SignIn + "wait 6\ntree BattlePanel/m_main_ui/m_speed_up\nclick m_speed_up\nwait 0.3\ntree AlertBox\ntree BattlePanel/m_main_ui/m_speed_up");
 			await fight;
 			Assert.Contains("m_speed_up\n  m_speed_2", output.Replace("\r", ""));
 			Assert.Contains("txt_content \"Battle speed 3 opens at level 15.\"", output);

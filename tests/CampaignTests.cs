@@ -8,14 +8,12 @@ using Xunit;
 /// </summary>
 public class CampaignTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 3\nclick btn_login\nwait 5\n";
-
 	[Fact]
 	public void ChaptersShowTheirStagesWithStars()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_zhanyi\nwait 2\ntree m_stage_grid_normal(Clone)#1\ntree m_stage_grid_normal(Clone)#2\n"
+			string output = game.Play(Game.SignIn + "click btn_zhanyi\nwait 2\ntree m_stage_grid_normal(Clone)#1\ntree m_stage_grid_normal(Clone)#2\n"
 				+ "click btn_select_chapter\nwait 1\ntree scp_chapter/panel/cell").Replace("\r", "");
 			Assert.Contains("txt_stage_name \"Zhuo Commandery\"\n  m_stars\n    m_star_3", output);
 			Assert.Contains("txt_stage_name \"Yingchuan\"\n  m_stars\n    m_star_2", output);
@@ -29,7 +27,7 @@ public class CampaignTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_normal(Clone)#2\nwait 1\nclick btn_skip_fight\nwait 8\n"
+			string output = game.Play(Game.SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_normal(Clone)#2\nwait 1\nclick btn_skip_fight\nwait 8\n"
 				+ "tree SaodangPanel/m_result/m_reward/m_basicReward\nclick SaodangPanel/m_bg\nwait 1\ntree m_stage_grid_normal(Clone)#2\n"
 				+ "click btn_close_stage_info\nwait 1\nclick btn_rank_reward\nwait 1\nclick cell(Clone)/btn_get_reward#1\nwait 2\ntree GeneralRewardPanel").Replace("\r", "");
 			Assert.Contains("recv CSweep {stageId=4102}", game.ServerOutput);
@@ -45,7 +43,7 @@ public class CampaignTests
 	{
 		using (Game game = new Game("stage-battle.txt"))
 		{
-			string output = game.Play(SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_boss(Clone)\nwait 1\nclick btn_fight_first_time\nwait 2\n"
+			string output = game.Play(Game.SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_boss(Clone)\nwait 1\nclick btn_fight_first_time\nwait 2\n"
 				+ "click ckb_army#2\nclick SelectFriendAmryPanel/btn_start\nwait 5\ntree BattlePanel\nwait 40\n"
 				+ "click BattleResultPanel\nwait 3\nclick BattleResultPanel\nwait 5\ntree m_stage_grid_boss(Clone)").Replace("\r", "");
 			Assert.Contains("recv CStartStageBattle {stageId=4103, friendRoleId=6001}", game.ServerOutput);
@@ -62,15 +60,8 @@ public class CampaignTests
 		using (Game game = new Game())
 		{
 			// The trials open at level 12: the server raises Alice from 10 once she is in.
-			Task push = Task.Run(delegate()
-			{
-				for (int i = 0; i < 300 && !game.ServerOutput.Contains("send SLoginFinished"); i++)
-				{
-					Thread.Sleep(100);
-				}
-				game.Send("send SEmperorUpdateExp {exp=0, level=12}");
-			});
-			string output = game.Play(SignIn + "click btn_shilian_s\nwait 2\ntree TrialPanel/m_trial_money\nclick m_trial_exp\nwait 2\n"
+			Task push = game.SendAfter("send SLoginFinished", "send SEmperorUpdateExp {exp=0, level=12}");
+			string output = game.Play(Game.SignIn + "click btn_shilian_s\nwait 2\ntree TrialPanel/m_trial_money\nclick m_trial_exp\nwait 2\n"
 				+ "click m_stage_grid_normal(Clone)\nwait 1\nclick btn_fight_first_time\nwait 1\ntree MessageBox\nclick MessageBox/m_main/btn_ok\nwait 1.5\n"
 				+ "tree m_chapter_left_fight_count").Replace("\r", "");
 			await push;
@@ -86,7 +77,7 @@ public class CampaignTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_normal(Clone)#1\nwait 1\nclick btn_skip_fight\nwait 0.5\ntree AlertBox");
+			string output = game.Play(Game.SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_normal(Clone)#1\nwait 1\nclick btn_skip_fight\nwait 0.5\ntree AlertBox");
 			Assert.Contains("txt_content \"No fight chances are left for today.\"", output);
 			Assert.DoesNotContain("recv CSweep", game.ServerOutput);
 		}

@@ -2,14 +2,12 @@ using Xunit;
 
 public class EquipmentTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	[Fact]
 	public void PuttingTheArtOfWarOnLiuBeiRaisesHisIntellect()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_wujiang\nwait 2\ntree HeroPanel/m_property/detail/txt_zhiLi\n"
+			string output = game.Play(Game.SignIn + "click btn_wujiang\nwait 2\ntree HeroPanel/m_property/detail/txt_zhiLi\n"
 				+ "click btn_equipOff\nwait 1\nclick grp_equip2/m_base\nwait 1\n"
 				+ "click ChooseEquipPanel/list/m_scroll/panel/cell/m_cells/grp_cell1/ckb_select\nclick ChooseEquipPanel/btn_equip\nwait 1\n"
 				+ "click btn_propertyOff\nwait 1\ntree HeroPanel/m_property/detail/txt_zhiLi");
@@ -26,7 +24,7 @@ public class EquipmentTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_zhuangbei\nwait 2\nclick lie_biao/scp_equip/panel/cell/m_equip_grids/grp_grid_2\n"
+			string output = game.Play(Game.SignIn + "click btn_zhuangbei\nwait 2\nclick lie_biao/scp_equip/panel/cell/m_equip_grids/grp_grid_2\n"
 				+ "click m_equip_function/btn_upgrade\nwait 1\ntree EquipUpgradePanel/xiadi/xuqiu\nclick EquipUpgradePanel/btn_upgrade\nwait 0.5\ntree AlertBox");
 			Assert.Contains("txt_money_cost \"32000\"", output);
 			Assert.Contains("txt_content \"You do not have enough gold.\"", output);
@@ -39,7 +37,7 @@ public class EquipmentTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_buzhen\nwait 2\nclick m_Cards/grp_wujiangwei_3\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_buzhen\nwait 2\nclick m_Cards/grp_wujiangwei_3\nwait 1\n"
 				+ "click HeroSelectPanel/wujianglist/m_headlist/panel/cell/m_heads/m_head1\nclick HeroSelectPanel/wujianglist/m_headlist/panel/cell/m_heads/m_head2\n"
 				+ "click HeroSelectPanel/btn_ok\nwait 1\ntree FormationPanel/m_Cards/grp_wujiangwei_3/m_Data/heroinfo/txt_name");
 			Assert.Contains("recv CSetHero {position=3, heroId=1004}", game.ServerOutput);

@@ -8,14 +8,12 @@ using Xunit;
 /// </summary>
 public class EventTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	[Fact]
 	public void TheEventListTheFoodSupplyAndTheLuckyWheel()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_activity\nwait 1\ntree ActivityPanel/activity_list\nclick btn_supply\nwait 1\ntree AlertBox\n"
+			string output = game.Play(Game.SignIn + "click btn_activity\nwait 1\ntree ActivityPanel/activity_list\nclick btn_supply\nwait 1\ntree AlertBox\n"
 				+ "click ActivityPanel/back/btn_main_panel\nwait 1\nclick btn_zhuanpan\nwait 1\ntree ZhuanPanPanel/center/m_cost_free\nclick ZhuanPanPanel/btn_start\nwait 8\n"
 				+ "tree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\nclick ZhuanPanPanel/btn_start\nwait 1\ntree MessageBox");
 			Assert.Contains("m_activity_label [label_supply]", output);
@@ -34,7 +32,7 @@ public class EventTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_onlineReward\nwait 1\nclick OnlineRewardPanel/m_main/btn_get\nwait 14\n"
+			string output = game.Play(Game.SignIn + "click btn_onlineReward\nwait 1\nclick OnlineRewardPanel/m_main/btn_get\nwait 14\n"
 				+ "tree OnlineRewardPanel/m_main/hint\nclick OnlineRewardPanel/m_main/btn_get\nwait 1\ntree GeneralRewardPanel");
 			Assert.Contains("disabled: btn_get", output);
 			Assert.Contains("txt_remainTime \"00:00:00\"", output);
@@ -49,7 +47,7 @@ public class EventTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_jiangli\nwait 1\ntree RewardPanel/m_sign/scheme_1/rewards\nclick btn_get_sign_reward\nwait 2\n"
+			string output = game.Play(Game.SignIn + "click btn_jiangli\nwait 1\ntree RewardPanel/m_sign/scheme_1/rewards\nclick btn_get_sign_reward\nwait 2\n"
 				+ "click btn_accept_reward\nwait 1\ntree m_sign_reward_grids/m_5\ntree RewardPanel/m_sign/scheme_1/rewards");
 			Assert.Contains("txt_sign_reward_desc \"Sign in on day 5 of the month.\"", output);
 			Assert.Contains("recv CGetTaskReward {taskId=71000}", game.ServerOutput);
@@ -63,7 +61,7 @@ public class EventTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_chongzhi\nwait 1\ntree ChongzhiSongliPanel/libao\n"
+			string output = game.Play(Game.SignIn + "click btn_chongzhi\nwait 1\ntree ChongzhiSongliPanel/libao\n"
 				+ "click ChongzhiSongliPanel/libao/scp_charge_rewards/panel/cell/btn_get_reward\nwait 1\nclick btn_accept_reward\nwait 1\nclick ChongzhiSongliPanel/btn_close\nwait 1\n"
 				+ "click btn_jialin\nwait 1\nclick XingyunJialinPanel/libao/scp_consume_rewards/panel/cell(Clone)/qita/btn_get_reward\nwait 1\nclick btn_accept_reward\nwait 1\nclick XingyunJialinPanel/btn_close\nwait 1\n"
 				+ "click btn_xiulian\nwait 1\nclick XiulianDashiPanel/libao/scp_xiulian_rewards/panel/cell/qita/btn_get_reward\nwait 1\ntree GeneralRewardPanel");
@@ -82,15 +80,8 @@ public class EventTests
 	{
 		using (Game game = new Game())
 		{
-			Task push = Task.Run(delegate()
-			{
-				for (int i = 0; i < 300 && !game.ServerOutput.Contains("send SLoginFinished"); i++)
-				{
-					Thread.Sleep(100);
-				}
-				game.Send("send SEmperorUpdateExp {exp=100, level=12}");
-			});
-			string output = game.Play(SignIn + "wait 2\nclick btn_dailyTask\nwait 1\nclick MissionPanel/btn_close\nwait 4\ntree FunctionActivatePanel");
+			Task push = game.SendAfter("send SLoginFinished", "send SEmperorUpdateExp {exp=100, level=12}");
+			string output = game.Play(Game.SignIn + "wait 2\nclick btn_dailyTask\nwait 1\nclick MissionPanel/btn_close\nwait 4\ntree FunctionActivatePanel");
 			await push;
 			Assert.Contains("txt_caption \"Trials\"", output);
 			Assert.Contains("txt_content \"The trials are open.\"", output);

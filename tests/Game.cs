@@ -36,7 +36,7 @@ public sealed class Game : IDisposable
 		Replace(Path.Combine(assets, "res", "config.txt"), ":7001/", ":" + httpPort + "/");
 		Replace(Path.Combine(www, "serverlist.xml"), "\"7000\"", "\"" + port + "\"");
 		Replace(Path.Combine(assets, "res", "serverlist.xml"), "\"7000\"", "\"" + port + "\"");
-		server = Start("GameServer.dll", "--port " + port + " --http-port " + httpPort + " --replies " + Path.Combine(repository, "stubs", "GameServer", "replies.txt") + " --www " + www + string.Concat(System.Array.ConvertAll(also, file => " --also " + Path.Combine(repository, "stubs", "GameServer", file))));
+		server = Start("GameServer.dll", "--port " + port + " --http-port " + httpPort + " --replies " + Path.Combine(repository, "stubs", "GameServer", "replies.txt") + " --www " + www + " --keepalive 5" + string.Concat(System.Array.ConvertAll(also, file => " --also " + Path.Combine(repository, "stubs", "GameServer", file))));
 		server.OutputDataReceived += delegate(object sender, DataReceivedEventArgs line)
 		{
 			lock (serverOutput)
@@ -86,12 +86,32 @@ public sealed class Game : IDisposable
 	public string Play(string commands, string data = null)
 	{
 		Data = data ?? Directory.CreateTempSubdirectory("device").FullName;
-		Process player = Start("Player.dll", "--streaming-assets " + Path.Combine(folder, "StreamingAssets") + " --data " + Data);
+		Process player = Start("Player.dll", "--streaming-assets " + Path.Combine(folder, "StreamingAssets") + " --data " + Data + " --speed 4");
 		player.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
 		player.StandardInput.Close();
 		string output = player.StandardOutput.ReadToEnd();
 		player.WaitForExit();
 		return output;
+	}
+
+	/// <summary>
+	/// Signs in as Alice, the account with a role in replies.txt, and enters the main screen.
+	/// </summary>
+	public const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
+
+	/// <summary>
+	/// Pushes a server message (a `send` line) once the server has printed the given text.
+	/// </summary>
+	public System.Threading.Tasks.Task SendAfter(string printed, string line)
+	{
+		return System.Threading.Tasks.Task.Run(delegate()
+		{
+			for (int i = 0; i < 600 && !ServerOutput.Contains(printed); i++)
+			{
+				Thread.Sleep(100);
+			}
+			Send(line);
+		});
 	}
 
 	/// <summary>

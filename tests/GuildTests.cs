@@ -2,8 +2,6 @@ using Xunit;
 
 public class GuildTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	const string OpenCreate = "click btn_juntuan_s\nwait 1\nclick JunTuanMainPanel/btn_create\nwait 1\n";
 
 	const string Create = OpenCreate + "type JunTuanCreatePanel/m_input Shu\nclick JunTuanCreatePanel/btn_create\nwait 2\n";
@@ -13,7 +11,7 @@ public class GuildTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + Create + "tree JunTuanPanel/m_xinxi\nclick btn_chengyuan_off\nwait 1\ntree JunTuanPanel/m_chengyuan");
+			string output = game.Play(Game.SignIn + Create + "tree JunTuanPanel/m_xinxi\nclick btn_chengyuan_off\nwait 1\ntree JunTuanPanel/m_chengyuan");
 			Assert.Contains("recv CCreateJunTuan {name=\"Shu\"}", game.ServerOutput);
 			Assert.Contains("txt_juntuan_name_info \"Shu\"", output);
 			Assert.Contains("txt_tuanzhang_name \"Alice\"", output);
@@ -27,7 +25,7 @@ public class GuildTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + OpenCreate + "click JunTuanCreatePanel/btn_create\nwait 0.5\ntree AlertBox");
+			string output = game.Play(Game.SignIn + OpenCreate + "click JunTuanCreatePanel/btn_create\nwait 0.5\ntree AlertBox");
 			Assert.Contains("txt_content \"Please enter the guild's name.\"", output);
 			Assert.DoesNotContain("recv CCreateJunTuan", game.ServerOutput);
 		}
@@ -38,7 +36,7 @@ public class GuildTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + Create + "click JunTuanPanel/btn_back\nwait 1\nclick btn_jingjichang_s\nwait 1\nclick btn_junTuan_active\nwait 1\n"
+			string output = game.Play(Game.SignIn + Create + "click JunTuanPanel/btn_back\nwait 1\nclick btn_jingjichang_s\nwait 1\nclick btn_junTuan_active\nwait 1\n"
 				+ "click JuntuanzhanMainPanel/shouye/btn_kaishi\nwait 1\ntree JuntuanDuizhanPanel");
 			Assert.Contains("recv CGetSelfJuntuanzhanInfo", game.ServerOutput);
 			Assert.Contains("txt_name \"Shu\"", output);

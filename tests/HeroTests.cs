@@ -2,14 +2,12 @@ using Xunit;
 
 public class HeroTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	[Fact]
 	public void TheHeroListShowsTheRolesHeroesAndLockingGuanYuLocksHim()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_wujiang\nwait 2\ntree HeroPanel\n"
+			string output = game.Play(Game.SignIn + "click btn_wujiang\nwait 2\ntree HeroPanel\n"
 				+ "click HeroPanel/bottomBar/m_scroll/panel/cell(Clone)#1\nwait 1\nclick HeroPanel/m_property/btn_unlock\nwait 1\ntree HeroPanel/m_property");
 			Assert.Contains("txt_heroNum \"6/35\"", output);
 			Assert.Contains("txt_name \"Ma Dai\"", output);
@@ -25,7 +23,7 @@ public class HeroTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_xunjiang_s\nwait 2\nclick m_copper/m_toggle\nwait 3\ntree HeroInfoPanel/m_card\nclick HeroInfoPanel/m_mask\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_xunjiang_s\nwait 2\nclick m_copper/m_toggle\nwait 3\ntree HeroInfoPanel/m_card\nclick HeroInfoPanel/m_mask\nwait 1\n"
 				+ "click m_gem/m_toggle\nwait 1\nclick m_confirm/button/btn_one_at_a_time\nwait 3\nclick HeroInfoPanel/m_mask\nwait 1\n"
 				+ "click HeroSearchPanel/GameObject/btn_back\nwait 1\nclick btn_wujiang\nwait 2\ntree HeroPanel/hero_carry");
 			Assert.Contains("txt_name \"Zhou Cang\"", output);
@@ -40,7 +38,7 @@ public class HeroTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_xunjiang_s\nwait 2\nclick m_silver/m_toggle\nwait 1\ntree AlertBox");
+			string output = game.Play(Game.SignIn + "click btn_xunjiang_s\nwait 2\nclick m_silver/m_toggle\nwait 1\ntree AlertBox");
 			Assert.Contains("txt_content \"Not enough gold.\"", output);
 			Assert.DoesNotContain("recv CSearchHero", game.ServerOutput);
 		}
@@ -51,7 +49,7 @@ public class HeroTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_wujiang\nwait 2\nclick HeroPanel/bottomBar/m_scroll/panel/cell(Clone)#2\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_wujiang\nwait 2\nclick HeroPanel/bottomBar/m_scroll/panel/cell(Clone)#2\nwait 1\n"
 				+ "click HeroPanel/m_property/btn_upgradeHero\nwait 1\nclick HeroPracticePanel/m_heads/m_head1\nwait 1\n"
 				+ "click HeroSelectPanel/wujianglist/m_headlist/panel/cell/m_heads/m_head1\nclick HeroSelectPanel/wujianglist/m_headlist/panel/cell/m_heads/m_head2\n"
 				+ "click HeroSelectPanel/btn_ok\nwait 1\nclick HeroPracticePanel/btn_shengji\nwait 1\nclick MessageBox/m_main/btn_ok\nwait 2\ntree HeroPracticePanel/Sprite_Bg_Xia");

@@ -7,14 +7,12 @@ using Xunit;
 /// </summary>
 public class ShopTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	[Fact]
 	public void TasksAreSortedAndAFinishedOnesRewardIsTaken()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_dailyTask\nwait 1\ntree MissionPanel\n"
+			string output = game.Play(Game.SignIn + "click btn_dailyTask\nwait 1\ntree MissionPanel\n"
 				+ "click scp_task/panel/cell(Clone)/btn_get#1\nwait 2\ntree GeneralRewardPanel");
 			int restock = output.IndexOf("txt_name \"Restock\"", System.StringComparison.Ordinal);
 			int training = output.IndexOf("txt_name \"Daily training\"", System.StringComparison.Ordinal);
@@ -30,7 +28,7 @@ public class ShopTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_shop\nwait 1\nclick btn_materialOff\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_shop\nwait 1\nclick btn_materialOff\nwait 1\n"
 				+ "click ShopPanel/main_shop/scp_shop/panel/cell(Clone)#1\nwait 1\nclick ShopPanel/confirm/m_confirm/btn_ok\nwait 2\n"
 				+ "tree ShopPanel/main_shop/scp_shop/panel/cell(Clone)#1\ntree ShopPanel/baoshi\nclick ShopPanel/btn_back\nwait 1\n"
 				+ "click btn_buy_money\nwait 1\nclick DianJinPanel/GameObject/btn_exchange\nwait 0.5\ntree DianJinPanel/GameObject\ntree RewardTip\n"
@@ -55,7 +53,7 @@ public class ShopTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_shangdian_s\nwait 1\nclick grp_exchange_grid4\nwait 1\nclick ExchangePanel/comfirm/m_confirm/btn_ok\nwait 0.5\ntree AlertBox");
+			string output = game.Play(Game.SignIn + "click btn_shangdian_s\nwait 1\nclick grp_exchange_grid4\nwait 1\nclick ExchangePanel/comfirm/m_confirm/btn_ok\nwait 0.5\ntree AlertBox");
 			Assert.Contains("txt_content \"Not enough gold.\"", output);
 			Assert.DoesNotContain("recv CExchange", game.ServerOutput);
 		}
@@ -66,7 +64,7 @@ public class ShopTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_buy_yuanbao\nwait 1\nclick ShopPanel/main_shop/scp_shop/panel/cell(Clone)#1\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_buy_yuanbao\nwait 1\nclick ShopPanel/main_shop/scp_shop/panel/cell(Clone)#1\nwait 1\n"
 				+ "click ShopPanel/confirm/m_confirm/btn_ok\nwait 2\ntree ShopPanel/baoshi");
 			Assert.Contains("test platform has no payment: 60 Diamonds", output);
 			Assert.Contains("txt_yuanbao \"500\"", output);
@@ -80,7 +78,7 @@ public class ShopTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_baoguo\nwait 1\nclick cell(Clone)/m_item_grids/grp_item_grid_3\nwait 1\ntree PackagePanel/m_item_desc\n"
+			string output = game.Play(Game.SignIn + "click btn_baoguo\nwait 1\nclick cell(Clone)/m_item_grids/grp_item_grid_3\nwait 1\ntree PackagePanel/m_item_desc\n"
 				+ "click cell(Clone)/m_item_grids/grp_item_grid_1\nwait 1\nclick btn_use\nwait 1\ntree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\ntree PackagePanel/m_item_desc");
 			Assert.Contains("txt_item_desc \"Holds food and Iron essence.\"", output);
 			Assert.Contains("recv CUseItem {itemId=7001}", game.ServerOutput);
@@ -94,7 +92,7 @@ public class ShopTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_rank_s\nwait 1\ntree RankPanel/m_level_panel\nclick btn_zhanli_off\nwait 1\ntree RankPanel/m_zhanliPanel/m_zhanliBasicInfo\n"
+			string output = game.Play(Game.SignIn + "click btn_rank_s\nwait 1\ntree RankPanel/m_level_panel\nclick btn_zhanli_off\nwait 1\ntree RankPanel/m_zhanliPanel/m_zhanliBasicInfo\n"
 				+ "click btn_juntuanOff\nwait 1\ntree RankPanel/m_juntuanPanel\nclick RankPanel/btn_close\nwait 1\n"
 				+ "click btn_head\nwait 1\ntree RoleInfoPanel/basic_info\nclick RoleInfoPanel/GameObject/btn_back\nwait 1\n"
 				+ "click btn_shop\nwait 1\nclick ShopPanel/vip/btn_info\nwait 1\ntree VipRightPanel");
@@ -115,15 +113,8 @@ public class ShopTests
 	{
 		using (Game game = new Game())
 		{
-			Task push = Task.Run(delegate()
-			{
-				for (int i = 0; i < 300 && !game.ServerOutput.Contains("send SLoginFinished"); i++)
-				{
-					Thread.Sleep(100);
-				}
-				game.Send("send SEmperorUpdateExp {exp=60, level=11}");
-			});
-			string output = game.Play(SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_normal(Clone)#2\nwait 2\nclick btn_skip_fight\nwait 5\n"
+			Task push = game.SendAfter("send SLoginFinished", "send SEmperorUpdateExp {exp=60, level=11}");
+			string output = game.Play(Game.SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_normal(Clone)#2\nwait 2\nclick btn_skip_fight\nwait 5\n"
 				+ "click SaodangPanel/m_bg\nwait 3\nclick SaodangPanel/m_bg\nwait 2\ntree EmperorUpgradePanel");
 			await push;
 			Assert.Contains("txt_level \"11\"", output);

@@ -5,8 +5,6 @@ using Xunit;
 
 public class SignInTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
 	[Fact]
 	public void SignInOnTheSecondServerReachesTheMainScreenOfTheRole()
 	{
@@ -44,15 +42,8 @@ public class SignInTests
 	{
 		using (Game game = new Game())
 		{
-			Task push = Task.Run(delegate()
-			{
-				for (int i = 0; i < 300 && !game.ServerOutput.Contains("send SLoginFinished"); i++)
-				{
-					Thread.Sleep(100);
-				}
-				game.Send("send SBackToLogin");
-			});
-			string output = game.Play(SignIn + "wait 3\ntree MessageBox\nclick MessageBox/m_main/btn_ok\nwait 1\ntree LoginPanel/center/m_main_info");
+			Task push = game.SendAfter("send SLoginFinished", "send SBackToLogin");
+			string output = game.Play(Game.SignIn + "wait 3\ntree MessageBox\nclick MessageBox/m_main/btn_ok\nwait 1\ntree LoginPanel/center/m_main_info");
 			await push;
 			Assert.Contains("txt_content \"You have been logged out. Please log in again.\"", output);
 			Assert.Contains("m_main_info\n  btn_account_manage\n  btn_login", output.Replace("\r", ""));

@@ -4,27 +4,12 @@ using Xunit;
 
 public class SocialTests
 {
-	const string SignIn = "wait 5\ntype inp_username alice\ntype inp_password secret\nclick PlatformLoginPanel/btn_ok\nwait 2\nclick btn_login\nwait 5\n";
-
-	// Pushes a server message once the server has received the given request.
-	static Task SendAfter(Game game, string received, string line)
-	{
-		return Task.Run(delegate()
-		{
-			for (int i = 0; i < 600 && !game.ServerOutput.Contains(received); i++)
-			{
-				Thread.Sleep(100);
-			}
-			game.Send(line);
-		});
-	}
-
 	[Fact]
 	public void FriendsAreListedAcceptedRefusedShownAndRemoved()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_haoyou\nwait 1\ntree FriendPanel\nclick FriendPanel/btn_addFriend\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_haoyou\nwait 1\ntree FriendPanel\nclick FriendPanel/btn_addFriend\nwait 1\n"
 				+ "click scp_request/panel/cell/m_friend/btn_accept\nwait 1\nclick scp_request/panel/cell/m_friend/btn_reject\nwait 1\nclick RequestPanel/pre/btn_back\nwait 1\n"
 				+ "click scp_friend/panel/cell/m_friend/btn_detail\nwait 1\ntree FriendInfoPanel/baseinfo\nclick FriendInfoPanel/anniu/btn_delete\nclick MessageBox/m_main/btn_ok\nwait 1\ntree FriendPanel/amount");
 			string server = game.ServerOutput;
@@ -46,7 +31,7 @@ public class SocialTests
 	{
 		using (Game game = new Game("friend-search.txt"))
 		{
-			string output = game.Play(SignIn + "click btn_haoyou\nwait 1\nclick FriendPanel/btn_addFriend\nwait 1\nclick RequestPanel/btn_search\nwait 0.5\ntree AlertBox\n"
+			string output = game.Play(Game.SignIn + "click btn_haoyou\nwait 1\nclick FriendPanel/btn_addFriend\nwait 1\nclick RequestPanel/btn_search\nwait 0.5\ntree AlertBox\n"
 				+ "type RequestPanel/m_input Zhou Yu\nclick RequestPanel/btn_search\nwait 1\ntree FriendInfoPanel/baseinfo\nclick FriendInfoPanel/anniu/btn_request\nwait 1");
 			string server = game.ServerOutput;
 			Assert.Contains("txt_content \"Please enter a name.\"", output);
@@ -61,7 +46,7 @@ public class SocialTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_boss(Clone)\nwait 1\nclick btn_fight_first_time\nwait 1\n"
+			string output = game.Play(Game.SignIn + "click btn_zhanyi\nwait 2\nclick m_stage_grid_boss(Clone)\nwait 1\nclick btn_fight_first_time\nwait 1\n"
 				+ "click scp_army/panel/cell(Clone)/m_amry/ckb_army#1\nwait 0.5\ntree scp_army/panel/cell(Clone)#1\nclick SelectFriendAmryPanel/btn_start\nwait 1");
 			Assert.Contains("recv CGetFriendArmy", game.ServerOutput);
 			Assert.Contains("m_name \"Sun Ce\"", output);
@@ -75,8 +60,8 @@ public class SocialTests
 	{
 		using (Game game = new Game())
 		{
-			Task push = SendAfter(game, "recv CFriendMessage", "send SFriendMessage {roleId=6001, content=\"At the river ford.\"}");
-			string output = game.Play(SignIn + "click btn_haoyou\nwait 1\nclick scp_friend/panel/cell/m_friend/btn_detail\nwait 1\nclick FriendInfoPanel/anniu/btn_sendMessage\nwait 1\n"
+			Task push = game.SendAfter("recv CFriendMessage", "send SFriendMessage {roleId=6001, content=\"At the river ford.\"}");
+			string output = game.Play(Game.SignIn + "click btn_haoyou\nwait 1\nclick scp_friend/panel/cell/m_friend/btn_detail\nwait 1\nclick FriendInfoPanel/anniu/btn_sendMessage\nwait 1\n"
 				+ "type FriendChatPanel/m_input Where shall we meet?\nclick FriendChatPanel/btn_send\nwait 3\ntree FriendChatPanel/scp_chat");
 			await push;
 			Assert.Contains("recv CReviewFriendConversation {roleId=6001}", game.ServerOutput);
@@ -92,9 +77,9 @@ public class SocialTests
 	{
 		using (Game game = new Game())
 		{
-			Task push = SendAfter(game, "recv CSendChat", "send SChat {channelType=1, message={content=\"The pass is ours!\", sender=\"Zhou Yu\", timestamp=1700000180, mainHeroTypeId=4, level=11, vipLevel=1}}");
-			Task broadcast = SendAfter(game, "The pass is ours!", "send SBroadCastMessage {message=\"Sun Ce has taken the city of Wu!\", num=1}");
-			string output = game.Play(SignIn + "click btn_chat\nwait 1\ntype ChatPanel/root/m_input Well met, all of you.\nclick ChatPanel/root/btn_send\n"
+			Task push = game.SendAfter("recv CSendChat", "send SChat {channelType=1, message={content=\"The pass is ours!\", sender=\"Zhou Yu\", timestamp=1700000180, mainHeroTypeId=4, level=11, vipLevel=1}}");
+			Task broadcast = game.SendAfter("The pass is ours!", "send SBroadCastMessage {message=\"Sun Ce has taken the city of Wu!\", num=1}");
+			string output = game.Play(Game.SignIn + "click btn_chat\nwait 1\ntype ChatPanel/root/m_input Well met, all of you.\nclick ChatPanel/root/btn_send\n"
 				+ "type ChatPanel/root/m_input And farewell.\nclick ChatPanel/root/btn_send\ntree AlertBox\nwait 3\ntree ChatPanel/root/content\ntree BroadcastPanel");
 			await push;
 			await broadcast;
@@ -115,7 +100,7 @@ public class SocialTests
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "click btn_youjian\nwait 1\ntree MailPanel/m_mail_list\nclick scp_mail/panel/cell(Clone)/mail/m_caption#2\nwait 0.5\n"
+			string output = game.Play(Game.SignIn + "click btn_youjian\nwait 1\ntree MailPanel/m_mail_list\nclick scp_mail/panel/cell(Clone)/mail/m_caption#2\nwait 0.5\n"
 				+ "click scp_mail/panel/cell(Clone)/mail/m_caption#1\nwait 0.5\nclick cell(Clone)/mail/m_content/m_rewardInfo/btn_get_item\nwait 1\ntree GeneralRewardPanel\nclick btn_accept_reward\nwait 0.5\n"
 				+ "click cell(Clone)/mail/m_content/btn_delete#1\nclick MessageBox/m_main/btn_ok\nwait 1\ntree MailPanel/GameObject\nclick MailPanel/btn_back\nwait 1\ntree MainPanel/m_ui/m_top/gold");
 			string server = game.ServerOutput;

@@ -94,13 +94,14 @@ public class TutorialTests
 				+ "click SystemPanel/m_main/back/btn_close\nwait 1");
 			// The player again on the same device: a battle's pause screen shows the music off.
 			Task fight = Push(game, 2, "send SBattleStart {attackerId=10001, attackerMainId=1, defenderMainId=11, attackerFormId=100, defenderFormId=100, totalTime=90, sceneId=1, rands=[], "
-				+ "attackers=[{type=1, id=1, posIndex=1, typeId=100, auto=true, hpPercent=1.0, extra=[]}], defenders=[{type=1, id=11, posIndex=1, typeId=111, auto=true, hpPercent=1.0, extra=[]}], "
+				+ "attackers=[{type=1, id=1, posIndex=1, typeId=100, auto=true, hpPercent=1.0, extra=[]}], defenders=[{type=1, id=11, posIndex=1, typeId=111, auto=true, hpPercent=1.0, extra=[]}, "
+				+ "{type=1, id=12, posIndex=2, typeId=112, auto=true, hpPercent=1.0, extra=[]}], "
 				+ "attackerBackups=[], defenderBackups=[], attackerJuntuanBuildings=[], defenderJuntuanBuildings=[]}");
-			string second = game.Play(SignIn + "wait 3\nclick btn_pause\nwait 1\ntree BattlePanel/m_pause/btn_music", game.Data);
+			string second = game.Play(SignIn + "wait 2\nclick btn_pause\nwait 1\ntree BattlePanel/m_pause/btn_music", game.Data);
 			await fight;
 			Assert.Contains("Notification scheduled: \"The noon feast is ready: come and take your food!\"", first);
 			Assert.Contains("Notifications cancelled", first);
-			Assert.True(second.Replace("\r", "").Contains("btn_music\n  m_music_off"), second);
+			Assert.Contains("btn_music\n  m_music_off", second.Replace("\r", ""));
 			Assert.DoesNotContain("Notification scheduled", second);
 		}
 	}

@@ -13,7 +13,8 @@
 // A PATH is any unique tail of an object's path among the active objects, e.g. "LoginPanel/btn_login";
 // where several objects share that tail (the cells of a list), "PATH#N" is the N-th of them in tree order.
 // Options: --streaming-assets DIR (the game's data, default the repository's StreamingAssets) and
-// --data DIR (the device's data folder, where PlayerPrefs and updates are kept).
+// --data DIR (the device's data folder, where PlayerPrefs and updates are kept) and --speed N (game
+// time runs N times as fast as the clock; 1 by default).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -37,6 +38,10 @@ public static class Program
 			else if (args[i] == "--data")
 			{
 				Host.PersistentDataPath = args[i + 1];
+			}
+			else if (args[i] == "--speed")
+			{
+				Player.Speed = double.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		BlockingCollection<string> commands = new BlockingCollection<string>();
@@ -82,6 +87,7 @@ public class Player
 	const float FrameTime = 1f / 30f;
 	readonly Stopwatch clock = Stopwatch.StartNew();
 	double gameTime;
+	public static double Speed = 1;
 
 	// The scene the game's start scene holds: the UI root with its camera and panel, and Main.
 	public GameObject Start()
@@ -105,7 +111,7 @@ public class Player
 		{
 			Host.Frame(FrameTime);
 			gameTime += FrameTime;
-			int ahead = (int)(gameTime * 1000 - clock.Elapsed.TotalMilliseconds);
+			int ahead = (int)(gameTime * 1000 / Speed - clock.Elapsed.TotalMilliseconds);
 			if (ahead > 0)
 			{
 				Thread.Sleep(ahead);
