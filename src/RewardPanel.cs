@@ -495,7 +495,7 @@ GNewbieRewardCell m_cell_2;
         acceptReward(taskId);
     }
 
-    private void fillReward(GRewardGrid gRewardGrid, ItemMgr.ItemDescInfo itemDescInfo)
+    public static void fillReward(GRewardGrid gRewardGrid, ItemMgr.ItemDescInfo itemDescInfo)
     {
         View.SetLabelText(gRewardGrid.txt_reward_amount, itemDescInfo.num.ToString());
         // Equipment and heroes take their icon and frame from their own configs. Everything else
@@ -551,7 +551,7 @@ GNewbieRewardCell m_cell_2;
         UIEventListener.Get(gRewardGrid.gameObject).onClick = OnClickRewardGrid;
     }
 
-    private void OnClickRewardGrid(GameObject go)
+    private static void OnClickRewardGrid(GameObject go)
     {
         ItemMgr.ItemDescInfo refItemDescInfo = UIContext.Get<ItemMgr.ItemDescInfo>(go);
         switch (refItemDescInfo.type)

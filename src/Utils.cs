@@ -527,74 +527,7 @@ public static class Utils
 		{
 			return;
 		}
-		View.SetLabelText(grid.txt_reward_amount, info.num.ToString());
-
-		// Equipment and heroes take icon and frame from their own tables; everything else shows the
-		// row's icon in the plain frame.
-		if (info.type == cfg.ItemsCfg.TYPE_DROP_EQUIP)
-		{
-			cfg.EquipmentCfg equipmentCfg = cfg.EquipmentCfg.Get((int)info.extra);
-			View.SetUISpriteName(grid.m_reward_icon, equipmentCfg.atlas, equipmentCfg.picPath);
-			View.SetUISpriteName(grid.m_reward_frame, EquipmentMgr.GetEquipFrameAtlasSprite(equipmentCfg.quality));
-		}
-		else if (info.type == cfg.ItemsCfg.TYPE_DROP_HERO)
-		{
-			cfg.HeroCfg heroCfg = cfg.HeroCfg.Get((int)info.extra);
-			cfg.HeroModelCfg modelCfg = cfg.HeroModelCfg.Get(heroCfg.modelId);
-			View.SetUISpriteName(grid.m_reward_icon, modelCfg.headAtlas, modelCfg.headSprite);
-			View.SetUISpriteName(grid.m_reward_frame, HeroMgr.GetHeadFrameName(heroCfg.quality));
-		}
-		else
-		{
-			View.SetUISpriteName(grid.m_reward_icon, info.icon);
-			View.SetUISpriteName(grid.m_reward_frame, ItemMgr.GetItemFrameSpriteName(0));
-		}
-
-		// Items take the frame of what they make, and fragments get the fragment mark.
-		if (info.type == cfg.ItemsCfg.TYPE_DROP_ITEM)
-		{
-			int itemId = (int)info.extra;
-			cfg.ItemsCfg itemCfg = cfg.ItemsCfg.Get(itemId);
-			View.SetUISpriteName(grid.m_reward_frame, ItemMgr.GetItemFrameSpriteName(itemId));
-			bool frag = itemCfg.type == cfg.ItemsCfg.TYPE_HERO || itemCfg.type == cfg.ItemsCfg.TYPE_EQUIP;
-			grid.m_frag_mask.SetActive(frag);
-			if (frag)
-			{
-				View.SetUISpriteName(grid.m_frag_mask, ItemMgr.GetFragAtlasSprite(itemCfg.type));
-			}
-		}
-		else
-		{
-			grid.m_frag_mask.SetActive(false);
-		}
-
-		View.SetLabelText(grid.txt_reward_desc, info.name);
-
-		UIContext.Attach(grid.gameObject, info);
-		UIEventListener.Get(grid.gameObject).onClick = onClickReward;
-	}
-
-	private static void onClickReward(GameObject go)
-	{
-		ItemMgr.ItemDescInfo info = UIContext.Get<ItemMgr.ItemDescInfo>(go);
-		if (info == null)
-		{
-			return;
-		}
-		if (info.type == cfg.ItemsCfg.TYPE_DROP_ITEM)
-		{
-			ViewManager.GetInstance().ShowModalView<ItemDescPanel>(-1, (int)info.extra);
-		}
-		else if (info.type == cfg.ItemsCfg.TYPE_DROP_HERO)
-		{
-			ViewManager.GetInstance().ShowModalView<HeroInfoPanel>(-1, new battlelogic.HeroInfo((int)info.extra));
-		}
-		else if (info.type == cfg.ItemsCfg.TYPE_DROP_EQUIP)
-		{
-			EquipContext context = new EquipContext();
-			context.equipTypeId = (int)info.extra;
-			ViewManager.GetInstance().ShowModalView<EquipmentInfoPanel>(-1, context);
-		}
+		RewardPanel.fillReward(grid, info);
 	}
 
 	/// <summary>
