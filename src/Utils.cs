@@ -920,32 +920,8 @@ public static class Utils
 	{
 		ShopMgr shop = Singleton<ShopMgr>.Instance;
 		RoleMgr role = Singleton<RoleMgr>.Instance;
-		int maxTimes = shop.GetFoodMaxBuyTime();
-		int leftTimes = maxTimes - shop.GetFoodBuyTime();
-		// A negative limit means unlimited.
-		if (maxTimes >= 0 && leftTimes <= 0)
-		{
-			AlertBox.Show(TXT_TIMES_EXCEED_LIMITATION);
-			return;
-		}
-		if (role.Food >= role.FoodMax)
-		{
-			AlertBox.Show(TXT_FOOD_EXCEED_LIMITATION);
-			return;
-		}
-		int price = shop.GetFoodPrice();
-		if (!checkYuanbao(price))
-		{
-			return;
-		}
-		int itemId = shop.FoodItemId;
-		MessageBox.Show(GetString(TXT_BUY_FOOD_CONFIRM, price, shop.GetFoodNum(), leftTimesText(maxTimes, leftTimes)), delegate()
-		{
-			if (checkYuanbao(price))
-			{
-				shop.Buy(itemId);
-			}
-		});
+		buyInShop(shop.GetFoodMaxBuyTime(), shop.GetFoodBuyTime(), role.Food >= role.FoodMax, TXT_FOOD_EXCEED_LIMITATION,
+			shop.GetFoodPrice(), TXT_BUY_FOOD_CONFIRM, shop.GetFoodNum(), shop.FoodItemId);
 	}
 
 	/// <summary>
@@ -955,29 +931,33 @@ public static class Utils
 	public static void BuyNaili()
 	{
 		ShopMgr shop = Singleton<ShopMgr>.Instance;
-		int maxTimes = shop.GetNailiMaxBuyTime();
-		int leftTimes = maxTimes - shop.GetNailiBuyTime();
+		buyInShop(shop.GetNailiMaxBuyTime(), shop.GetNailiBuyTime(), Singleton<RoleMgr>.Instance.Naili >= cfg.Consts.MAX_NAILI, TXT_NAILI_EXCEED_LIMITATION,
+			shop.GetNailiPrice(), TXT_BUY_NAILI_CONFIRM, shop.GetNailiNum(), shop.NailiItemId);
+	}
+
+	// The checks and the confirm that BuyFood and BuyNaili share; a negative limit means unlimited.
+	private static void buyInShop(int maxTimes, int boughtTimes, bool full, int fullTip, int price, int confirmTip, int num, int itemId)
+	{
+		int leftTimes = maxTimes - boughtTimes;
 		if (maxTimes >= 0 && leftTimes <= 0)
 		{
 			AlertBox.Show(TXT_TIMES_EXCEED_LIMITATION);
 			return;
 		}
-		if (Singleton<RoleMgr>.Instance.Naili >= cfg.Consts.MAX_NAILI)
+		if (full)
 		{
-			AlertBox.Show(TXT_NAILI_EXCEED_LIMITATION);
+			AlertBox.Show(fullTip);
 			return;
 		}
-		int price = shop.GetNailiPrice();
 		if (!checkYuanbao(price))
 		{
 			return;
 		}
-		int itemId = shop.NailiItemId;
-		MessageBox.Show(GetString(TXT_BUY_NAILI_CONFIRM, price, shop.GetNailiNum(), leftTimesText(maxTimes, leftTimes)), delegate()
+		MessageBox.Show(GetString(confirmTip, price, num, leftTimesText(maxTimes, leftTimes)), delegate()
 		{
 			if (checkYuanbao(price))
 			{
-				shop.Buy(itemId);
+				Singleton<ShopMgr>.Instance.Buy(itemId);
 			}
 		});
 	}
