@@ -679,6 +679,7 @@ public class EquipMainPanel : View
         fillEquipGrids();
         mSelectId = 0;
         fillInfo();
+        fillEquipNum();
     }
 
 	//合成

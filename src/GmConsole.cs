@@ -69,10 +69,10 @@ public class GmConsole : View
         }
         else if(Input.GetKeyUp(KeyCode.Return) || Input.GetKeyUp(KeyCode.KeypadEnter))
         {
-            // The command is read from the label the input writes into. An empty line is not sent
-            // but still resets the input.
+            // The command is read from the label the input writes into. An empty line or a
+            // client-only command is not sent but still resets the input.
             string value = GetLabelText(txt_content);
-            if(value.Length > 0)
+            if(value.Length > 0 && !clientCmd(value))
             {
                 gm.msg.CGMCommand req = new gm.msg.CGMCommand();
                 req.cmd = value;

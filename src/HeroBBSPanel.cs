@@ -169,7 +169,10 @@ public class HeroBBSPanel : View
         if (msg.posts.Count < Consts.HERO_BBS_PAGE_SIZE)
             notHaveMore = true;
 
+        // The count may not change (one post in, the "more" cell out), so the shown cells are
+        // filled again too.
         mScrollPanel.SetCellNum(GetCellNum());
+        mScrollPanel.UpdateAllCell(FillCell);
     }
 
     private void OnSScoreHeroPost(SScoreHeroPost msg)

@@ -38,10 +38,11 @@ public sealed class NotificationMgr : Singleton<NotificationMgr> {
     }
     
     /// <summary>
-    /// Schedules the local notifications.
+    /// Schedules the local notifications in place of those scheduled before.
     /// </summary>
     public void ScheduleLocalNotifications()
     {
+        CancelLocalNotifications();
         foreach (cfg.NotificationCfg notificationCfg in cfg.NotificationCfg.GetAllList())
         {
             // The first one fires at the row's hour and minute, today if that is still to come,

@@ -40,6 +40,8 @@ public class Trie
     {
         if (string.IsNullOrEmpty(word)) return false;
         TrieNode node = root;
+        // The text position where the current walk from the root began.
+        int start = 0;
         for (int i = 0; i < word.Length; i++)
         {
             bool notMatched = false;
@@ -75,9 +77,11 @@ public class Trie
             }
             // A word end anywhere on the path ends the search with a match.
             if (node.count > 0) return true; 
+            // A mismatch starts the next walk from the root at the character after this walk's
+            // first, so a word right after a partial match of another is found too.
             if (!notMatched)
             {
-                i++;
+                i = start++;
             }
         }
         return false;

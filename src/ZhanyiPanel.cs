@@ -140,6 +140,7 @@ public class ZhanyiPanel : View
     {
         ChapterEvent.OnChapterFightCountChanged += OnChapterFightCountChanged;
         ChapterEvent.OnStageFightCountChanged += OnStageFightCountChanged;
+        ChapterEvent.OnResetStage += OnStageFightCountChanged;
         ChapterEvent.OnSSweep += OnSSweep;
         RoleEvent.foodChanged += OnFoodChanged;
 
@@ -250,6 +251,7 @@ public class ZhanyiPanel : View
     {
         ChapterEvent.OnChapterFightCountChanged -= OnChapterFightCountChanged;
         ChapterEvent.OnStageFightCountChanged -= OnStageFightCountChanged;
+        ChapterEvent.OnResetStage -= OnStageFightCountChanged;
         ChapterEvent.OnSSweep -= OnSSweep;
         RoleEvent.foodChanged -= OnFoodChanged;
 
@@ -1563,8 +1565,19 @@ public class ZhanyiPanel : View
         }
         else
         {
-            // A chapter-wide limit compares chapter kills to the configured count.
-            if (chapter.kill >= chapterCfg.fightCount) // 判断章节战斗次数耗尽
+            // A chapter-wide limit compares chapter kills to the configured count, raised by the
+            // chances bought for experience and money chapters, as for the fight button.
+            int totalFightCount = chapterCfg.fightCount;
+            if (chapterCfg.type == 2) // 经验章节
+            {
+                totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJingYan;
+            }
+            else if (chapterCfg.type == 3) // 金钱章节
+            {
+                totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJinQian;
+            }
+
+            if (chapter.kill >= totalFightCount) // 判断章节战斗次数耗尽
             {
                 AlertBox.Show(TXT_NO_FIGHT_CHANCE);
                 return;

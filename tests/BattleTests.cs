@@ -48,9 +48,9 @@ public class BattleTests
 	{
 		using (Game game = new Game("new-role.txt"))
 		{
-			string output = game.Play(NewAccount + "type m_input cheatking\nclick btn_confirm\nwait 0.5\ntree AlertBox\ntree CreateRolePanel");
+			string output = game.Play(NewAccount + "type m_input Lord scam\nclick btn_confirm\nwait 0.5\ntree AlertBox\ntree CreateRolePanel");
 			Assert.Contains("txt_content \"That name holds a word that is not allowed.\"", output);
-			Assert.Contains("txt_role_name \"cheatking\"", output);
+			Assert.Contains("txt_role_name \"Lord scam\"", output);
 			Assert.DoesNotContain("recv CCreateRole", game.ServerOutput);
 		}
 	}

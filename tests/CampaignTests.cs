@@ -55,20 +55,36 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public async Task ATrialsFightChanceIsBoughtWhenItsFightsAreUsed()
+	public async Task ATrialsFightChanceIsBoughtWhenItsFightsAreUsedAndSwept()
 	{
 		using (Game game = new Game())
 		{
 			// The trials open at level 12: the server raises Alice from 10 once she is in.
 			Task push = game.SendAfter("send SLoginFinished", "send SEmperorUpdateExp {exp=0, level=12}");
 			string output = game.Play(Game.SignIn + "click btn_shilian_s\nwait 2\ntree TrialPanel/m_trial_money\nclick m_trial_exp\nwait 2\n"
-				+ "click m_stage_grid_normal(Clone)\nwait 1\nclick btn_fight_first_time\nwait 1\ntree MessageBox\nclick MessageBox/m_main/btn_ok\nwait 1.5\n"
-				+ "tree m_chapter_left_fight_count").Replace("\r", "");
+				+ "click m_stage_grid_normal(Clone)\nwait 1\nclick btn_fight_not_first_time\nwait 1\ntree MessageBox\nclick MessageBox/m_main/btn_ok\nwait 1.5\n"
+				+ "tree m_chapter_left_fight_count\nclick btn_skip_fight\nwait 2").Replace("\r", "");
 			await push;
 			Assert.Contains("txt_chapter_name \"Trial of Riches\"", output);
 			Assert.Contains("txt_content \"Spend 30 diamonds on one more fight? (1 left to buy today)\"", output);
 			Assert.Contains("recv CBuyChapterFightChance {chapterId=4003}", game.ServerOutput);
 			Assert.Contains("txt_chapter_left_fight_count \"1\"", output);
+			// The bought chance is swept as it is fought.
+			Assert.Contains("recv CSweep {stageId=4301}", game.ServerOutput);
+		}
+	}
+
+	[Fact]
+	public void AResetEliteStageShowsItsFightsAgainAtOnce()
+	{
+		using (Game game = new Game())
+		{
+			// Elite stage 4201 has used its three fights: a sweep offers the reset.
+			string output = game.Play(Game.SignIn + "click btn_zhanyi\nwait 2\nclick btn_chapter_advanced_off\nwait 2\nclick m_stage_grid_normal(Clone)\nwait 1\n"
+				+ "tree m_stage_grid_normal(Clone)\nclick btn_skip_fight\nwait 0.5\ntree MessageBox\nclick MessageBox/m_main/btn_ok\nwait 1\ntree m_stage_grid_normal(Clone)");
+			Assert.Contains("recv CResetStage {stageId=4201}", game.ServerOutput);
+			Assert.Contains("txt_left_fight_count \"0\"", output);
+			Assert.Contains("txt_left_fight_count \"3\"", output.Substring(output.LastIndexOf("> tree m_stage_grid_normal(Clone)", System.StringComparison.Ordinal)));
 		}
 	}
 

@@ -33,6 +33,19 @@ public class EquipmentTests
 	}
 
 	[Fact]
+	public void BreakingTwoPiecesAtOnceLowersTheEquipmentCount()
+	{
+		using (Game game = new Game())
+		{
+			string output = game.Play(Game.SignIn + "click btn_zhuangbei\nwait 2\ntree txt_equip_num\nclick m_equip_function/btn_decompose_patch\nwait 1\n"
+				+ "click grp_cell1/ckb_select#1\nclick grp_cell2/ckb_select#1\nclick BreakMultiEquipPanel/btn_break\nwait 2\nclick btn_accept_reward\nwait 1\n"
+				+ "click BreakMultiEquipPanel/btn_back\nwait 1\ntree txt_equip_num");
+			Assert.Contains("recv CBreakEquipment", game.ServerOutput);
+			Assert.EndsWith("txt_equip_num \"Equipment: 2/110\"\n> quit\n", output.Replace("\r", ""));
+		}
+	}
+
+	[Fact]
 	public void PlacingZhugeLiangInTheFormationReachesTheServerAndShows()
 	{
 		using (Game game = new Game())

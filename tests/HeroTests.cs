@@ -19,6 +19,17 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void TheForumsNextPageShowsItsSinglePost()
+	{
+		using (Game game = new Game())
+		{
+			string output = game.Play(Game.SignIn + "click btn_wujiang\nwait 2\nclick HeroPanel/m_property/btn_bbs\nwait 2\nclick cell(Clone)/m_more/btn_more\nwait 2\ntree HeroBBSPanel/content");
+			Assert.Contains("recv CHeroPostPage", game.ServerOutput);
+			Assert.Contains("txt_other_content \"A fine pick early on.\"", output);
+		}
+	}
+
+	[Fact]
 	public void AFreeAndAPaidRecruitEachBringANewHero()
 	{
 		using (Game game = new Game())

@@ -19,6 +19,18 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void SensitiveWordIsFoundWhereverItStands()
+	{
+		SensitiveWordMgr words = Singleton<SensitiveWordMgr>.Instance;
+		words.Init(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("cheat\nscam\n"))));
+		// After characters that match nothing.
+		Assert.True(words.ContainsSensitiveWord("Lord scam"));
+		// Right after a partial match of another word.
+		Assert.True(words.ContainsSensitiveWord("chescam"));
+		Assert.False(words.ContainsSensitiveWord("Lord sca"));
+	}
+
+	[Fact]
 	public void ServerListKeepsTheChosenServerForTheNextStart()
 	{
 		Host.PersistentDataPath = Directory.CreateTempSubdirectory("device").FullName;

@@ -100,21 +100,26 @@ public class TutorialTests
 			string second = game.Play(SignIn + "wait 2\nclick btn_pause\nwait 1\ntree BattlePanel/m_pause/btn_music", game.Data);
 			await fight;
 			Assert.Contains("Notification scheduled: \"The noon feast is ready: come and take your food!\"", first);
-			Assert.Contains("Notifications cancelled", first);
+			// Those scheduled by an earlier start are cancelled before the table's are scheduled.
+			Assert.True(first.IndexOf("Notifications cancelled") < first.IndexOf("Notification scheduled"));
 			Assert.Contains("btn_music\n  m_music_off", second.Replace("\r", ""));
 			Assert.DoesNotContain("Notification scheduled", second);
 		}
 	}
 
 	[Fact]
-	public void AGmCommandIsAnsweredAndAnEmptyOneIsNotSent()
+	public void AGmCommandIsAnsweredAnEmptyOneIsNotSentAndAClientOneIsDoneOnTheClient()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(SignIn + "key LeftControl+LeftShift+G\nwait 0.5\nkey Return\nwait 1\ntype GmConsole/inp_cmd addmoney 5000\nkey Return\nwait 2\ntree AlertBox");
+			string output = game.Play(SignIn + "key LeftControl+LeftShift+G\nwait 0.5\nkey Return\nwait 1\ntype GmConsole/inp_cmd addmoney 5000\nkey Return\nwait 2\ntree AlertBox\n"
+				+ "type GmConsole/inp_cmd SellAllHero\nkey Return\nwait 2");
 			Assert.Contains("txt_content \"GM command done: addmoney 5000\"", output);
 			Assert.Single(Regex.Matches(game.ServerOutput, "recv CGMCommand"));
 			Assert.Contains("recv CGMCommand {cmd=\"addmoney 5000\"}", game.ServerOutput);
+			// A client-only command: every sellable hero outside the formation in one sale.
+			Assert.Single(Regex.Matches(game.ServerOutput, "recv CSellHeroes"));
+			Assert.Contains("recv CSellHeroes {heroIds=[1004, 2011, 2012]}", game.ServerOutput);
 		}
 	}
 }
