@@ -34,13 +34,14 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void ARecruitCostingMoreGoldThanTheRoleHasIsRefused()
+	public void ACopperRecruitWithNoFreeRecruitOrTokenLeftIsRefused()
 	{
 		using (Game game = new Game())
 		{
-			string output = game.Play(Game.SignIn + "click btn_xunjiang_s\nwait 2\nclick m_silver/m_toggle\nwait 1\ntree AlertBox");
-			Assert.Contains("txt_content \"Not enough gold.\"", output);
-			Assert.DoesNotContain("recv CSearchHero", game.ServerOutput);
+			string output = game.Play(Game.SignIn + "click btn_xunjiang_s\nwait 2\nclick m_copper/m_toggle\nwait 3\nclick HeroInfoPanel/m_mask\nwait 1\n"
+				+ "click m_copper/m_toggle\nwait 1\ntree AlertBox");
+			Assert.Contains("txt_content \"Not enough Copper token.\"", output);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.ServerOutput, "recv CSearchHero"));
 		}
 	}
 

@@ -79,7 +79,7 @@ public class ShopTests
 		using (Game game = new Game())
 		{
 			string output = game.Play(Game.SignIn + "click btn_baoguo\nwait 1\nclick cell(Clone)/m_item_grids/grp_item_grid_3\nwait 1\ntree PackagePanel/m_item_desc\n"
-				+ "click cell(Clone)/m_item_grids/grp_item_grid_1\nwait 1\nclick btn_use\nwait 1\ntree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\ntree PackagePanel/m_item_desc");
+				+ "click cell(Clone)/m_item_grids/grp_item_grid_2\nwait 1\nclick btn_use\nwait 1\ntree GeneralRewardPanel\nclick btn_accept_reward\nwait 1\ntree PackagePanel/m_item_desc");
 			Assert.Contains("txt_item_desc \"Holds food and Iron essence.\"", output);
 			Assert.Contains("recv CUseItem {itemId=7001}", game.ServerOutput);
 			Assert.Contains("txt_reward_desc \"Gold\"", output);
