@@ -1567,17 +1567,7 @@ public class ZhanyiPanel : View
         {
             // A chapter-wide limit compares chapter kills to the configured count, raised by the
             // chances bought for experience and money chapters, as for the fight button.
-            int totalFightCount = chapterCfg.fightCount;
-            if (chapterCfg.type == 2) // 经验章节
-            {
-                totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJingYan;
-            }
-            else if (chapterCfg.type == 3) // 金钱章节
-            {
-                totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJinQian;
-            }
-
-            if (chapter.kill >= totalFightCount) // 判断章节战斗次数耗尽
+            if (chapter.kill >= GetTotalFightCount(chapterCfg)) // 判断章节战斗次数耗尽
             {
                 AlertBox.Show(TXT_NO_FIGHT_CHANCE);
                 return;
@@ -1594,6 +1584,24 @@ public class ZhanyiPanel : View
         // CurrentStageId is set before the request so the reply can be matched to this stage.
         ChapterMgr.Instance.CurrentStageId = stageId;
         ChapterMgr.Instance.SweepStage(stageId);
+    }
+
+    /// <summary>
+    /// A chapter's fights of the day: its configured count, raised by the chances bought for
+    /// experience and money chapters.
+    /// </summary>
+    int GetTotalFightCount(ChapterCfg chapterCfg)
+    {
+        int totalFightCount = chapterCfg.fightCount;
+        if (chapterCfg.type == 2) // 经验章节
+        {
+            totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJingYan;
+        }
+        else if (chapterCfg.type == 3) // 金钱章节
+        {
+            totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJinQian;
+        }
+        return totalFightCount;
     }
 
     // 处理点击开战按钮
@@ -1651,17 +1659,7 @@ public class ZhanyiPanel : View
         {
             // For experience and money chapters, bought chances raise the cap. Example: 5 base, 2
             // bought and 7 kills open the purchase instead of the battle.
-            int totalFightCount = chapterCfg.fightCount;
-            if (chapterCfg.type == 2) // 经验章节
-            {
-                totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJingYan;
-            }
-            else if (chapterCfg.type == 3) // 金钱章节
-            {
-                totalFightCount += ChapterMgr.Instance.ChapterFightChanceBoughtNumJinQian;
-            }
-
-            if (chapter.kill >= totalFightCount) // 判断章节战斗次数耗尽
+            if (chapter.kill >= GetTotalFightCount(chapterCfg)) // 判断章节战斗次数耗尽
             {
                 Utils.BuyJingyanOrJinqianChapter(chapter.id);
                 return;
