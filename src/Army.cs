@@ -864,7 +864,8 @@ public class Army
 		mMoving = true;
 		mAttacking = false;
 
-		if (!mProcessingMove && !mProcessingStop && target.activeSelf)
+		// moveProcess waits by itself for any running move or stop coroutine.
+		if (target.activeSelf)
 		{
 			mEmptyComponent.StartCoroutine(moveProcess(listNearestAtkPos));
 		}
