@@ -625,6 +625,8 @@ public class ArmyMgr : Singleton<ArmyMgr>
             mDraging = true;
             mArmySelected.auto = false;
             mArmySelected.TargetArmy = null;
+            mLastDragPos = mArmySelected.position;
+            mCurTargetArmy = null;
         }
         // In the demo move step, only the named hero may be dragged.
         if (Singleton<BattleMgr>.Instance.IsDemoBattle() && Singleton<BattleMgr>.Instance.IsDemoMove && Singleton<BattleMgr>.Instance.GetHero(mArmySelected.id).name != Utils.GetString(TXT_ZHANGFEI_NAME))
@@ -726,7 +728,7 @@ public class ArmyMgr : Singleton<ArmyMgr>
         else
         {
             // 移动武将
-            if (mArmySelected != null && !Singleton<BattleMgr>.Instance.IsDemoMove)
+            if (mArmySelected != null && mDraging && !Singleton<BattleMgr>.Instance.IsDemoMove)
             {
                 // The order is issued on release, using the last drag point and the target from
                 // the drag.
@@ -910,8 +912,8 @@ public class ArmyMgr : Singleton<ArmyMgr>
     // 若武将还在冲锋模式中，检查是否可以从冲锋模式退出
     bool checkRushFinished(Army army)
     {
-        // Returns whether rushing may stop, but only the crossing check clears IsRushing. Reaching
-        // the other half returns true while leaving the army in rush mode.
+        // Returns whether rushing may stop. Both the crossing check and reaching the other half
+        // clear IsRushing.
         if (!army.IsRushing) return true;
         List<Army> enemy = getEnemy(army);
         // 检查是否在垂直方向上已经和敌人有所交叉
@@ -933,11 +935,11 @@ public class ArmyMgr : Singleton<ArmyMgr>
         // 检查是否已经杀到对面
         if (army.side == Army.Side.Blue)
         {
-            if (army.position.z >= 0) return true;
+            if (army.position.z >= 0) { army.IsRushing = false; return true; }
         }
         if (army.side == Army.Side.Red)
         {
-            if (army.position.z <= 0) return true;
+            if (army.position.z <= 0) { army.IsRushing = false; return true; }
         }
 
         return false;
