@@ -106,6 +106,7 @@ public class BattleFieldCamera : Singleton<BattleFieldCamera>
 
         // The defender sees the field from the opposite side; mFactor flips every z offset and
         // camera direction.
+        mFactor = 1;
         if (!Singleton<BattleMgr>.Instance.IsAttacker)
         {
             mFactor = -1;
@@ -465,7 +466,13 @@ public class BattleFieldCamera : Singleton<BattleFieldCamera>
             lookatpos += army.position;
         }
 
-        // If the only blue army is the backup one, count is 0 and this divides by zero.
+        // If the only blue army is the backup one, count is 0 and there is nothing to look at.
+        if (count == 0)
+        {
+            lookatpos = Vector3.zero;
+            return false;
+        }
+
         lookatpos /= count;
 
         // Looks 10 units further along z at full height, scaled down with height (for example 6 at
