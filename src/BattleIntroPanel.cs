@@ -506,6 +506,7 @@ public class BattleIntroPanel : View
         m_yuanJun.SetActive(true);
         m_yuanJun.transform.localPosition = yuanJunBeginPos;
         TweenPosition inTween = TweenPosition.Begin(m_yuanJun, flyTime, yuanJunTargetPos);
+        inTween.onFinished.Clear();
         inTween.AddOnFinished(new EventDelegate(OnDisplayYuanJunFinish));
     }
 
