@@ -241,27 +241,27 @@ public class BattlePanel : View {
                 if (activeCfg.preEffect1.Length > 0)
                 {
                     string resource = activeCfg.preEffect1;
-                    Singleton<BattleResourceMgr>.Instance.AddResource(resource);
+                    setPath.Add(resource);
                 }
                 if (activeCfg.preEffect2.Length > 0)
                 {
                     string resource = activeCfg.preEffect2;
-                    Singleton<BattleResourceMgr>.Instance.AddResource(resource);
+                    setPath.Add(resource);
                 }
                 if (activeCfg.selfEffect.Length > 0)
                 {
                     string resource = activeCfg.selfEffect;
-                    Singleton<BattleResourceMgr>.Instance.AddResource(resource);
+                    setPath.Add(resource);
                 }
                 if (activeCfg.targetEffect1.Length > 0)
                 {
                     string resource = activeCfg.targetEffect1;
-                    Singleton<BattleResourceMgr>.Instance.AddResource(resource);
+                    setPath.Add(resource);
                 }
                 if (activeCfg.targetEffect2.Length > 0)
                 {
                     string resource = activeCfg.targetEffect2;
-                    Singleton<BattleResourceMgr>.Instance.AddResource(resource);
+                    setPath.Add(resource);
                 }
             }
         }
