@@ -118,6 +118,7 @@ public class BattleResultPanel : View
         m_reward.SetActive(false);
         m_click_continue.SetActive(false);
         m_reward_card_effect.SetActive(false);
+        m_evaluationsObj.SetActive(true);
 
         fillRewards();
         fillRewardCard();
