@@ -111,6 +111,7 @@ public class Bezier
 			pFirst.SetControlPos(pFirst.Pos - vDir * fPrevLen, 0, false);
 			pFirst.SetControlPos(pFirst.Pos + vDir * fNextLen, 1, false);
 			PointIndexOf(nPointNum - 1).Pos = PointIndexOf(0).Pos;
+			PointIndexOf(nPointNum - 1).SetControlPos(pFirst.GetControlPos(0), 0, true);
 			return;
 		}
 		// The start handle only depends on point 1, which is re-solved only while there are three
@@ -425,10 +426,11 @@ public class Bezier
 			m_bIsPlaying = true;
 			m_fEllapseTime = 0.0f;
 			
+			float fOldPlaySpeed = m_fPlaySpeed;
 			m_fPlaySpeed = fPlaySpeed;
-			// Key times are divided by the play speed, so they are recomputed whenever the speed
-			// is not 1.
-			if (Mathf.Abs(m_fPlaySpeed - 1.0f) > float.Epsilon)
+			// Key times are divided by the play speed, so they are recomputed whenever the new or
+			// previous speed is not 1.
+			if (Mathf.Abs(m_fPlaySpeed - 1.0f) > float.Epsilon || Mathf.Abs(fOldPlaySpeed - 1.0f) > float.Epsilon)
 				updateKeyPoints();
 		}
 		
@@ -577,7 +579,12 @@ public class Bezier
 				}
 			}
 			if (pNextPoint != null)
-				m_listKeyPoints.AddLast(pNextPoint.keyData);
+			{
+				KeyData lastKey = pNextPoint.keyData;
+				if (pNextPoint == m_Bezier.PointIndexOf(0))
+					lastKey = new KeyData { vPos = pNextPoint.keyData.vPos, vCameraDir = pNextPoint.keyData.vCameraDir, vCameraUp = pNextPoint.keyData.vCameraUp, fSpeed = pNextPoint.keyData.fSpeed, fFov = pNextPoint.keyData.fFov, fRatio = pNextPoint.keyData.fRatio, fVisualRange = pNextPoint.keyData.fVisualRange, bFixed = pNextPoint.keyData.bFixed };
+				m_listKeyPoints.AddLast(lastKey);
+			}
 		}
 		
 		/// <summary>
