@@ -269,6 +269,7 @@ public class CameraRotate : MonoBehaviour
 	{
 		//We dont let doll flip around Y axis, since it cannot work properly for spherical map
 		targetEuler.y = gameObject.transform.localRotation.eulerAngles.y;
+		mMomentum = Vector2.zero;
 		SpringPosition.Begin(mDoll, targetEuler, 10);
 		// Drag input stays ignored until UnlockRotate is called.
 		LockRotate();
