@@ -285,8 +285,10 @@ public class ChapterMgr : Singleton<ChapterMgr> {
             bool newChapter = false;
             if (!mDicChapter.ContainsKey(chapterId)) {
                 mDicChapter[chapterId] = new Chapter();
-                // Assumes the type list already exists; the first chapter of a new type throws
-                // here.
+                // The first chapter of a new type creates its type list.
+                if (!mDicChapterList.ContainsKey(chapterCfg.type)) {
+                    mDicChapterList[chapterCfg.type] = new List<Chapter>();
+                }
                 mDicChapterList[chapterCfg.type].Add(mDicChapter[chapterId]);
 
                 newChapter = true;
@@ -674,6 +676,7 @@ public class Chapter {
         this.id = chapterId;
         this.curStageId = chapterInfo.stage;
         rate = 0;
+        stages.Clear();
         this.open = chapterInfo.open;
         kill = chapterInfo.killTime;
         // Converts remaining seconds into a deadline, e.g. 300 left at 1000 seconds since startup
