@@ -88,6 +88,7 @@ public class EquipUpgradePanel : View
     private int mEquipId;
     private int mItemNum;
     private int mNeedMoney;
+    private int mLevelBeforeUpgrade;
     protected override void onInit()
     {
         layer = 200;
@@ -167,6 +168,7 @@ public class EquipUpgradePanel : View
             return;
         }
         Singleton<AudioMgr>.Instance.PlayEquipUpgrade();
+        mLevelBeforeUpgrade = equip.level;
         // The panel only refreshes when OnEquipUpgrade fires for this equipment id.
         Singleton<EquipmentMgr>.Instance.UpgradeEquipment(mEquipId, mItemNum);
     }
@@ -376,7 +378,8 @@ public class EquipUpgradePanel : View
     {
         // Panel refresh waits until the two-second flicker effect finishes.
         yield return StartCoroutine(Utils.FlickEffect(new GameObject[] { m_effect_upgrade }, 2f));
-        showUpgradePropChangeTip(mEquipId);
+        if (Singleton<EquipmentMgr>.Instance.GetEquip(mEquipId).level > mLevelBeforeUpgrade)
+            showUpgradePropChangeTip(mEquipId);
         fillEquipInfo();
         fillItemInfo();
         fillUpgradeCost();
