@@ -983,13 +983,16 @@ public sealed class EquipCompare : IComparer<Equip>
                         {
                             xIdx = i;
                         }
-                        else if (t.heroId == y.heroId)
+                        if (t.heroId == y.heroId)
                         {
                             yIdx = i;
                         }
                         ++i;
                     }
-                    return xIdx - yIdx;
+                    if (xIdx != yIdx)
+                    {
+                        return xIdx - yIdx;
+                    }
                 }
                 else
                 {
@@ -1089,13 +1092,16 @@ public sealed class EquipIdCompare : IComparer<int>
                         {
                             xIdx = i;
                         }
-                        else if (t.heroId == y.heroId)
+                        if (t.heroId == y.heroId)
                         {
                             yIdx = i;
                         }
                         ++i;
                     }
-                    return xIdx - yIdx;
+                    if (xIdx != yIdx)
+                    {
+                        return xIdx - yIdx;
+                    }
                 }
                 else
                 {
