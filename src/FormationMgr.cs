@@ -562,7 +562,7 @@ public class FormationMgr : Singleton<FormationMgr>
 
         // Example: with heroNum 4 and two heroes [a, b], every active form gets [a, b, 0, 0].
         List<long> listHeroIds2 = new List<long>(listHeroIds);
-        while (listHeroIds2.Count < GetFormationMaxHeroNum())
+        while (listHeroIds2.Count < poses.Length)
         {
             listHeroIds2.Add(0);
         }
