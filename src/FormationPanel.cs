@@ -513,6 +513,12 @@ public class FormationPanel : View
         // 如果没有选中武将，则把该格子设置为空
         if (arrSelectedHero.Count == 0)
         {
+            if (mDicCardInfoPos.ContainsKey(iPosIndex) && mDicCardInfoPos.Count == 1)
+            {
+                AlertBox.Show(AT_LEAST_ONE_HERO);
+                return;
+            }
+
             foreach (var troop in mSetTroop)
             {
                 if (troop.position == iPosIndex)
