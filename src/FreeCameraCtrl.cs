@@ -125,6 +125,7 @@ public class FreeCameraCtrl : MonoBehaviour {
                         vTargetPos = camera.transform.position;
                         vTargetPos.x = hit.point.x;
                         vTargetPos.z = hit.point.z;
+                        bStartMove = true;
                     }
                 }
             }
