@@ -453,9 +453,11 @@ public class FriendInfoPanel : View
 
         if (friendInfoParam.roleId == RoleMgr.Instance.RoleId)
         {
-            // Equipment entries are appended to the shared HeroInfo on every tap; nothing here
-            // clears HeroEquips first.
+            // Equipment entries are rebuilt on the shared HeroInfo on every tap; HeroEquips is
+            // cleared first.
             HeroInfo hero = HeroMgr.Instance.GetHero(itemId);
+
+            hero.HeroEquips.Clear();
 
             HashSet<int> heroEquipIds = EquipmentMgr.Instance.GetHeroEquipIds(itemId);
 
