@@ -94,9 +94,10 @@ public class FriendPanel : View
             //获取好友列表中的索引值
             int index = 0;
 
-            // This reads the unsorted manager list, so its order may differ from the sorted list
-            // built in FillFriend.
-            friends = FriendMgr.Instance.GetFriends();
+            // This builds the same sorted copy as FillFriend, so the order matches the list shown.
+            friends = new List<friend.msg.Friend>(FriendMgr.Instance.GetFriends());
+
+            friends.Sort(new FriendMgr.FriendComparer());
 
             scrollPanel.Reset(friends.Count, FillFriendCell);
 
