@@ -128,7 +128,7 @@ public class HeroFragPanel : View
         List<cfg.ItemsCfg> list = cfg.ItemsCfg.GetAllList();
         foreach (cfg.ItemsCfg itemsCfg in list)
         {
-            if (itemsCfg.type != (int)ItemsModel.ItemType.HERO_FRAG)
+            if (itemsCfg.type != (int)ItemsModel.ItemType.HERO_FRAG || ItemMgr.Instance.GetItemNum(itemsCfg.itemId) <= 0)
             {
                 continue;
             }
