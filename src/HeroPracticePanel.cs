@@ -160,6 +160,7 @@ public class HeroPracticePanel : View
             heroInfos.Sort(HeroShengjiCmp);
 
             int alreadySelectExp = 0;
+            var inFormation = Singleton<FormationMgr>.Instance.GetHerosInFormation();
             foreach (HeroInfo hero in heroInfos)
             {
                 // The sort order makes this a cutoff. The first card that is not type 2 and has
@@ -173,6 +174,8 @@ public class HeroPracticePanel : View
                 if (!hero.Cfg.canBeEat)
                     continue;
                 if (hero.Id == mainhero.Id)
+                    continue;
+                if (inFormation.Contains(hero.Id))
                     continue;
                 //还没有选中的
                 mMaterialHeros.Add(hero);
