@@ -105,9 +105,9 @@ public class ItemDescPanel : View
 				int heroTypeId = Singleton<ItemMgr>.Instance.GetHeroTypeIdFromHeroFragId(mItemId);
 				needItemNum = HeroCfg.Get(heroTypeId).heroFragNeedAmount;
 			}
-			// Normal color only when the count is strictly above the need, so exactly enough still
+			// Normal color when the count meets or exceeds the need; otherwise
 			// shows red.
-			View.SetLabelText(txt_item_amount, itemNum + "/" + needItemNum, itemNum > needItemNum ? mInitOwnColor : Color.red);
+			View.SetLabelText(txt_item_amount, itemNum + "/" + needItemNum, itemNum >= needItemNum ? mInitOwnColor : Color.red);
 		}
 		else
 		{
