@@ -438,7 +438,7 @@ public class ItemMgr : Singleton<ItemMgr>
         {
             DropItemCfg dropItemCfg = DropItemCfg.Get(dropTableId);
             // Only the table knows about random cards, so this needs a real table id.
-            if (dropItemCfg.ifDropRandomCard)
+            if (dropItemCfg != null && dropItemCfg.ifDropRandomCard)
             {
                 ItemDescInfo info = new ItemDescInfo();
                 info.icon = Consts.REWARD_ICON_CARD;
