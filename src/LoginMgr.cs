@@ -16,6 +16,7 @@ public class LoginMgr : Singleton<LoginMgr>
 
     private bool mHasOutsideVersionFile = false;
     private bool mUpdateFailed;
+    private int mLocalVersionFilesPending;
 
     private string mUpdateServerPath = "";
 
@@ -52,6 +53,7 @@ public class LoginMgr : Singleton<LoginMgr>
         mRemoteServerListVersion = "";
         mListFilesToUpdate.Clear();
         mHasOutsideVersionFile = false;
+        mUpdateFailed = false;
 
         mServerListData = null;
         mUpdateLoadTask = null;
@@ -96,7 +98,7 @@ public class LoginMgr : Singleton<LoginMgr>
         mRemoteServerListVersion = stringReader.ReadLine();
         stringReader.Close();
 
-        if (mLocalClientVersion != string.Empty)
+        if (mLocalClientVersion != string.Empty && mLocalVersionFilesPending == 0)
             versionCompare();
     }
 
@@ -168,9 +170,17 @@ public class LoginMgr : Singleton<LoginMgr>
         loadTask.resource = remoteServerListPath;
         loadTask.type = LoadTask.ResType.URLText;
         loadTask.onLoaded = OnServerListLoaded;
+        loadTask.onError = OnServerListLoadError;
         loadTask.context = isNeedSave;
         loadTask.loadFrom = LoadTask.LoadFrom.Auto;
         Singleton<LoadMgr>.Instance.Load(loadTask);
+    }
+    private void OnServerListLoadError(string strpath, string strerror, object context)
+    {
+        mServerListData = null;
+        mServerListUpdateFinished = true;
+        if (mDataUpdateFinished && mServerListUpdateFinished)
+            saveInfo();
     }
     void OnServerListLoaded(string strpath, object ab, object context)
     {
@@ -420,9 +430,11 @@ public class LoginMgr : Singleton<LoginMgr>
         string outsideVersionPath = Utils.GetDataLocalFilePath(VERSION_PATH_LOCAL);
 
         mHasOutsideVersionFile = false;
+        mLocalVersionFilesPending = 1;
         if (File.Exists(outsideVersionPath))
         {
             mHasOutsideVersionFile = true;
+            mLocalVersionFilesPending = 2;
             loadTaskOutside = new LoadTask();
             loadTaskOutside.resource = VERSION_PATH_LOCAL;
             loadTaskOutside.type = LoadTask.ResType.Text;
@@ -452,6 +464,10 @@ public class LoginMgr : Singleton<LoginMgr>
             {
                 needDeleteAll = true;
             }
+            else
+            {
+                mLocalClientVersion = outsideClientVersion;
+            }
         }
         else
         {
@@ -468,6 +484,10 @@ public class LoginMgr : Singleton<LoginMgr>
 
         if (needDeleteAll)
             deleteAllDataFile();
+
+        mLocalVersionFilesPending--;
+        if (mLocalVersionFilesPending == 0 && mRemoteClientVersion != string.Empty)
+            versionCompare();
     }
 
     void OnInsideLocalVersionLoaded(string strpath, object ab, object context)
@@ -507,6 +527,10 @@ public class LoginMgr : Singleton<LoginMgr>
 
         if (needDeleteAll)
             deleteAllDataFile();
+
+        mLocalVersionFilesPending--;
+        if (mLocalVersionFilesPending == 0 && mRemoteClientVersion != string.Empty)
+            versionCompare();
     }
 
     private int isVersionANewer(string versionA, string versionB)
