@@ -67,13 +67,17 @@ public class MainPanelRedirectMgr : Singleton<MainPanelRedirectMgr>
     /// </summary>
     void CheckRedirect()
     {
+        bool failShown = displayFail;
         DisplayFail();
 
         if (!Singleton<FunctionActivateMgr>.Instance.CheckFunctionActivate())
         {
             if (NeedDisplayIntroduction())
             {
-                DisplayIntroduction();
+                if (!failShown)
+                {
+                    DisplayIntroduction();
+                }
             }
             else
             {
