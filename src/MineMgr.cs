@@ -260,6 +260,10 @@ public class MineMgr : Singleton<MineMgr>
 	{
 		mExploredMineInfo = msg.exploredMineInfo;
 		IsExploredMineAvailable = msg.isAvailable;
+		if(IsExploredMineAvailable)
+		{
+			mExploredMineInfo.mineInfo.leftTime += (int)(Time.realtimeSinceStartup * 1000 + 0.5f);
+		}
 		RobToken = msg.token;
 		ExploreTimes = msg.exploreTimes;
 		RobTokenBoughtTime = msg.buyTokenNum;
