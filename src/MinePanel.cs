@@ -1281,6 +1281,7 @@ public class MinePanel : View
         m_main_skill.SetActive(true);
         // The next head click picks the main hero instead of opening selection.
         mOperation = Operation.SetMain;
+        mOperationPos = 0;
 
         MineInfo mineInfo1 = Singleton<MineMgr>.Instance.GetMineByIndex(mCurMyMineIndex);
         if (mineInfo1 != null)
@@ -1328,18 +1329,18 @@ public class MinePanel : View
 
     /// <summary>
     /// Removes itself first so it runs once per form screen. If no mine is shown at this index, it
-    /// returns before removing itself and this panel stays inactive.
+    /// reactivates this panel and returns without sending a formation.
     /// </summary>
     void OnHideFormSet(System.Type viewType)
     {
+        ViewManager.GetInstance().RemoveOnHideEvent(viewType, OnHideFormSet);
+        gameObject.SetActive(true);
         MineInfo mineInfo1 = Singleton<MineMgr>.Instance.GetMineByIndex(mCurMyMineIndex);
         if (mineInfo1 == null)
         {
             return;
         }
 
-        ViewManager.GetInstance().RemoveOnHideEvent(viewType, OnHideFormSet);
-        gameObject.SetActive(true);
         fillMyMineInfo(mCurMyMineIndex);
         Singleton<MineMgr>.Instance.SetMineFormation(mineInfo1.mineId, mineInfo1.formation);
     }
