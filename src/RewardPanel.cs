@@ -417,7 +417,7 @@ GNewbieRewardCell m_cell_2;
             taskInfo.progress < taskInfo.progressMax)
         {
             m_sign_effect.SetActive(false);
-            curGameObject = m_sign_reward_grids[taskCfg.level - 2];
+            curGameObject = m_sign_reward_grids[Math.Max(taskCfg.level - 2, 0)];
         }
         else
         {
@@ -1333,13 +1333,13 @@ GNewbieRewardCell m_cell_2;
         GRewardButtonCell gNewbie = null;
         if (!Singleton<TaskMgr>.Instance.IsNewbieFinished)
         {
-            gNewbie = m_tabs[index++].GetComponent<GRewardButtonCell>();
+            gNewbie = m_tabs[3].GetComponent<GRewardButtonCell>();
         }
 
         GRewardButtonCell gRecharge = null;
         if (!Singleton<TaskMgr>.Instance.IsRechargeFinished)
         {
-            gRecharge = m_tabs[index++].GetComponent<GRewardButtonCell>();
+            gRecharge = m_tabs[4].GetComponent<GRewardButtonCell>();
         }
 
         switch (hintType)
