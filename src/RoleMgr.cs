@@ -613,7 +613,7 @@ public class RoleMgr : Singleton<RoleMgr>
 
         if (expChange < 0)
         {
-            while (totalExp < 0)//掉级
+            while (totalExp < 0 && curLevel > 1)//掉级
             {
                 expChange = totalExp;
                 curLevel--;
