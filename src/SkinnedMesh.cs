@@ -42,7 +42,7 @@ public class SkinnedMesh : MonoBehaviour
         {
             return;
         }
-        if (mCurAnimationName == animationName)
+        if (mCurAnimationName == animationName && mPlaying)
         {
             return;
         }
@@ -132,8 +132,14 @@ public class SkinnedMesh : MonoBehaviour
             frame %= container.listVertices.Count;
             break;
 
-            // PingPong leaves frame unclamped, so it grows past the last sample.
+            // PingPong runs forward to the last sample, then back to the first.
             case WrapMode.PingPong:
+            int period = 2 * (container.listVertices.Count - 1);
+            frame = period > 0 ? frame % period : 0;
+            if (frame >= container.listVertices.Count)
+            {
+                frame = period - frame;
+            }
             break;
         }
         // Vertices are uploaded only when the frame index changes, which saves mesh uploads at the
@@ -144,6 +150,11 @@ public class SkinnedMesh : MonoBehaviour
         }
         mAnimationTime += Time.deltaTime * mSpeed;
         mLastIndex = frame;
+        // A one-shot clip stops at its last sample, so playing it again restarts it.
+        if (container.wrapMode == WrapMode.Once && frame == container.listVertices.Count - 1)
+        {
+            mPlaying = false;
+        }
     }
 
     private string mCurAnimationName = string.Empty;
