@@ -172,6 +172,10 @@ public class StatusEffectMgr : Singleton<StatusEffectMgr>
 		mDicStatusEffectDic.Clear();
 
 		mDicStatusList.Clear();
+		foreach (ActionEffect action in mDicActionInfo.Keys)
+		{
+			action.onEffectLoaded -= OnEffectLoaded;
+		}
 		mDicActionInfo.Clear();
 	}
 	
