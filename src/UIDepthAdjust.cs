@@ -30,14 +30,15 @@ public class UIDepthAdjust : MonoBehaviour
     {
         if (mDepthAdjust != depthAdjust)
         {
-            // Shifts by the difference from the current offset; unlike SetDepthAdjust it doesn't
-            // record base depths.
+            // Shifts by the difference from the current offset; like SetDepthAdjust it records
+            // base depths before the first shift.
             int delta = depthAdjust - mDepthAdjust;
             mDepthAdjust = depthAdjust;
 
             UIWidget[] uis = gameObject.GetComponentsInChildren<UIWidget>();
             foreach (UIWidget ui in uis)
             {
+                if (!mDicDepth.ContainsKey(ui)) mDicDepth[ui] = ui.depth;
                 ui.depth += delta;
             }
         }
