@@ -50,8 +50,8 @@ public class UIProgressBarAni : MonoBehaviour {
         duration = period;
         float now = mProgressBar.value;
         // A lower or equal target becomes one full lap ahead, e.g. from 0.8 to 0.3 the target
-        // becomes 1.8; the next line's check can then never hold.
-        if (mTarget <= now) mTarget = 1f + now;
+        // becomes 1.3; the next line's check then holds only for a full bar sent to 0 or below.
+        if (mTarget <= now) mTarget = 1f + mTarget;
         if (mTarget <= now) mSpeed = 0;
         else
         {
@@ -94,6 +94,7 @@ public class UIProgressBarAni : MonoBehaviour {
         while (dest > 1)
         {
             dest -= 1;
+            mTarget -= 1;
         }
         mProgressBar.value = dest;
     }
