@@ -407,7 +407,7 @@ public class UIScrollPanel2 : MonoBehaviour
 				else if ( index >= mLastIndexEnd )
 				{
 					objLocalPosx = placeholderWidth - ( ( mCellMax - index - 1 ) * ( mCellSize.x + mGap ) )
-					               + mCellSize.x * 0.5f + clipRange.z * 0.5f;
+					               - mCellSize.x * 0.5f + clipRange.z * 0.5f;
 				}
 				else
 				{
@@ -441,7 +441,7 @@ public class UIScrollPanel2 : MonoBehaviour
 				else if ( index >= mLastIndexEnd )
 				{
 					objLocalPosy = placeholderHeight - ( ( mCellMax - index - 1 ) * ( mCellSize.y + mGap ) )
-					               + mCellSize.y * 0.5f + clipRange.w * 0.5f;
+					               - mCellSize.y * 0.5f + clipRange.w * 0.5f;
 				}
 				else
 				{
