@@ -7,6 +7,7 @@ public class UITextSwitchAni : MonoBehaviour
 	private string mOldText = string.Empty;
 	private UILabel mLabel;
 	private float mStartTime;
+	private bool mTextSet;
 
 	public float duration = 1f;
 
@@ -34,6 +35,10 @@ public class UITextSwitchAni : MonoBehaviour
 		{
 			text = ani.mOldText;
 		}
+		if ( ani.mLabel == null )
+		{
+			ani.mLabel = labelObj.GetComponent<UILabel>();
+		}
 		ani.mLabel.text = text;
 		ani.ResetAlpha();
 		
@@ -43,6 +48,7 @@ public class UITextSwitchAni : MonoBehaviour
 	public void SetSwitchText( string text1, string text2, float period = 1f )
 	{
 		mOldText = text1;
+		mTextSet = true;
 		newText = text2;
 		duration = period;
 		mStartTime = Time.time;
@@ -74,8 +80,11 @@ public class UITextSwitchAni : MonoBehaviour
 
 		mLabel = GetComponent<UILabel>();
 		// On a freshly added component, Start runs after SetSwitchText, so the label's current
-		// text replaces the old text passed in.
-		mOldText = mLabel.text;
+		// text is only taken when no old text was passed in.
+		if ( !mTextSet )
+		{
+			mOldText = mLabel.text;
+		}
 		mStartTime = Time.time;
 	}
 	
