@@ -10,8 +10,10 @@ public class UpdateSignVisible : MonoBehaviour
     void Start()
     {           
         updateVisible();
-        // Subscribes in Start but unsubscribes in OnDisable, so after a disable and re-enable no
-        // level events arrive.
+    }
+    void OnEnable()
+    {
+        // Subscribes in OnEnable and unsubscribes in OnDisable, so level events arrive again after a re-enable.
         RoleEvent.levelChanged += OnLevelChanged;
     }
     void OnDisable()
