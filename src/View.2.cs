@@ -525,6 +525,7 @@ public abstract class View : MonoBehaviour
         us.height = data.height + 20;
         
         TweenPosition fxTween = gHole.m_arrow.GetComponent<TweenPosition>();
+        if (data.arrowOrien >= 1 && data.arrowOrien <= 4) gHole.m_arrow.SetActive(true);
         // arrowOrien values are 0 = no arrow, 1 = above, 2 = below, 3 = left and 4 = right of the
         // hole. Each arrow sits arrowDis past the hole's edge and is rotated to point back toward
         // it.
