@@ -837,7 +837,7 @@ namespace battlelogic
             {
                 Army army = selfInBattleBackups[i];
                 Skill skill = army.getActiveSkill();
-                if (skill.IsReady())
+                if (skill != null && skill.IsReady())
                 {
                     skill.run(null);
                     break;
