@@ -26,7 +26,12 @@ namespace battlelogic.effect {
 		public void bePerform(Army releaser, Army target, Skill skill, bool baoji) {
 			// Integer math: base 10, releaser value 300, factor 50, target value 100 gives 10 +
 			// 15000/10000 = 11.
-			int damage = damageBase + releaser.getValue(0) * factor / (100 * target.getValue(0));
+			int targetValue = target.getValue(0);
+			//除0检查
+			if (targetValue < 1) {
+				targetValue = 1;
+			}
+			int damage = damageBase + releaser.getValue(0) * factor / (100 * targetValue);
 			target.changeHp(-damage);
 			//响应一次就扣除
 			detach(target);
