@@ -25,10 +25,15 @@ namespace battlelogic.effect {
         }
 
         /// <summary>
-        /// Detach only unregisters. If the bonus is active at that moment, it stays on the army.
+        /// Detach unregisters and removes the bonus if it is active at that moment.
         /// </summary>
         public override void detach(Army target) {
             target.unregisHandler<OnHpChange>(this);
+            if (changed) {
+                target.addFixed(valueType, -changeFixed);
+                target.addPercent(valueType, -changePercent);
+                changed = false;
+            }
         }
 
         /// <summary>
