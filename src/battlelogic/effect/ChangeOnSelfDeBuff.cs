@@ -30,9 +30,9 @@ namespace battlelogic.effect {
 
         public void beforePerform(Army releaser, Army target, Skill skill)
         {
-            // Unlike the other effects, there is no changed check here. Two before-calls without
-            // an after-call would apply the bonus twice but remove it only once.
-            if (releaser.haveDebuff()) {
+            // As in the other effects, the changed check keeps two before-calls without
+            // an after-call from applying the bonus twice.
+            if (!changed && releaser.haveDebuff()) {
                 releaser.addFixed(valueType, changeFixed);
                 releaser.addPercent(valueType, changePercent);
                 changed = true;
