@@ -646,6 +646,8 @@ public class UpdateFixedOnHpChange : HeroEffect, battlelogic.handler.OnHpChange
 	public override void detach(Army target)
 	{
 		target.unregisHandler<battlelogic.handler.OnHpChange>(this);
+		target.addFixed(valueType, -changed);
+		changed = 0;
 	}
 	
 	public void onChange(Army army)
@@ -656,8 +658,8 @@ public class UpdateFixedOnHpChange : HeroEffect, battlelogic.handler.OnHpChange
 		// (int)(0.75*2000/100) = 20. Value 2 at 0 would make the fraction non-finite.
 		int value = baseValue + (int)((1f - curHp / maxHp) * factor / 100f); // %
 		
-		// The first call adds the full value from 0; detach does not subtract changed, so the last
-		// bonus stays on the stat.
+		// The first call adds the full value from 0; detach subtracts changed, so no bonus stays
+		// on the stat.
 		army.addFixed(valueType, value - changed);
 		changed = value;
 	}
@@ -691,6 +693,8 @@ public class UpdatePercentOnHpChange : HeroEffect, battlelogic.handler.OnHpChang
 	public override void detach(Army target)
 	{
 		target.unregisHandler<battlelogic.handler.OnHpChange>(this);
+		target.addPercent(valueType, -changed);
+		changed = 0;
 	}
 	
 	public void onChange(Army army)
