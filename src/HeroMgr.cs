@@ -658,7 +658,7 @@ public class HeroMgr : Singleton<HeroMgr>
             {
                 // Borrows from lower levels. E.g. curExp 10, change -30, previous level needs 50:
                 // expTotal becomes 50 - 20 = 30 at one level lower.
-                while (expTotal < 0)
+                while (expTotal < 0 && curLevel > 1)
                 {
                     expChange = expTotal;
                     curLevel--;
