@@ -148,9 +148,9 @@ public class DropFromPanel : View
 		{
 			View.SetUISpriteName(m_frame, ItemMgr.GetItemFrameSpriteName(itemId));
 		}
-		// Red unless the count is strictly greater than the need: owning exactly 10 of 10 still
-		// shows red, and for plain items any count above 0 shows normal.
-		View.SetLabelText(txt_item_amount, itemNum + "/" + needItemNum, itemNum > needItemNum ? mInitOwnColor : Color.red);
+		// Red unless the count meets the need: owning exactly 10 of 10 shows normal, and for plain
+		// items any count above 0 shows normal.
+		View.SetLabelText(txt_item_amount, itemNum + "/" + needItemNum, itemNum >= needItemNum && itemNum > 0 ? mInitOwnColor : Color.red);
 		fillDropFromInfo(itemCfg.dropFrom);
 	}
 	
