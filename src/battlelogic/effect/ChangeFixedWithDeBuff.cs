@@ -34,7 +34,7 @@ namespace battlelogic.effect {
 		
 		public void beforePerform(Army releaser, Army target, Skill skill) {
 			// With no debuff nothing is added, and afterPerform then has nothing to undo.
-			if (target.haveDebuff()) {
+			if (changed == 0 && target.haveDebuff()) {
 				changed = baseValue;
 				target.addFixed(valueType, changed);
 			}
