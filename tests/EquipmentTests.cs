@@ -58,4 +58,18 @@ public class EquipmentTests
 			Assert.DoesNotContain("Exception", output);
 		}
 	}
+
+	[Fact]
+	public void TheLastHeroCannotLeaveTheFormation()
+	{
+		using (Game game = new Game())
+		{
+			string leave = "wait 1\nclick HeroSelectPanel/wujianglist/m_headlist/panel/cell/m_heads/m_head1\nclick HeroSelectPanel/btn_ok\nwait 1\n";
+			string output = game.Play(Game.SignIn + "click btn_buzhen\nwait 2\nclick m_Cards/grp_wujiangwei_2\n" + leave + "click m_Cards/grp_wujiangwei_3\n" + leave
+				+ "click m_Cards/grp_wujiangwei_1\n" + leave + "tree AlertBox");
+			Assert.Contains("recv CSetHero {position=3, heroId=0}", game.ServerOutput);
+			Assert.DoesNotContain("recv CSetHero {position=1, heroId=0}", game.ServerOutput);
+			Assert.Contains("txt_content \"At least one hero must stay in the formation.\"", output);
+		}
+	}
 }

@@ -87,4 +87,16 @@ public class EventTests
 			Assert.Contains("txt_content \"The trials are open.\"", output);
 		}
 	}
+
+	[Fact]
+	public void TheSignInScreenOpensOnTheFirstDayBeforeItsSign()
+	{
+		using (Game game = new Game())
+		{
+			game.SendAfter("send SLoginFinished", "send SAllTasks {tasks=[{taskId=71000, taskTypeId=7101, progress=0, progressMax=1, rewarded=false}]}");
+			string output = game.Play(Game.SignIn + "wait 1\nclick btn_jiangli\nwait 1\ntree RewardPanel/m_sign/scheme_1/rewards");
+			Assert.Contains("txt_sign_reward_desc \"Sign in on day 1 of the month.\"", output);
+			Assert.DoesNotContain("Exception", output);
+		}
+	}
 }

@@ -70,4 +70,16 @@ public class HeroTests
 			Assert.Contains("txt_total \"23400\"", output);
 		}
 	}
+
+	[Fact]
+	public void AutoFillForPracticeLeavesTheFormationsHeroesAlone()
+	{
+		using (Game game = new Game())
+		{
+			game.Play(Game.SignIn + "click btn_wujiang\nwait 2\nclick HeroPanel/bottomBar/m_scroll/panel/cell(Clone)#3\nwait 1\n"
+				+ "click HeroPanel/m_property/btn_upgradeHero\nwait 1\nclick HeroPracticePanel/btn_auto\nwait 1\nclick HeroPracticePanel/btn_shengji\nwait 1");
+			// Zhang Fei (1003) stands in the formation; only Liao Hua is fed to Zhuge Liang.
+			Assert.Contains("recv CPractice {targetHeroId=1004, materialsHeroIds=[2012]}", game.ServerOutput);
+		}
+	}
 }
