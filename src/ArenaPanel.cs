@@ -23,7 +23,7 @@ public class ArenaPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         UIEventListener.Get(btn_zhuying).onClick = this.OnClickZhuying;        
         UIEventListener.Get(btn_tianTi_inactive).onClick = this.OnClickTianTi;

@@ -24,7 +24,7 @@ public class BreakEquipPanel : View {
     public BreakEquipPanel() { }
 
     protected override void onInit() {
-        this.layer = 200;
+        this.layer = LAYER_DIALOG;
 
         UIEventListener.Get(this.btn_close).onClick = this.OnClickClose;
         UIEventListener.Get(this.btn_break).onClick = this.OnClickBreak;

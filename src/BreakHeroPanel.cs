@@ -29,7 +29,7 @@ public class BreakHeroPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         UIEventListener.Get(btn_back).onClick = OnClickBack;
         UIEventListener.Get(btn_break).onClick = OnClickBreak;

@@ -32,7 +32,7 @@ public class BreakMultiEquipPanel : View {
     public BreakMultiEquipPanel() { }
 
     protected override void onInit() {
-        this.layer = 200;
+        this.layer = LAYER_DIALOG;
 
         UIEventListener.Get(this.btn_back).onClick = this.OnClickBack;
         UIEventListener.Get(this.btn_break).onClick = this.OnClickBreak;

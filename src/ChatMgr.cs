@@ -370,7 +370,7 @@ public class ChatPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
         z = gameObject.transform.localPosition.z;
 
         //一切为了居中显示

@@ -27,7 +27,7 @@ public class ChongzhiSongliPanel : View
 	
 	protected override void onInit() 
 	{
-		layer = 200;
+		layer = LAYER_DIALOG;
 		
 		UIEventListener.Get(btn_close).onClick = OnClickClose;
 		UIEventListener.Get(btn_charge).onClick = OnClickCharge;

@@ -44,7 +44,7 @@ public class ChooseEquipPanel : View {
     public ChooseEquipPanel() { }
 
     protected override void onInit() {
-        this.layer = 200;
+        this.layer = LAYER_DIALOG;
 
         UIEventListener.Get(this.btn_back).onClick = this.OnClickBack;
         UIEventListener.Get(this.btn_equip).onClick = this.OnClickEquip;

@@ -21,7 +21,7 @@ public class ComposeResultPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
         UIEventListener.Get(btn_ok).onClick = OnClickOK;
         // A click anywhere on the panel closes it, the same way as the OK button.
         UIEventListener.Get(this.gameObject).onClick = OnClickClose;

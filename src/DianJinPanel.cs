@@ -27,7 +27,7 @@ public class DianJinPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
         UIEventListener.Get(btn_exchange).onClick = OnClickExchange;
         UIEventListener.Get(btn_close).onClick = OnClickClose;
     }

@@ -91,7 +91,7 @@ public class EquipUpgradePanel : View
     private int mLevelBeforeUpgrade;
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         UIEventListener.Get(btn_upgrade).onClick = new UIEventListener.VoidDelegate(OnClickUpgrade);
         UIEventListener.Get(btn_close).onClick = new UIEventListener.VoidDelegate(OnClickClose);

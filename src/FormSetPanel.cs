@@ -46,7 +46,7 @@ public class FormSetPanel : View
 
     protected override void onInit()
     {
-        layer = 250;
+        layer = LAYER_UP_DIALOG;
         
         UIEventListener.Get(btn_back).onClick = OnClickBack;
         UIEventListener.Get(btn_set).onClick = OnClickSet;

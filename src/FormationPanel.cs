@@ -134,7 +134,7 @@ public class FormationPanel : View
 
     protected override void onInit()
     {
-        layer = 50;
+        layer = LAYER_DEFAULT;
         UIEventListener.Get(btn_back).onClick = OnClickBack;
         UIEventListener.Get(btn_main).onClick = OnMain;
         UIEventListener.Get(m_heromask).onClick = OnClickHeroMask;

@@ -51,7 +51,7 @@ public class FriendChatPanel : View
 	#region View methods
 	protected override void onInit() 
 	{
-        layer = 250;
+        layer = LAYER_UP_DIALOG;
 
 		UIEventListener.Get(btn_back).onClick = this.OnClickBack;
 		UIEventListener.Get(btn_send).onClick = this.OnClickSend;

@@ -17,7 +17,7 @@ public class FunctionActivatePanel : View
     protected override void onInit()
     {
         // Puts the banner on a high layer so it draws above the screen it covers.
-        layer = 200;
+        layer = LAYER_DIALOG;
         UIEventListener.Get(m_mask).onClick = OnClickMask;
     }
 

@@ -49,7 +49,7 @@ public class GeneralRewardPanel : View
     #endregion
     protected override void onInit()
     {
-        layer = 250;
+        layer = LAYER_UP_DIALOG;
         UIEventListener.Get(btn_accept_reward).onClick = OnClickAccept;
     }
 

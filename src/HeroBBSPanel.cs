@@ -23,7 +23,7 @@ public class HeroBBSPanel : View
 
     protected override void onInit()
     {
-        layer = 250;
+        layer = LAYER_UP_DIALOG;
 
         UIEventListener.Get(btn_close).onClick = OnClickClose;
         UIEventListener.Get(btn_send).onClick = OnClickSend;

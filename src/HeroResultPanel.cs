@@ -85,7 +85,7 @@ public class HeroResultPanel : View
     override protected void onInit()
     {
         // The templates are only cloned, never shown directly, so they stay hidden from the start.
-        layer = 250;
+        layer = LAYER_UP_DIALOG;
         UIEventListener.Get(m_mask).onClick = OnClickMask;
 
         m_material_card.gameObject.SetActive(false);

@@ -43,7 +43,7 @@ public class HeroSelectPanel : View
 
     protected override void onInit()
     {
-        layer = 250;
+        layer = LAYER_UP_DIALOG;
         UIEventListener.Get(btn_back).onClick = OnClickBack;
         UIEventListener.Get(btn_ok).onClick = OnClickOk;
     }

@@ -42,7 +42,7 @@ public class JunTuanApplyInfoPanel : View
     /// </summary>
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         UIEventListener.Get(btn_close).onClick = OnClickClose;
         UIEventListener.Get(btn_agree).onClick = OnClickAgree;

@@ -28,7 +28,7 @@ public class JunTuanCreatePanel : View
     /// </summary>
     protected override void onInit()
     {
-        layer = 250;
+        layer = LAYER_UP_DIALOG;
 
         UIEventListener.Get(btn_create).onClick = OnClickCreate;
         // The mask and the close button share one handler; both only hide the panel.

@@ -48,7 +48,7 @@ public class JunTuanFuliPanel : View {
 	}
 
 	protected override void onInit() {
-		layer = 200;
+		layer = LAYER_DIALOG;
 		
 		UIEventListener.Get(btn_close).onClick = OnClickClose;
 		UIEventListener.Get(m_kaiken.btn_do_1).onClick = OnClickKaiken1;

@@ -32,7 +32,7 @@ public class JunTuanJianshePanel : View {
 	}
 
 	protected override void onInit() {
-		layer = 200;
+		layer = LAYER_DIALOG;
 		
 		UIEventListener.Get(btn_close).onClick = OnClickClose;
 		UIEventListener.Get(btn_do).onClick = OnClickDo;

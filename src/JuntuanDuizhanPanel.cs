@@ -109,7 +109,7 @@ public class JuntuanDuizhanPanel : View
     #region override
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
         UIEventListener.Get(btn_close).onClick = (GameObject go) => { Hide(); };
         m_juntuan1.m_roleinfo.SetActive(false);
         m_juntuan2.m_roleinfo.SetActive(false);

@@ -25,7 +25,7 @@ public class JuntuanFenzuPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         ///[af_create_block id="b1d8e3a205f64c8fa1ff7bc289b0b74a" comment="OnInit"]
 UIEventListener.Get(btn_close).onClick = (GameObject go) =>

@@ -19,7 +19,7 @@ public class JuntuanGongFangPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         ///[af_create_block id="8858d4063fdb41798b28694adbb76df3" comment="OnInit"]
 mScrollPanel = scp_memberList.GetComponent<UIScrollPanel2>();

@@ -35,7 +35,7 @@ public class JuntuanLogPanel : View {
 	{}
 
 	protected override void onInit() {
-		layer = 200;
+		layer = LAYER_DIALOG;
 
 		UIEventListener.Get(btn_close).onClick = OnClickClose;
 	}

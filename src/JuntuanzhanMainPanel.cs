@@ -17,7 +17,7 @@ public class JuntuanzhanMainPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         ///[af_create_block id="39b11144fbe14ffd90d155d8da8c89c9" comment="OnInit"]
 UIEventListener.Get(btn_close).onClick = (GameObject go) =>

@@ -26,7 +26,7 @@ public class LoadingPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
     }
 
     protected override void onDestroy()

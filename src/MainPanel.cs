@@ -233,7 +233,7 @@ public class MainPanel : View
 
     protected override void onInit()
     {
-        layer = 50;
+        layer = LAYER_DEFAULT;
         mHideSceneOnShow = false;
         UIEventListener.Get(btn_pack).onClick = onClickPack;
         UIEventListener.Get(btn_jiangli).onClick = onClickReward;

@@ -24,7 +24,7 @@ public class OnlineRewardPanel : View {
 	private GOnlineRewardCell grp_reward_3;
 
 	protected override void onInit() {
-		layer = 200;
+		layer = LAYER_DIALOG;
 		// Clicking anywhere on the root object closes the popup with its animation.
 		UIEventListener.Get(gameObject).onClick=OnClickHide;
 		UIEventListener.Get(btn_get).onClick=OnClickGet;

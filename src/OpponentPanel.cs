@@ -50,7 +50,7 @@ public class OpponentPanel : View
 	protected override void onInit() 
 	{
 		// Draw layer for this panel.
-		layer = 200;
+		layer = LAYER_DIALOG;
 		
 		UIEventListener.Get(btn_close).onClick = OnClickClose;
 		UIEventListener.Get(btn_battle).onClick = OnClickBattle;

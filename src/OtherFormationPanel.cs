@@ -69,7 +69,7 @@ public class OtherFormationPanel : View {
 	#region init
 
 	protected override void onInit() {
-		layer = 50;
+		layer = LAYER_DEFAULT;
 		UIEventListener.Get(btn_back).onClick = OnClickBack;
 		UIEventListener.Get(btn_set_main_hero).onClick = OnClickSetMainHero;
 		UIEventListener.Get(m_mask_set_main_hero).onClick = OnClickMaskSetMainHero;

@@ -65,7 +65,7 @@ public class PlatformLoginPanel : View
     #region Methods
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
         mUserName = inp_username.GetComponent<UIInput>();
         mPassword = inp_password.GetComponent<UIInput>();
         UIEventListener.Get(btn_ok).onClick = OnClickLogin;

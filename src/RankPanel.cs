@@ -68,7 +68,7 @@ public class RankPanel : View {
 	private UIScrollPanel2 scrollJunTuan;
 
 	protected override void onInit() {
-		layer = 200;
+		layer = LAYER_DIALOG;
 		UIEventListener.Get(btn_close).onClick=OnClickClose;
 		UIEventListener.Get(btn_level_off).onClick=OnClickLevelOff;
 		UIEventListener.Get(btn_zhanli_off).onClick=OnClickZhanliOff;

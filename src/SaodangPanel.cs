@@ -57,7 +57,7 @@ public class SaodangPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         UIEventListener.Get(m_bg).onClick = OnClick;
     }

@@ -77,7 +77,7 @@ public class ShopPanel : View
 
     protected override void onInit()
     {
-        layer = 100;
+        layer = LAYER_SHOP_PANEL;
         mHideSceneOnShow = false;
 
         UIEventListener.Get(this.btn_ok).onClick = this.OnClickOk;

@@ -24,7 +24,7 @@ public class SystemPanel : View {
     }
 
     protected override void onInit() {
-        base.layer = 200;
+        base.layer = LAYER_DIALOG;
         UIEventListener.Get(btn_close).onClick = OnClickClose;
         UIEventListener.Get(btn_relogin).onClick = OnClickRelogin;
         UIEventListener.Get(btn_music_on).onClick = OnClickMusicOn;

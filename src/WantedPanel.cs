@@ -34,7 +34,7 @@ public class WantedPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
         UIEventListener.Get(btn_close).onClick = OnClickClose;
     }
 

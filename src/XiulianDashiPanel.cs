@@ -28,7 +28,7 @@ public class XiulianDashiPanel : View
     
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
         UIEventListener.Get(btn_close).onClick = OnClickClose;
         UIEventListener.Get(btn_go_xiulian).onClick = OnClickGoXiulian;
     }

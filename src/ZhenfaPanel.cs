@@ -87,7 +87,7 @@ public class ZhenfaPanel : View
 
 	protected override void onInit()
 	{
-		layer = 250;
+		layer = LAYER_UP_DIALOG;
 		UIEventListener.Get(btn_back).onClick = OnClickBack;
 		UIEventListener.Get(btn_set).onClick = OnClickSet;
 		UIEventListener.Get(btn_upgrade).onClick = OnClickUpgrade;

@@ -38,7 +38,7 @@ public class ZhuanPanPanel : View
 
     protected override void onInit()
     {
-        layer = 200;
+        layer = LAYER_DIALOG;
 
         UIEventListener.Get(btn_close).onClick = OnClickClose;
         UIEventListener.Get(btn_start).onClick = OnClickStart;
