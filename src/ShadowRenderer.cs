@@ -49,21 +49,21 @@ public class ShadowRenderer : Singleton<ShadowRenderer>
             for (int j = 0; j < VERTICES_PER_SHADOW; j++)
             {
                 // Free slots sit as zero-size quads at the origin, so nothing shows for them.
-                vertices[i * 4 + j] = Vector3.zero;
+                vertices[i * VERTICES_PER_SHADOW + j] = Vector3.zero;
             }
 
             // Two triangles per quad, 0-2-1 and 0-3-2, wound so the quad faces upward.
-            triangles[i * TRIANGLE_PER_SHADOW * 3 + 0] = i * 4 + 0;
-            triangles[i * TRIANGLE_PER_SHADOW * 3 + 1] = i * 4 + 2;
-            triangles[i * TRIANGLE_PER_SHADOW * 3 + 2] = i * 4 + 1;
-            triangles[i * TRIANGLE_PER_SHADOW * 3 + 3] = i * 4 + 0;
-            triangles[i * TRIANGLE_PER_SHADOW * 3 + 4] = i * 4 + 3;
-            triangles[i * TRIANGLE_PER_SHADOW * 3 + 5] = i * 4 + 2;
+            triangles[i * TRIANGLE_PER_SHADOW * 3 + 0] = i * VERTICES_PER_SHADOW + 0;
+            triangles[i * TRIANGLE_PER_SHADOW * 3 + 1] = i * VERTICES_PER_SHADOW + 2;
+            triangles[i * TRIANGLE_PER_SHADOW * 3 + 2] = i * VERTICES_PER_SHADOW + 1;
+            triangles[i * TRIANGLE_PER_SHADOW * 3 + 3] = i * VERTICES_PER_SHADOW + 0;
+            triangles[i * TRIANGLE_PER_SHADOW * 3 + 4] = i * VERTICES_PER_SHADOW + 3;
+            triangles[i * TRIANGLE_PER_SHADOW * 3 + 5] = i * VERTICES_PER_SHADOW + 2;
 
-            uv[i * 4 + 0].Set(0, 0);
-            uv[i * 4 + 1].Set(1, 0);
-            uv[i * 4 + 2].Set(1, 1);
-            uv[i * 4 + 3].Set(0, 1);
+            uv[i * VERTICES_PER_SHADOW + 0].Set(0, 0);
+            uv[i * VERTICES_PER_SHADOW + 1].Set(1, 0);
+            uv[i * VERTICES_PER_SHADOW + 2].Set(1, 1);
+            uv[i * VERTICES_PER_SHADOW + 3].Set(0, 1);
 
             mSetUnusedIndex.Add(i);
         }
@@ -127,7 +127,7 @@ public class ShadowRenderer : Singleton<ShadowRenderer>
         {
             for (int j = 0; j < VERTICES_PER_SHADOW; j++)
             {
-                vertices[index * 4 + j] = Vector3.zero;
+                vertices[index * VERTICES_PER_SHADOW + j] = Vector3.zero;
             }
         }
         mSetRemoved.Clear();
@@ -153,10 +153,10 @@ public class ShadowRenderer : Singleton<ShadowRenderer>
     private void fillShadowVertices(int idx, Vector3 pos)
     {
         // Raised 0.15 above the position so the quad sits slightly above the ground.
-        vertices[idx * 4 + 0] = pos + new Vector3(-mRadius, 0.15f, -mRadius);
-        vertices[idx * 4 + 1] = pos + new Vector3(mRadius, 0.15f, -mRadius);
-        vertices[idx * 4 + 2] = pos + new Vector3(mRadius, 0.15f, mRadius);
-        vertices[idx * 4 + 3] = pos + new Vector3(-mRadius, 0.15f, mRadius);
+        vertices[idx * VERTICES_PER_SHADOW + 0] = pos + new Vector3(-mRadius, 0.15f, -mRadius);
+        vertices[idx * VERTICES_PER_SHADOW + 1] = pos + new Vector3(mRadius, 0.15f, -mRadius);
+        vertices[idx * VERTICES_PER_SHADOW + 2] = pos + new Vector3(mRadius, 0.15f, mRadius);
+        vertices[idx * VERTICES_PER_SHADOW + 3] = pos + new Vector3(-mRadius, 0.15f, mRadius);
     }
 
     private void OnPositionChanged(IMovable movable)
