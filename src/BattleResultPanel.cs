@@ -400,25 +400,25 @@ public class BattleResultPanel : View
         View.SetLabelText(gBattleResultRewardGrid.txt_reward_num, num.ToString());
         // The dropType decides which config table is read: 5 reads ItemsCfg, 3 reads HeroCfg, 8
         // reads EquipmentCfg, and 2 uses the fixed gem icon.
-        if (dropType == 5) {
+        if (dropType == cfg.DropType.Item) {
             cfg.ItemsCfg itemCfg = cfg.ItemsCfg.Get(id);
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_icon, itemCfg.iconAtlas, itemCfg.iconSprite);
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_frame, ItemMgr.GetItemFrameSpriteName(id)); 
             // The fragment mask is shown only for item config types 1 and 3.
             gBattleResultRewardGrid.m_frag_mask.SetActive(itemCfg.type == 1 || itemCfg.type == 3);
             View.SetUISpriteName(gBattleResultRewardGrid.m_frag_mask, ItemMgr.GetFragAtlasSprite(itemCfg.type));
-        } else if (dropType == 3) {
+        } else if (dropType == cfg.DropType.Hero) {
             cfg.HeroCfg heroCfg = cfg.HeroCfg.Get(id);
             cfg.HeroModelCfg heroModelCfg = cfg.HeroModelCfg.Get(heroCfg.modelId);
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_icon, heroModelCfg.headAtlas, heroModelCfg.headSprite);
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_frame, HeroMgr.GetHeadFrameName(heroCfg.quality));
             gBattleResultRewardGrid.m_frag_mask.SetActive(false);
-        } else if (dropType == 8) {
+        } else if (dropType == cfg.DropType.Equip) {
             cfg.EquipmentCfg equipCfg = cfg.EquipmentCfg.Get(id);
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_icon, equipCfg.atlas, equipCfg.picPath);
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_frame, EquipmentMgr.GetEquipFrameAtlasSprite(equipCfg.quality));
             gBattleResultRewardGrid.m_frag_mask.SetActive(false);
-        } else if (dropType == 2) {
+        } else if (dropType == cfg.DropType.Yuanbao) {
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_icon, cfg.Consts.ICON_GEM);
             View.SetUISpriteName(gBattleResultRewardGrid.m_reward_frame, ItemMgr.GetItemFrameSpriteName(0));
             gBattleResultRewardGrid.m_frag_mask.SetActive(false);
@@ -430,15 +430,15 @@ public class BattleResultPanel : View
         BattleRewardInfo info = UIContext.Get<BattleRewardInfo>(go);
         // dropType 2 (crystals) falls to the default branch, so tapping it opens nothing.
         switch (info.dropType) {
-            case 5:
+            case cfg.DropType.Item:
                 ViewManager.GetInstance().ShowModalView<ItemDescPanel>(-1, info.id);
                 break;
             
-            case 3:
+            case cfg.DropType.Hero:
                 ViewManager.GetInstance().ShowModalView<HeroInfoPanel>(-1, new HeroInfo(info.id));
                 break;
 
-            case 8:
+            case cfg.DropType.Equip:
                 EquipContext context = new EquipContext();
                 context.equipTypeId = info.id;
                 ViewManager.GetInstance().ShowModalView<EquipmentInfoPanel>(-1, context);

@@ -257,7 +257,7 @@ public class SaodangPanel : View
         UIEventListener.Get(gBattleResultRewardGrid.gameObject).onClick = OnClickRewardGrid;
 
         SetLabelText(gBattleResultRewardGrid.txt_reward_num, num.ToString());
-        if (dropType == 5)
+        if (dropType == DropType.Item)
         {
             ItemsCfg itemsCfg = ItemsCfg.Get(id);
             SetUISpriteName(gBattleResultRewardGrid.m_reward_icon, itemsCfg.iconAtlas, itemsCfg.iconSprite);
@@ -266,7 +266,7 @@ public class SaodangPanel : View
             gBattleResultRewardGrid.m_frag_mask.SetActive(itemsCfg.type == 1 || itemsCfg.type == 3);
             SetUISpriteName(gBattleResultRewardGrid.m_frag_mask, ItemMgr.GetFragAtlasSprite(itemsCfg.type));
         }
-        else if (dropType == 3)
+        else if (dropType == DropType.Hero)
         {
             HeroCfg heroCfg = HeroCfg.Get(id);
             HeroModelCfg heroModelCfg = HeroModelCfg.Get(heroCfg.modelId);
@@ -274,14 +274,14 @@ public class SaodangPanel : View
             SetUISpriteName(gBattleResultRewardGrid.m_reward_frame, HeroMgr.GetHeadFrameName(heroCfg.quality));
             gBattleResultRewardGrid.m_frag_mask.SetActive(false);
         }
-        else if (dropType == 8)
+        else if (dropType == DropType.Equip)
         {
             EquipmentCfg equipmentCfg = EquipmentCfg.Get(id);
             SetUISpriteName(gBattleResultRewardGrid.m_reward_icon, equipmentCfg.atlas, equipmentCfg.picPath);
             SetUISpriteName(gBattleResultRewardGrid.m_reward_frame, EquipmentMgr.GetEquipFrameAtlasSprite(equipmentCfg.quality));
             gBattleResultRewardGrid.m_frag_mask.SetActive(false);
         }
-        else if (dropType == 2)
+        else if (dropType == DropType.Yuanbao)
         {
             SetUISpriteName(gBattleResultRewardGrid.m_reward_icon, Consts.ICON_GEM);
             SetUISpriteName(gBattleResultRewardGrid.m_reward_frame, ItemMgr.GetItemFrameSpriteName(0));
@@ -298,17 +298,17 @@ public class SaodangPanel : View
 
         switch (battleRewardInfo.dropType)
         {
-            case 5:
+            case DropType.Item:
                 {
                     ViewManager.GetInstance().ShowModalView<ItemDescPanel>(-1, battleRewardInfo.id);
                 }
                 break;
-            case 3:
+            case DropType.Hero:
                 {
                     ViewManager.GetInstance().ShowModalView<HeroInfoPanel>(-1, new HeroInfo(battleRewardInfo.id));
                 }
                 break;
-            case 8:
+            case DropType.Equip:
                 {
                     EquipContext equipContext = new EquipContext();
                     equipContext.equipTypeId = battleRewardInfo.id;
