@@ -381,22 +381,22 @@ public class JJCPanel : View
             // Only the first item of the drop decides the icon, frame and name shown for an
             // exchange entry.
             ItemMgr.ItemDescInfo firstItem = detailInfo[0];
-            if (firstItem.type != (int)DropType.Hero)
+            if (firstItem.type != DropType.Hero)
             {
                 View.SetUISpriteName(cell.m_icon, firstItem.icon);
-                if (firstItem.type == (int)DropType.Item)
+                if (firstItem.type == DropType.Item)
                 {
                     int itemTypeId = (int)firstItem.extra;
                     cfg.ItemsCfg item = cfg.ItemsCfg.Get(itemTypeId);
                     SetUISpriteName(cell.m_frame, ItemMgr.GetItemFrameSpriteName(itemTypeId));
                     // The fragment overlay is shown only for hero and equipment fragment items.
-                    cell.m_frag_mask.SetActive(item.type == (int)ItemType.HeroFrag || item.type == (int)ItemType.EuipFrag);
+                    cell.m_frag_mask.SetActive(item.type == ItemType.HeroFrag || item.type == ItemType.EuipFrag);
                     SetUISpriteName(cell.m_frag_mask, ItemMgr.GetFragAtlasSprite(item.type));
                 }
                 else
                 {
                     cell.m_frag_mask.SetActive(false);
-                    if (firstItem.type == (int)DropType.Equip)
+                    if (firstItem.type == DropType.Equip)
                     {
                         cfg.EquipmentCfg equip = cfg.EquipmentCfg.Get((int)firstItem.extra);
                         View.SetUISpriteName(cell.m_frame, EquipmentMgr.GetEquipFrameAtlasSprite(equip.quality));
@@ -750,13 +750,13 @@ public class JJCPanel : View
         // The detail view follows the type of the first drop item. Other drop types open nothing.
         switch (firstItem.type)
         {
-            case (int)DropType.Item:
+            case DropType.Item:
                 ViewManager.GetInstance().ShowModalView<ItemDescPanel>(-1, (int)firstItem.extra);
                 break;
-            case (int)DropType.Hero:
+            case DropType.Hero:
                 ViewManager.GetInstance().ShowModalView<HeroInfoPanel>(-1, new HeroInfo((int)firstItem.extra));
                 break;
-            case (int)DropType.Equip:
+            case DropType.Equip:
                 EquipContext ec = new EquipContext();
                 ec.equipTypeId = (int)firstItem.extra;
                 ViewManager.GetInstance().ShowModalView<EquipmentInfoPanel>(-1, ec);

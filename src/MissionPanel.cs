@@ -174,14 +174,14 @@ public class MissionPanel : View {
 				int chapterType = -1;
 				switch (taskCfg.dest) {
 				case 1:
-					chapterType = (int)cfg.ChapterType.PuTong; break;
+					chapterType = cfg.ChapterType.PuTong; break;
 				case 2:
-					chapterType = (int)cfg.ChapterType.YingXiong; break;
+					chapterType = cfg.ChapterType.YingXiong; break;
 				case 3:
 					// Picks the first open chapter of Money1 to Money4 in that order, checking
 					// only the first chapter of each type.
 					List<Chapter> entity = ChapterMgr.Instance.GetChaptersByType((int)(cfg.ChapterType.ZhuanJiXianren));
-					if (entity.Count > 0 && entity[0].open) chapterType = (int)cfg.ChapterType.ZhuanJiXianren;
+					if (entity.Count > 0 && entity[0].open) chapterType = cfg.ChapterType.ZhuanJiXianren;
 					else {
 						entity = ChapterMgr.Instance.GetChaptersByType((int)(cfg.ChapterType.ZhuanJiShu));
 						if (entity.Count > 0 && entity[0].open) chapterType = (int)(cfg.ChapterType.ZhuanJiShu);

@@ -120,7 +120,7 @@ public class RoleInfoPanel : View
     /// </summary>
     private void fillBattleInfo()
     {
-        List<Chapter> awake_chapters = ChapterMgr.Instance.GetChaptersByType((int)ChapterType.PuTong);
+        List<Chapter> awake_chapters = ChapterMgr.Instance.GetChaptersByType(ChapterType.PuTong);
         Chapter last_awake = awake_chapters[awake_chapters.Count - 1];
         // The stage config is fetched before the -1 check and is only read when the id is not -1.
         StageCfg stageCfg = StageCfg.Get(last_awake.curStageId);

@@ -496,7 +496,7 @@ public abstract class View : MonoBehaviour
 
     public static T AddComponentIfNotExist<T>(GameObject go) where T : UnityEngine.Component
     {
-        T component = (T)go.GetComponent<T>();
+        T component = go.GetComponent<T>();
         if (component == null)
         {
             component = go.AddComponent<T>();

@@ -603,12 +603,12 @@ public class ZhenfaPanel : View
 		gBattlePosition.m_info.SetActive(true);
 
 		HeroInfo heroInfo = HeroMgr.Instance.GetHero(heroId);
-		HeroCfg heroCfg = HeroCfg.Get((int)heroInfo.TypeId);
+		HeroCfg heroCfg = HeroCfg.Get(heroInfo.TypeId);
 		BingZhongCfg bingZhongCfg = BingZhongCfg.Get(heroCfg.bingZhongCfgId);
 		HeroModelCfg heroModelCfg = HeroModelCfg.Get(heroCfg.modelId);
 
 		SetUISpriteName(gBattlePosition.m_bingzhong, bingZhongCfg.iconAtlas, bingZhongCfg.iconSprite, false);
-		SetUISpriteName(gBattlePosition.m_head_frame, HeroMgr.GetHeadFrameName((int)heroCfg.quality), false);
+		SetUISpriteName(gBattlePosition.m_head_frame, HeroMgr.GetHeadFrameName(heroCfg.quality), false);
 		SetUISpriteName(gBattlePosition.m_head, heroModelCfg.headAtlas, heroModelCfg.headSprite, false);
 	}
 
