@@ -37,9 +37,7 @@ public class HeadController : Singleton<HeadController>
 
     public Vector3 GetScreenPosition(Vector3 worldPos)
     {
-        Vector3 res = mCamera.WorldToScreenPoint(worldPos);
-
-        return res;
+        return mCamera.WorldToScreenPoint(worldPos);
     }
 
     public void AddArmy(int id)

@@ -422,9 +422,7 @@ public class HeroMgr : Singleton<HeroMgr>
     //获取所有武将的列表
     public List<HeroInfo> getAllList()
     {
-        List<HeroInfo> list = new List<HeroInfo>(m_heros.Values);
-
-        return list;
+        return new List<HeroInfo>(m_heros.Values);
     }
 
     //把所有武将信息放入heros里

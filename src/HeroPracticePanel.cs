@@ -611,8 +611,7 @@ public class HeroPracticePanel : View
         {
             total += expCfg.levelUpMoneyCost * hero.Cfg.practiceMoneyFactor;
         }
-        int silverCost = (int)total;
-        return silverCost;
+        return (int)total;
     }
     //这个是武将可选的比较
     //优先级是: 战力升序

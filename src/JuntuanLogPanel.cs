@@ -117,8 +117,7 @@ public class JuntuanLogPanel : View {
 				{
 					rewards = fuliCfg.dropJingtie + Utils.GetString(TXT_FULI_REWARD_JINGTIE_NAME);
 				}
-				string log = Utils.GetString(TXT_FULI_RECORD, fuliReocord.name, fuliCfg.name, rewards);	
-				return log;
+				return Utils.GetString(TXT_FULI_RECORD, fuliReocord.name, fuliCfg.name, rewards);
 		}
 		case Function.jianshe:
 			{
@@ -131,8 +130,7 @@ public class JuntuanLogPanel : View {
 				// without levels is used.
 				if (jianshe.oldLevel == jianshe.newLevel)
 				{
-					string log = Utils.GetString(TXT_JIANSHE_RECORD_WITHOUT_LEVEL_UP, jianshe.name, jianshe.itemNum, kejiCfg.name);	
-					return log;
+					return Utils.GetString(TXT_JIANSHE_RECORD_WITHOUT_LEVEL_UP, jianshe.name, jianshe.itemNum, kejiCfg.name);
 				}
 				else
 				{

@@ -457,8 +457,7 @@ public class MineMgr : Singleton<MineMgr>
 		var delta = (curTime - mDicMineLastCalcTime[mineId]) / 3600.0f;
 		// Rounds half up. 12.5 becomes 13. Nothing is written back, so repeated calls do not
 		// accumulate.
-		var output = (int)(mineInfo.output + mineInfo.outputEfficence * delta + 0.5f);
-		return output;
+		return (int)(mineInfo.output + mineInfo.outputEfficence * delta + 0.5f);
 	}
 
 	// 获取矿的信息

@@ -682,8 +682,7 @@ public class RoleMgr : Singleton<RoleMgr>
 
         // A second part longer than one character ends the name; otherwise the third part is
         // appended.
-        string roleName = s1 + s2 + (s2.Length > 1 ? string.Empty : s3);
-        return roleName;
+        return s1 + s2 + (s2.Length > 1 ? string.Empty : s3);
     }
 
     public void ReleaseNameCfg()
