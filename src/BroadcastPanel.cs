@@ -23,7 +23,7 @@ public class BroadcastPanel : View
     protected override void onShow(object param = null, Type childView = null)
     {
         StopAllCoroutines();
-        StartCoroutine(bc());
+        StartCoroutine(broadcastAll());
     }
 
     protected override void onHide(Type childView = null)
@@ -70,7 +70,7 @@ public class BroadcastPanel : View
     /// The head entry is removed only after it has been shown, so messages added while it plays are
     /// shown afterwards in the same run.
     /// </summary>
-    IEnumerator bc()
+    IEnumerator broadcastAll()
     {
         while(Singleton<BroadcastMgr>.Instance.ListInfo.Count > 0)
         {

@@ -89,7 +89,7 @@ public class PolygonFuncs
 		return true;
 	}
 	
-	private static float dis(Vector2 p, Vector2 q)
+	private static float squaredDistance(Vector2 p, Vector2 q)
 	{
 		// Squared distance. Callers take the root once at the end.
 		return (p.x-q.x)*(p.x-q.x)+(p.y-q.y)*(p.y-q.y);
@@ -109,16 +109,16 @@ public class PolygonFuncs
 	/// Squared distance from o to segment pq. If the foot of the perpendicular falls outside the
 	/// segment, the nearer endpoint is used.
 	/// </summary>
-	private static float fix(Vector2 o, Vector2 p, Vector2 q)
+	private static float squaredDistanceToSegment(Vector2 o, Vector2 p, Vector2 q)
 	{
-		float m = dis(o, p);
-		float n = dis(o, q);
+		float m = squaredDistance(o, p);
+		float n = squaredDistance(o, q);
 		if (n < m)
 			m = n;
 		if (dot(o, q, p) < 0 || dot(o, p, q) < 0)
 			return m;
 		float h = Mathf.Abs(cross(o, p, q));
-		n = h / Mathf.Sqrt(dis(p, q));
+		n = h / Mathf.Sqrt(squaredDistance(p, q));
 		n *= n;
 		if (n < m)
 			m = n;
@@ -135,11 +135,11 @@ public class PolygonFuncs
 			float n;
 			if (i != ptLines.Length-1)
 			{
-				n = fix(pt, ptLines[i], ptLines[i+1]);
+				n = squaredDistanceToSegment(pt, ptLines[i], ptLines[i+1]);
 			}
 			else
 			{
-				n = fix(pt, ptLines[i], ptLines[0]);
+				n = squaredDistanceToSegment(pt, ptLines[i], ptLines[0]);
 			}
 			if (n < m)
 				m = n;
