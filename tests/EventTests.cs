@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
-/// Job 19: the event screens, online and sign-in rewards, the lucky wheel, the recharge, spending and
+/// The event screens, online and sign-in rewards, the lucky wheel, the recharge, spending and
 /// practice gifts, and a function unlocking at its level.
 /// </summary>
 public class EventTests

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
-/// Jobs 16 to 18 and 20: tasks, the shop and money, the bag and the reward screens, the role.
+/// Tasks, the shop and money, the bag and the reward screens, the role.
 /// </summary>
 public class ShopTests
 {
