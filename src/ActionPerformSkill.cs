@@ -290,7 +290,7 @@ public class ActionPerformSkill : ActionSerial
 			// Retreat is checked again because the HP change above may have set it.
 			if (sperformResult.hpChange < 0 && !targetArmy.retreat)
             {
-				targetArmy.IsAttacked(targetArmy.position - attacker.position);
+				targetArmy.OnAttacked(targetArmy.position - attacker.position);
 			}
 		}
 		

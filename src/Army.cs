@@ -1267,7 +1267,7 @@ public class Army
 		}
 	}
 
-	public void IsAttacked(Vector3 attackDir)
+	public void OnAttacked(Vector3 attackDir)
 	{
 		// A zero direction would make the death push undefined, so it falls back to Vector3.back.
 		if (attackDir.normalized == Vector3.zero)
