@@ -94,10 +94,8 @@ public class FriendPanel : View
             //获取好友列表中的索引值
             int index = 0;
 
-            // This builds the same sorted copy as FillFriend, so the order matches the list shown.
-            friends = new List<friend.msg.Friend>(FriendMgr.Instance.GetFriends());
-
-            friends.Sort(new FriendMgr.FriendComparer());
+            // The same sorted copy as FillFriend, so the order matches the list shown.
+            friends = GetSortedFriends();
 
             scrollPanel.Reset(friends.Count, FillFriendCell);
 
@@ -191,14 +189,20 @@ public class FriendPanel : View
         View.SetLabelText(gFriend.txt_zhanli, friend.zhanli.ToString());
     }
 
+    private static List<friend.msg.Friend> GetSortedFriends()
+    {
+        // Sorting a copy leaves the manager's own list order unchanged.
+        List<friend.msg.Friend> sorted = new List<friend.msg.Friend>(FriendMgr.Instance.GetFriends());
+
+        sorted.Sort(new FriendMgr.FriendComparer());
+        return sorted;
+    }
+
     private void FillFriend()
     {
         scrollPanel.Clear();
 
-        // Sorting a copy leaves the manager's own list order unchanged.
-        friends = new List<friend.msg.Friend>(FriendMgr.Instance.GetFriends());
-
-        friends.Sort(new FriendMgr.FriendComparer());
+        friends = GetSortedFriends();
 
         scrollPanel.Reset(friends.Count, FillFriendCell);
 
