@@ -158,10 +158,10 @@ public class BiwuMgr : Singleton<BiwuMgr>
         }
         else
         {
-            // Set before the request, so this first request still goes out but later
+            // Set after the request, so this first request still goes out but later
             // RequestTopRank calls while closed are skipped.
-            mRequestedTopRankWhenInactive = true;
             RequestTopRank(false);
+            mRequestedTopRankWhenInactive = true;
         }
 
     }

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Xunit;
 
 public class ArenaTests
@@ -51,6 +52,19 @@ public class ArenaTests
 			int fight = server.IndexOf("recv CStartBiwuBattle {roleId=5002, isRevenge=false}", System.StringComparison.Ordinal);
 			Assert.True(fight >= 0 && server.IndexOf("send SBattleStart", fight, System.StringComparison.Ordinal) > fight, server);
 			Assert.Contains("BattlePanel", output.Substring(output.LastIndexOf("> tree UI Root", System.StringComparison.Ordinal)));
+		}
+	}
+
+	[Fact]
+	public async Task AClosedTournamentShowsItsTopThree()
+	{
+		using (Game game = new Game())
+		{
+			Task push = game.SendAfter("send SLoginFinished", "send SBiwuInfo {info={rank=8, score=120, timeleft=0, isOpen=false, enemies=[]}}");
+			string output = game.Play(Game.SignIn + "click btn_jingjichang_s\nwait 1\nclick btn_biwu_active\nwait 2\ntree BiwuPanel/m_biwu");
+			await push;
+			Assert.Contains("recv CBiwuTopRank", game.ServerOutput);
+			Assert.Contains("txt_name \"Lu Bu\"", output);
 		}
 	}
 
