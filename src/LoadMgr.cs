@@ -237,32 +237,35 @@ public class LoadMgr : Singleton<LoadMgr>
 				loadTask.progress = 0f;
 				loadTask.finished = true;
 				loadTask.success = false;
+				if (loadTask.onEnd != null)
+				{
+					loadTask.onEnd(loadTask.resource,loadTask.loader,loadTask.type);
+				}
+				foreach (LoadTask lt in listLoadTask)
+				{
+					lt.progress = 0f;
+					lt.finished = true;
+					lt.success = false;
+					if (lt.onEnd != null)
+					{
+						lt.onEnd(lt.resource,loadTask.loader,lt.type);
+					}
+				}
+				
 				if (loadTask.onError != null)
 				{
-					if (loadTask.onEnd != null)
-					{
-						loadTask.onEnd(loadTask.resource,loadTask.loader,loadTask.type);
-					}
-					foreach (LoadTask lt in listLoadTask)
-					{
-						if (lt.onEnd != null)
-						{
-							lt.onEnd(lt.resource,loadTask.loader,lt.type);
-						}
-					}
-					
 					loadTask.onError(loadTask.resource,www.error,loadTask.context);
-					foreach (LoadTask lt in listLoadTask)
-					{
-						if (lt.onError != null)
-						{
-							lt.onError(lt.resource,www.error,lt.context);
-						}
-					}
-					
-					mDicIsGoingToLoad.Remove(key);
-					mListCache.Remove(key);
 				}
+				foreach (LoadTask lt in listLoadTask)
+				{
+					if (lt.onError != null)
+					{
+						lt.onError(lt.resource,www.error,lt.context);
+					}
+				}
+				
+				mDicIsGoingToLoad.Remove(key);
+				mListCache.Remove(key);
 				yield break;
 			}
 			
@@ -397,6 +400,7 @@ public class LoadMgr : Singleton<LoadMgr>
 							}
 						}
 						mDicLoadedData.Remove(overKey);
+						mDicIsGoingToLoad.Remove(overKey);
 						mListCache.RemoveFirst();
 					}
 				}
