@@ -456,7 +456,7 @@ namespace battlelogic
             public void afterPerform(Army releaser, Army target, Skill skill, bool baoji)
             {
                 // Heals the releaser after its own crit, but only while it is alive. The cooldown
-                // starts whether or not the heal happened.
+                // starts only when the heal happened.
                 if (baoji && !releaser.isDead())
                 {
                     // x is in hundredths of a percent of slot 2. 1000 of 3000 gives 300.
@@ -468,10 +468,8 @@ namespace battlelogic
                     msg.hp = releaser.getHpChange();
                     msg.realHpChange = releaser.commitAndGetHpChange();
                     Singleton<Battle>.Instance.addScript(2, msg);
+                    StartCool();
                 }
-                // The cooldown starts on every skill, crit or not, so a non-crit also blocks the
-                // effect for cd.
-                StartCool();
 
             }
 
@@ -512,10 +510,8 @@ namespace battlelogic
                     msg.hp = target.getHpChange();
                     msg.realHpChange = target.commitAndGetHpChange();
                     Singleton<Battle>.Instance.addScript(2, msg);
+                    StartCool();
                 }
-                // This runs on every skill the holder receives, so non-crits also start the
-                // cooldown.
-                StartCool();
 
             }
 
