@@ -72,8 +72,6 @@ mScrollPanel = scp_fenzus.GetComponent<UIScrollPanel2>();
 
     void OnSGetJuntuanzhanFenzu(SGetJuntuanzhanFenzu msg)
     {
-        mFenzu = msg;
-
         msg.fenzus.Sort(delegate(JuntuanzhanFenzu x, JuntuanzhanFenzu y) {
             // Rounds that have both sides filled sort ahead of byes; the comparer returns only 0
             // or ±1 and List.Sort is not stable, so order within each group is not kept.
@@ -82,13 +80,14 @@ mScrollPanel = scp_fenzus.GetComponent<UIScrollPanel2>();
             return xRank - yRank;
         });
 
-        // A reply for a tab the user has already left is stored but not drawn, so a slow answer
-        // cannot overwrite the round now on screen.
+        // A reply for a tab the user has already left is neither stored nor drawn, so a slow
+        // answer cannot overwrite the round now on screen.
         if (msg.phase != mCurPhase)
         {
             return;
         }
 
+        mFenzu = msg;
         FillContent();
     }
 
