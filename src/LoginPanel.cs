@@ -170,9 +170,6 @@ public class LoginPanel : View
         UIEventListener.Get(m_select_server).onClick = OnSelectServer;
         UIEventListener.Get(m_selectedServer).onClick = OnClickSelectedServer;
         UIEventListener.Get(btn_logout).onClick = OnClickLogout;
-        // Registered once in onInit, but removed in every onHide, so after the first hide this
-        // hook is no longer called.
-        ViewManager.GetInstance().AddOnHideEvent<PlatformLoginPanel>(OnPlatformLoginPanelHide);
     }
 
     protected override void onDestroy()
@@ -192,6 +189,7 @@ public class LoginPanel : View
         LoginEvent.OnServerListUpdateFinished += OnServerListUpdateFinished;
         LoginEvent.OnUpdateFailed += OnUpdateFailed;
         LoginEvent.OnNeedInstallNewClient += OnNeedInstallNewClient;
+        ViewManager.GetInstance().AddOnHideEvent<PlatformLoginPanel>(OnPlatformLoginPanelHide);
         m_server_list.SetActive(false);
         m_main_info.SetActive(false);
         m_update.SetActive(false);
